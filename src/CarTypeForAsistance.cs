@@ -1,0 +1,6 @@
+public enum CarTypeForAsistance {
+    RearWheelDrive = 1,
+    FrontWheelDrive,
+    Offroader,
+    AllWheelDrive
+}

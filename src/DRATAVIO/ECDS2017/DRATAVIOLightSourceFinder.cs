@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DRATAVIO.ECDS2017
+{
+	public class DRATAVIOLightSourceFinder : MonoBehaviour
+	{
+		
+	}
+}

@@ -1,0 +1,15 @@
+namespace DRATAVIO.ECDS2017.Gameplay.Common.Enums
+{
+	public enum ZoneUnlockRequirementType
+	{
+		INVALID = -1,
+		TOTAL_CARS,
+		SPECIFIC_CAR,
+		CLASS_LIGHTWEIGHT,
+		CLASS_CLASSIC,
+		CLASS_SPORT,
+		CLASS_ELECTRIC,
+		CLASS_HYPERCAR,
+		CLASS_OFFROAD
+	}
+}

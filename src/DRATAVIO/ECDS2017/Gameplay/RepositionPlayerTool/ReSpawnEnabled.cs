@@ -1,0 +1,4 @@
+namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
+{
+	public delegate void ReSpawnEnabled(bool enabled);
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using GameLibrary.Core.App;
+using GameLibrary.Core.Utils;
+using GameLibrary.Core.Addons.Interfaces;
+using GameLibrary.Core.SaveGame.Data;
+using GameLibrary.Revenue.IAP;
+using GameLibrary.Revenue.IAP.Addons.Data;
+using GameLibrary.Gameplay.Tweaks.Addons;
+using DRATAVIO.ECDS2017.Gameplay.Tweaks;
+
+namespace DRATAVIO.ECDS2017.Gameplay.Revenue
+{   
+    /// <summary>
+    /// Custom class for Extreme 2017
+    /// </summary>
+    public abstract class TweakableCurrencyInAppPurchaseItem : InAppPurchaseItem
+    {
+        #region Gets
+
+        protected abstract string GetCurrencyToken { get; }
+        protected abstract uint Quantity { get; }
+
+        #endregion
+
+        #region Constructor
+
+        protected TweakableCurrencyInAppPurchaseItem()
+        : base()
+        {
+        }
+
+        #endregion
+
+        #region InAppPurchaseItem API
+
+        public override bool PurchaseWithRealMoney { get { return true; } }
+        public override string QuantityDisplay { get { return Quantity.ToString(); } }
+
+        public override bool GivePurchaseImpl()
+        {
+            if (Singleton<GameApp>.IsInstanceValid)
+            {
+                return Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.Wallet.EarnOfCurrency(GetCurrencyToken, Quantity);
+            }
+
+            return false;
+        }
+
+        #endregion
+
+        #region Auxiliars
+
+        protected ECDS2017TweaksData GetTweakData()
+        {
+            TweaksBackendAddon tweaksAddon = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN) as TweaksBackendAddon;
+            if (tweaksAddon != null) { return tweaksAddon.Data as ECDS2017TweaksData; }
+
+            return null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+namespace GameAnalyticsSDK
+{
+	public enum GAErrorSeverity
+	{
+		Undefined,
+		Debug,
+		Info,
+		Warning,
+		Error,
+		Critical
+	};
+}

@@ -1,0 +1,10 @@
+namespace GameAnalyticsSDK
+{
+	public enum GAProgressionStatus
+	{
+		Undefined,
+		Start,
+		Complete,
+		Fail
+	};
+}

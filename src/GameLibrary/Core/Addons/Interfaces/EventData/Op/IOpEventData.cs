@@ -1,0 +1,7 @@
+namespace GameLibrary.Core.Addons.Interfaces.EventData.Op
+{
+    public interface IOpEventData
+    {
+        bool IsValid();
+    }
+}

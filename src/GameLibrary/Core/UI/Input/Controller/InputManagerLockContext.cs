@@ -1,0 +1,9 @@
+namespace GameLibrary.Core.UI.Input.Controller
+{
+    public enum InputManagerLockContext
+    {
+        WindowManagerAnimating,
+        CheckingInternet,
+        Purchasing
+    }
+}

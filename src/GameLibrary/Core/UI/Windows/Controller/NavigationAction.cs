@@ -1,0 +1,9 @@
+namespace GameLibrary.Core.UI.Windows.Controller
+{
+    public enum NavigationAction
+    {
+        NavigateTo,
+        Back,
+        ClosePopup
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameLibrary.Core.UI.Windows.Controller
+{
+    public enum NavigationActionPriority
+    {
+        ExecuteIfReady,
+        ExecuteWhenReady
+    }
+}

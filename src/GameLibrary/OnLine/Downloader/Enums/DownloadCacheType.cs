@@ -1,0 +1,9 @@
+namespace GameLibrary.OnLine.Downloader.Enums
+{
+    public enum DownloadCacheType
+    {
+        UNDEFINED,
+        PERSISTENT,
+        VOLATILE
+    }
+}

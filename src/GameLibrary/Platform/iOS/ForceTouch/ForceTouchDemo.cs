@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+namespace GameLibrary.Platform.iOS.ForceTouch
+{
+    [RequireComponent(typeof(ForceTouch))]
+    public class ForceTouchDemo : MonoBehaviour
+    {
+        public Window PeekWindow;
+        public Text InfoText;
+
+        private ForceTouch m_forceTouchProxy;
+
+        private float m_pressureRatio;
+        private float m_pressureDuration;
+        private bool m_isStable;
+
+        private void Awake()
+        {
+            m_forceTouchProxy = GetComponent<ForceTouch>();
+        }
+
+        public void ShowWindow()
+        {
+            PeekWindow.RequestShow();
+        }
+
+        public void Vibrate()
+        {
+            Handheld.Vibrate();
+        }
+
+        public void UpdateValue(float _val, float _delta, bool _stable)
+        {
+            m_pressureRatio = _val;
+            m_pressureDuration = _delta;
+            m_isStable = _stable;
+        }
+
+        private void Update()
+        {
+            if (m_forceTouchProxy.IsTouchPressureEnabled)
+            {
+                if (Input.touchCount > 0)
+                {
+                    Touch touch = Input.GetTouch(0);
+                    InfoText.text = string.Format(" {0}% {1} [{4}] ({5})\n{2} {3}",
+                                                               m_pressureRatio * 100.0f, m_isStable ? "stable" : "moving",
+                                                               Enum.GetName(typeof(TouchPhase), touch.phase), touch.GetType().Name,
+                                                               touch.maximumPossiblePressure, m_pressureDuration);
+                }
+            }
+            else
+            {
+                InfoText.text = "Not supported";
+            }
+        }
+    }
+}

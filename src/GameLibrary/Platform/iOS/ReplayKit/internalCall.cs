@@ -1,0 +1,6 @@
+using AOT;
+
+namespace GameLibrary.Platform.iOS.ReplayKit
+{
+    internal delegate int internalCall ();
+}

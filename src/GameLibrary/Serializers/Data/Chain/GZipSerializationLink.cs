@@ -1,0 +1,45 @@
+using GameLibrary.Core.Data.Attributes;
+using GameLibrary.Core.Data.Serialization.Chain;
+using System.IO;
+using System.IO.Compression;
+
+namespace GameLibrary.Serializers.Data.Chain
+{
+    [DataClass("SERIALIZATION LINK GZip", 0, 0)]
+    public sealed class GZipSerializationLink : StreamBasedSerializationLink
+    {
+        public GZipSerializationLink()
+        {
+        }
+
+        public override bool UseInBase64Enconde
+        {
+            get
+            {
+                return false;
+            }
+        }
+        public override bool UseInCompression
+        {
+            get
+            {
+                return true;
+            }
+        }
+        public override bool UseInCryptography
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public override void PrepareToSave()
+        {            
+        }
+        protected override Stream GetStreamImpl(MemoryStream stream, bool toSerialize)
+        {
+            return new GZipStream(stream, toSerialize ? CompressionMode.Compress : CompressionMode.Decompress);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using GameLibrary.Core.Data.Serialization.Implementation;
+using System.Collections;
+using System.IO;
+
+namespace GameLibrary.Serializers.FileSystem.Data.Serialization.JsonStream
+{
+
+    public sealed class SerializerReader : SerializerImpl<DataContextReader>
+    {
+        private bool m_firstFile = true;
+
+        public SerializerReader() : base()
+        {
+        }
+
+        protected override FileStream OpenFile(string fileName)
+        {
+            if (File.Exists(fileName))
+            {
+                if (m_firstFile)
+                {
+                    m_firstFile = false;
+                    ConflictData.LastUpdated = new FileInfo(fileName).LastWriteTimeUtc;
+                }
+                return File.Open(fileName, FileMode.Open, FileAccess.Read);
+            }
+
+            throw new GameLibrary.Core.Debug.NoDataException("[JsonStreamSerializerReader] - OpenFile: File does not exists!");
+        }
+
+        public override IEnumerator Close()
+        {
+            yield return null;
+        }
+
+        protected override DataContextReader CreateInstanceImpl(Stream stream, string context, int nestedChilds, bool closeStream, bool prettyPrint)
+        {
+            return new ContextReader(stream, context, nestedChilds, closeStream, prettyPrint);
+        }
+    }
+
+}

@@ -1,0 +1,6 @@
+/*
+ * Animator state behaviour with no overrides, so it changes no state's behaviour.
+ */
+using UnityEngine;
+
+public class OpenNew : StateMachineBehaviour {}

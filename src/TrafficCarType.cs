@@ -1,0 +1,8 @@
+public enum TrafficCarType {
+    berlina,
+    pickup,
+    ban,
+    suv,
+    truck,
+    bus
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrafficSpawnerSpeedBehaviour : MonoBehaviour {
+
+    public TSTrafficSpawner trafficSpawner;
+    public Transform trafficSpawnerPivot;
+
+
+}

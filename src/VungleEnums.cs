@@ -1,0 +1,10 @@
+public enum VungleAdOrientation {
+    AutoRotate,
+    MatchVideo
+}
+
+public enum VungleGender {
+    None = -1,
+    Male,
+    Female
+}
