@@ -1,0 +1,8 @@
+using GameLibrary.Core.Addons.Interfaces.EventData.Op;
+
+namespace GameLibrary.Core.Addons.Interfaces.EventData.Login
+{
+    public interface ILogoutEventData : IOpEventData
+    {
+    }
+}
