@@ -3,16 +3,21 @@ using System;
 namespace GameLibrary.Core.Data.Attributes
 {
     /// <summary>
-    /// Names a data container class in the serialized data
+    /// Names a data container class and gives the version its data is written with. Data written with a
+    /// version older than MinVersion is not read back: the container keeps its defaults
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class DataClassAttribute : Attribute
     {
         public string Name { get; private set; }
+        public uint Version { get; private set; }
+        public uint MinVersion { get; private set; }
 
-        public DataClassAttribute(string _name)
+        public DataClassAttribute(string name, uint version = 0, uint minVersion = 0)
         {
-            Name = _name;
+            Name = name;
+            Version = version;
+            MinVersion = minVersion;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace GameLibrary.Serializers.Data.Chain
         }
         protected override Stream GetStreamImpl(MemoryStream stream, bool toSerialize)
         {
-            return new LZ4Stream(stream, toSerialize ? CompressionMode.Compress : CompressionMode.Decompress, false, 1024 * 1024);            
+            return new LZ4Stream(stream, toSerialize ? LZ4StreamMode.Compress : LZ4StreamMode.Decompress, false, 1024 * 1024);            
         }
     }
 }

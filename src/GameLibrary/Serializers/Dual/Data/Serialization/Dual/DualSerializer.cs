@@ -1,3 +1,4 @@
+using GameLibrary.Core.Data.Serialization;
 using GameLibrary.Core.Data.Serialization.Conflict;
 using GameLibrary.Core.Data.Serialization.Implementation;
 using GameLibrary.Core.Data.Serialization.Interfaces;
@@ -630,8 +631,8 @@ namespace GameLibrary.Serializers.Dual.Data.Serialization.Dual
         
         protected override void CustomSetParametersImpl()
         {
-            m_innerSerializerA = CreateDataSerializerWriter((m_backendAddon as DualSerializerBackendAddon).SerializerAName);
-            m_innerSerializerB = CreateDataSerializerWriter((m_backendAddon as DualSerializerBackendAddon).SerializerBName);
+            m_innerSerializerA = CreateDataSerializerWriter((m_backendAddon as DualSerializerBackendAddon).SerializerAName, (CAPA as DualDataSerializerCapa).CapaA);
+            m_innerSerializerB = CreateDataSerializerWriter((m_backendAddon as DualSerializerBackendAddon).SerializerBName, (CAPA as DualDataSerializerCapa).CapaB);
         }
 
         protected override DataContextWriter CreateInstanceImpl(string context)
@@ -642,14 +643,14 @@ namespace GameLibrary.Serializers.Dual.Data.Serialization.Dual
             return new ContextWriter(contextA, contextB);
         }
 
-        private Core.Data.Serialization.DataSerializerWriter CreateDataSerializerWriter(string serializerName)
+        private Core.Data.Serialization.DataSerializerWriter CreateDataSerializerWriter(string serializerName, DataSerializerCapa capa)
         {
             if (!string.IsNullOrEmpty(serializerName))
             {
                 try
                 {
                     Core.Data.Serialization.DataSerializerWriter serializer =
-                        Core.Data.Serialization.DataSerializerFactory.CreateWriter(serializerName, m_parameters, (CAPA as DualDataSerializerCapa).CapaB);
+                        Core.Data.Serialization.DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
                     return serializer;
                 }
                 catch (System.Exception)

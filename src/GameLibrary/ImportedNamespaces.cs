@@ -1,0 +1,4 @@
+// Namespaces that scripts import but take nothing from: declared so that their imports compile.
+namespace GameLibrary.Core.Enums
+{
+}
