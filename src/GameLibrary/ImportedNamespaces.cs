@@ -2,3 +2,7 @@
 namespace GameLibrary.Core.Enums
 {
 }
+
+namespace GameLibrary.Core.SaveGame.Data.Tweaks
+{
+}

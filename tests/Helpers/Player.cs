@@ -48,6 +48,36 @@ namespace Tests.Helpers
             return app;
         }
 
+        /// <summary>
+        /// The shipped app saving through the named serializer, its users with a wallet
+        /// </summary>
+        protected static GameApp StartSavingApp(string _serializer)
+        {
+            var app = StartShippedApp();
+            app.SerializerName = _serializer;
+            app.UserDataClassName = typeof(WalletUser).AssemblyQualifiedName;
+            app.GameManagerClassName = typeof(RecordingGameManager).AssemblyQualifiedName;
+            RunUntilReady(app);
+            return app;
+        }
+
+        /// <summary>
+        /// Quits the player and starts it again on the same saved data
+        /// </summary>
+        protected static void Restart()
+        {
+            Host.Reset();
+        }
+
+        protected static void LoadGame(GameApp _app)
+        {
+            bool? loaded = null;
+            _app.OnGameLoadedEvent.AddListener(_success => loaded = _success);
+            _app.RequestLoadGame();
+            Assert.True(Host.RunUntil(() => loaded != null, 100), "the game did not load");
+            Assert.True(loaded.Value, "the game failed to load");
+        }
+
         protected static void RunUntilReady(GameApp _app)
         {
             Assert.True(Host.RunUntil(() => _app.IsReady, 1000), "the app did not become ready");

@@ -91,5 +91,20 @@ namespace Tests.Helpers
     {
         public override void Initialize(GameApp _theApp) => RecordingAddonConfig.Journal.Add("manager initialize");
         public override void Terminate(GameApp _theApp) => RecordingAddonConfig.Journal.Add("manager terminate");
+        internal override void OnHacked() => RecordingAddonConfig.Journal.Add("manager hacked");
+    }
+
+    /// <summary>
+    /// A user with the game's wallet, as the game's own user class makes it
+    /// </summary>
+    [GameLibrary.Core.Data.Attributes.DataClass("Wallet User")]
+    public sealed class WalletUser : GameLibrary.Core.SaveGame.Data.UserData
+    {
+        protected override void DefaultPostInitWithPropertiesCustom()
+        {
+            base.DefaultPostInitWithPropertiesCustom();
+            if (Wallet == null)
+                Wallet = new DRATAVIO.ECDS2017.SaveGame.Data.ECDS2017Wallet();
+        }
     }
 }

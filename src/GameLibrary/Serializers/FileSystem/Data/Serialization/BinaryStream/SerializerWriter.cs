@@ -24,11 +24,12 @@ namespace GameLibrary.Serializers.FileSystem.Data.Serialization.BinaryStream
 
         public override IEnumerator Close()
         {
-            if (File.Exists(m_fileName))
+            // a context written to a given stream has no file to move into place
+            if (m_fileName != null && File.Exists(m_fileName))
             {
                 File.Replace(TmpFileName, m_fileName, null);
             }
-            else
+            else if (m_fileName != null)
             {
                 File.Move(TmpFileName, m_fileName);
             }
