@@ -6,3 +6,7 @@ namespace GameLibrary.Core.Enums
 namespace GameLibrary.Core.SaveGame.Data.Tweaks
 {
 }
+
+namespace GameLibrary.Core.AssetManager
+{
+}
