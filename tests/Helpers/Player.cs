@@ -84,3 +84,13 @@ namespace Tests.Helpers
         }
     }
 }
+
+namespace Tests.Helpers
+{
+    /// <summary>
+    /// A behaviour that runs the coroutines a test starts
+    /// </summary>
+    public sealed class CoroutineRunner : MonoBehaviour
+    {
+    }
+}
