@@ -140,6 +140,17 @@ namespace UnityEngine
             return coroutine;
         }
 
+        /// <summary>
+        /// A coroutine of the engine's own, owned by no behaviour
+        /// </summary>
+        internal static void StartDetached(IEnumerator _routine)
+        {
+            var coroutine = new Coroutine { m_root = _routine };
+            coroutine.m_stack.Push(_routine);
+            s_running.Add(coroutine);
+            Advance(coroutine);
+        }
+
         internal static void Stop(MonoBehaviour _owner, Func<Coroutine, bool> _which)
         {
             foreach (var coroutine in s_running.Where(c => c.m_owner == (object)_owner && _which(c)).ToList())

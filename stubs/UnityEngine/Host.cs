@@ -21,6 +21,11 @@ namespace UnityEngine
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>
+        /// The scenes of the build, by build index
+        /// </summary>
+        public static readonly List<string> BuildScenes = new List<string>();
+
+        /// <summary>
         /// True once Application.Quit was called; the program doing Unity's part stops running frames
         /// </summary>
         public static bool QuitRequested { get; private set; }
@@ -98,7 +103,30 @@ namespace UnityEngine
             QuitRequested = false;
             Scheduler.Clear();
             Time.Reset();
+            SceneManagement.SceneManager.Reset();
             Resources.UnloadAll();
+        }
+
+        /// <summary>
+        /// An operation whose progress goes up over the next frames; its work is done on the last one
+        /// </summary>
+        internal static AsyncOperation Progress(Action _work, int _frames = 3)
+        {
+            var operation = new AsyncOperation();
+            Scheduler.StartDetached(ProgressOf(operation, _work, _frames));
+            return operation;
+        }
+
+        private static System.Collections.IEnumerator ProgressOf(AsyncOperation _operation, Action _work, int _frames)
+        {
+            for (int i = 1; i < _frames; ++i)
+            {
+                _operation.progress = (float)i / _frames;
+                yield return null;
+            }
+            _work();
+            _operation.progress = 1f;
+            _operation.isDone = true;
         }
 
         internal static void RequestQuit()
