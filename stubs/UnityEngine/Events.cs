@@ -14,6 +14,11 @@ namespace UnityEngine.Events
     {
         private readonly List<Delegate> m_listeners = new List<Delegate>();
 
+        /// <summary>
+        /// The calls set in the editor (a prefab's data): a method of a target object, with its argument
+        /// </summary>
+        internal readonly List<PersistentCall> m_persistentCalls = new List<PersistentCall>();
+
         protected void AddCall(Delegate _call)
         {
             m_listeners.Add(_call);
@@ -29,6 +34,9 @@ namespace UnityEngine.Events
         /// </summary>
         protected List<Delegate> Calls()
         {
+            // the persistent calls run first, as Unity's do
+            foreach (var call in m_persistentCalls.ToArray())
+                call.Invoke();
             return new List<Delegate>(m_listeners);
         }
 
@@ -87,6 +95,22 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction<T0, T1, T2> call in Calls())
                 call(arg0, arg1, arg2);
+        }
+    }
+
+    /// <summary>
+    /// A persistent call: _method of _target, with no parameter or with _argument
+    /// </summary>
+    internal sealed class PersistentCall
+    {
+        internal Object m_target;
+        internal System.Reflection.MethodInfo m_method;
+        internal object m_argument;
+
+        internal void Invoke()
+        {
+            if (m_target)
+                m_method.Invoke(m_target, m_method.GetParameters().Length == 0 ? null : new[] { m_argument });
         }
     }
 }

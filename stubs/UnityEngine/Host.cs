@@ -33,6 +33,7 @@ namespace UnityEngine
         public static void Step(float _deltaTime)
         {
             Time.Advance(_deltaTime);
+            Input.NextFrame();
 
             foreach (var mono in Behaviours())
             {
@@ -99,6 +100,7 @@ namespace UnityEngine
             Scheduler.Clear();
             Time.Reset();
             Resources.UnloadAll();
+            Input.Reset();
         }
 
         internal static void RequestQuit()

@@ -4,6 +4,12 @@
 // "components": [{"type", "enabled", "fields"}], "children": [...]} for a prefab. A field that
 // references another asset is written {"asset": "path under Resources"}. Any other file is a
 // TextAsset (text and bytes).
+// Inside a prefab, a field may reference the prefab's own objects: {"ref": "Child/Grandchild"}
+// ("" is the root) is that GameObject, or its component of the field's type, or the one named by
+// "component": "Full.Type.Name". A UnityEvent field (a Button's "onClick"...) may list persistent
+// calls, run before the listeners when the event is invoked, as Unity's are:
+// [{"target": {"ref": ..., "component": ...} or {"asset": ...}, "method": "Name", "argument": value}]
+// (the method takes no parameter, or one: the argument converted to its type).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,6 +44,11 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
+
+        /// <summary>
+        /// What resolves once the prefab being read is complete: references to its own objects
+        /// </summary>
+        private static List<Action<GameObject>> s_fixups = new List<Action<GameObject>>();
 
         public static Object Load(string path)
         {
@@ -92,7 +103,15 @@ namespace UnityEngine
                     if (extension == ".asset")
                         asset = ReadAsset(json.RootElement);
                     else
-                        asset = ReadPrefab(json.RootElement, null);
+                    {
+                        var fixups = s_fixups;
+                        s_fixups = new List<Action<GameObject>>();
+                        var root = ReadPrefab(json.RootElement, null);
+                        foreach (var fixup in s_fixups)
+                            fixup(root);
+                        s_fixups = fixups;
+                        asset = root;
+                    }
                 }
             }
             else
@@ -141,9 +160,9 @@ namespace UnityEngine
             return go;
         }
 
-        private static Type TypeOf(JsonElement _json)
+        private static Type TypeOf(JsonElement _json, string _property = "type")
         {
-            var name = _json.GetProperty("type").GetString();
+            var name = _json.GetProperty(_property).GetString();
             var type = Host.FindType(name);
             if (type == null)
                 throw new InvalidOperationException("Unknown type in a resource: " + name);
@@ -167,8 +186,61 @@ namespace UnityEngine
                     ?? _target.GetType().GetField(property.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (field == null)
                     throw new InvalidOperationException("No field " + property.Name + " on " + _target.GetType().FullName);
-                field.SetValue(_target, Convert(property.Value, field.FieldType));
+                JsonElement path;
+                if (property.Value.ValueKind == JsonValueKind.Object && property.Value.TryGetProperty("ref", out path))
+                {
+                    var json = property.Value.Clone();
+                    s_fixups.Add(root => field.SetValue(_target, Resolve(root, json, field.FieldType)));
+                }
+                else
+                {
+                    field.SetValue(_target, Convert(property.Value, field.FieldType));
+                }
             }
+        }
+
+        /// <summary>
+        /// A reference inside the prefab: the object at the path, or its component
+        /// </summary>
+        private static Object Resolve(GameObject _root, JsonElement _json, Type _type)
+        {
+            var go = _root;
+            foreach (var name in _json.GetProperty("ref").GetString().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var child = go.transform.m_children.FirstOrDefault(c => c.name == name);
+                if (child == null)
+                    throw new InvalidOperationException("No object " + _json.GetProperty("ref").GetString() + " in prefab " + _root.name);
+                go = child.gameObject;
+            }
+            JsonElement component;
+            if (_json.TryGetProperty("component", out component))
+                return go.GetComponent(TypeOf(_json, "component"));
+            return _type == typeof(GameObject) || _type == typeof(Object) ? (Object)go : go.GetComponent(_type);
+        }
+
+        private static Events.UnityEventBase ReadPersistentCalls(JsonElement _json, Type _type)
+        {
+            var unityEvent = (Events.UnityEventBase)Activator.CreateInstance(_type, true);
+            foreach (var callJson in _json.EnumerateArray())
+            {
+                var json = callJson.Clone();
+                var call = new Events.PersistentCall();
+                unityEvent.m_persistentCalls.Add(call);
+                s_fixups.Add(root =>
+                {
+                    var target = json.GetProperty("target");
+                    call.m_target = target.TryGetProperty("ref", out _) ? Resolve(root, target, typeof(Object)) : Load(target.GetProperty("asset").GetString());
+                    JsonElement argument;
+                    bool hasArgument = json.TryGetProperty("argument", out argument);
+                    var name = json.GetProperty("method").GetString();
+                    call.m_method = Messages.Find(call.m_target.GetType(), name, hasArgument ? 1 : 0);
+                    if (call.m_method == null)
+                        throw new InvalidOperationException("No method " + name + " on " + call.m_target.GetType().FullName);
+                    if (hasArgument)
+                        call.m_argument = Convert(argument, call.m_method.GetParameters()[0].ParameterType);
+                });
+            }
+            return unityEvent;
         }
 
         private static object Convert(JsonElement _value, Type _type)
@@ -183,6 +255,8 @@ namespace UnityEngine
                 return JsonSerializer.Deserialize(_value.GetRawText(), _type);
             if (typeof(Object).IsAssignableFrom(_type))
                 return Load(_value.GetProperty("asset").GetString(), _type);
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(_type))
+                return ReadPersistentCalls(_value, _type);
             if (_type.IsArray)
             {
                 var items = _value.EnumerateArray().Select(v => Convert(v, _type.GetElementType())).ToArray();
@@ -197,7 +271,9 @@ namespace UnityEngine
                     list.Add(Convert(item, _type.GetGenericArguments()[0]));
                 return list;
             }
-            var instance = Activator.CreateInstance(_type, true);
+            // as Unity's serializer, no constructor runs when the class has no parameterless one
+            var instance = _type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(_type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(_type);
             Serializer.InitSerializedFields(instance);
             SetMembers(instance, _value);
             return instance;

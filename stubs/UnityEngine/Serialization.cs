@@ -99,7 +99,16 @@ namespace UnityEngine
                     copy.Add(CopyValue(item, _map, _depth + 1));
                 return copy;
             }
-            if (IsSerializableClass(type) && !typeof(UnityEventBase).IsAssignableFrom(type))
+            var unityEvent = _value as UnityEventBase;
+            if (unityEvent != null)
+            {
+                // a new event with the persistent calls, their targets remapped; listeners stay behind
+                var copy = (UnityEventBase)Activator.CreateInstance(type, true);
+                foreach (var call in unityEvent.m_persistentCalls)
+                    copy.m_persistentCalls.Add(new PersistentCall { m_target = (Object)CopyValue(call.m_target, _map), m_method = call.m_method, m_argument = CopyValue(call.m_argument, _map) });
+                return copy;
+            }
+            if (IsSerializableClass(type))
             {
                 var copy = Activator.CreateInstance(type, true);
                 CopyFields(_value, copy, _map, _depth + 1);

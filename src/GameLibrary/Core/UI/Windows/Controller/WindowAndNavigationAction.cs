@@ -3,7 +3,6 @@
  * WindowAndConfiguration's own value equality, and ToString gives a readable text form. The pair
  * may be null: ToString handles that, but GetHashCode does not.
  */
-using GameLibrary.Core.UI.Windows.Model;
 
 namespace GameLibrary.Core.UI.Windows.Controller
 {
@@ -39,11 +38,11 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
         public override string ToString()
         {
-            // Set and Show print the action and window id only when the pair is set. Back prints
-            // fixed text whether or not a pair exists. ClosePopup with a pair prints like Set. Any
-            // other case, including Set, Show or ClosePopup without a pair, gives the fallback
-            // text.
-            if ((NavigationAction == NavigationAction.Set || NavigationAction == NavigationAction.Show) && WindowAndConfiguration != null)
+            // NavigateTo prints the action and window id only when the pair is set. Back prints
+            // fixed text whether or not a pair exists. ClosePopup with a pair prints like
+            // NavigateTo. Any other case, NavigateTo or ClosePopup without a pair, gives the
+            // fallback text.
+            if (NavigationAction == NavigationAction.NavigateTo && WindowAndConfiguration != null)
             {
                 return string.Format("NavigationAction : {0} : {1}", NavigationAction, WindowAndConfiguration.Window.WindowId);
             }

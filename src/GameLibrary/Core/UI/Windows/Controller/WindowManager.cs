@@ -1294,7 +1294,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
         private void SetWindowVisibility(bool _addingPopup)
         {
-            Window.WindowVisibility visibility = _addingPopup ? Window.WindowVisibility.Partial : Window.WindowVisibility.Full;
+            Window.WindowVisibility visibility = _addingPopup ? Window.WindowVisibility.Background : Window.WindowVisibility.Foreground;
             if(CurrentPopup != null)
             {
                 CurrentPopup.SetVisibility(visibility);

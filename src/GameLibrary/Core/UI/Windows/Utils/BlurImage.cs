@@ -1,5 +1,6 @@
 using System.Collections;
 using GameLibrary.Core.Addons.Interfaces;
+using GameLibrary.Core.App;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Windows.ViewController;
 using GameLibrary.Core.Utils;

@@ -1,7 +1,5 @@
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.App;
-using GameLibrary.Core.Messages;
-using GameLibrary.Core.Overlay.LuaScripting;
 using GameLibrary.OnLine.Time.Addons;
 using UnityEngine;
 using GameLibrary.Core.Utils;

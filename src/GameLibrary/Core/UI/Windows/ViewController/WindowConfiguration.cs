@@ -1,11 +1,7 @@
 using GameLibrary.Core.App;
-using GameLibrary.Core.Messages;
-using GameLibrary.Core.Overlay.LuaScripting;
-using GameLibrary.Core.RemoteConfigs;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.WindowModel;
-using GameLibrary.OnLine.User.Addons;
 using GameLibrary.Core.UI.Localization;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Core.Utils;

@@ -1,5 +1,5 @@
 using System;
-using GameLibrary.Core.UI.Localization.NGettext.Plural;
+using NGettext.Plural;
 
 namespace GameLibrary.Core.UI.Localization.NGettext.PluralCompile
 {

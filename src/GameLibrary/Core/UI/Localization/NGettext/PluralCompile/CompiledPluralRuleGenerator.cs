@@ -1,6 +1,6 @@
 using System.Globalization;
-using GameLibrary.Core.UI.Localization.NGettext.Plural;
-using GameLibrary.Core.UI.Localization.NGettext.Plural.Ast;
+using NGettext.Plural;
+using NGettext.Plural.Ast;
 using GameLibrary.Core.UI.Localization.NGettext.PluralCompile.Compiler;
 
 namespace GameLibrary.Core.UI.Localization.NGettext.PluralCompile

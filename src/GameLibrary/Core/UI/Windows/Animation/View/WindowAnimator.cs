@@ -10,15 +10,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using GameLibrary.Core.UI.Windows.Animation.Model;
-using GameLibrary.Core.UI.Windows.Model;
-using GameLibrary.Core.UI.Windows.Model.WindowTypes;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Core.UI.Windows.ViewController;
 using GameLibrary.Core.UI.Windows.Controller;
 using System.Collections.Generic;
 using System;
 using System.Collections;
-using GameLibrary.Core.UI.Extensions;
 
 namespace GameLibrary.Core.UI.Windows.Animation.View
 {

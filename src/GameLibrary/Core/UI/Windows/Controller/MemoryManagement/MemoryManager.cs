@@ -2,7 +2,6 @@
  * Immutable pair of a window category and a delay, both set only in the constructor. Nothing here
  * reads or interprets them.
  */
-using GameLibrary.Core.UI.Windows.Model;
 using GameLibrary.Core.UI.Windows.ViewController;
 
 namespace GameLibrary.Core.UI.Windows.Controller.MemoryManagement

@@ -1,0 +1,407 @@
+// Stand-in for the Unity engine's UI: RectTransform, Canvas, Camera, Screen, textures, the Animator
+// (a state without a clip ends at once: Play sends the clip's TweenStarted / TweenEnded events to
+// the object), Input driven by the host (keys, touches), the uGUI package (UnityEngine.UI) with
+// pointer events (UnityEngine.EventSystems) and TextMeshPro's text (TMPro).
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public class RectTransform : Transform
+    {
+        public Vector2 anchorMin { get; set; }
+        public Vector2 anchorMax { get; set; } = Vector2.one;
+        public Vector2 anchoredPosition { get; set; }
+        public Vector2 offsetMin { get; set; }
+        public Vector2 offsetMax { get; set; }
+        public Vector2 sizeDelta { get; set; }
+    }
+
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
+    }
+
+    public class Camera : Behaviour
+    {
+        /// <summary>
+        /// The first enabled camera tagged MainCamera
+        /// </summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var camera in Object.FindObjectsOfType<Camera>())
+                {
+                    if (camera.isActiveAndEnabled && camera.CompareTag("MainCamera"))
+                        return camera;
+                }
+                return null;
+            }
+        }
+
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+    }
+
+    public static class Screen
+    {
+        public static int width = 1280;
+        public static int height = 720;
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    /// <summary>
+    /// A blank texture: the stand-in draws nothing
+    /// </summary>
+    public class Texture2D : Texture
+    {
+        public Texture2D(int _width, int _height)
+        {
+            width = _width;
+            height = _height;
+        }
+    }
+
+    public class Sprite : Object
+    {
+    }
+
+    public class Material : Object
+    {
+    }
+
+    public class AnimationClip : Object
+    {
+    }
+
+    /// <summary>
+    /// Plays states by name. The stand-in has no clips: a state played at a non-zero speed ends at
+    /// once, sending the clip's start and end events (TweenStarted, TweenEnded) to the object
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        public float speed { get; set; } = 1f;
+        public string CurrentState { get; private set; }
+
+        public void Play(string stateName)
+        {
+            CurrentState = stateName;
+            if (speed == 0f || !isActiveAndEnabled)
+                return;
+            foreach (var mono in GetComponents<MonoBehaviour>())
+                Messages.Send(mono, "TweenStarted");
+            foreach (var mono in GetComponents<MonoBehaviour>())
+                Messages.Send(mono, "TweenEnded");
+        }
+
+        /// <summary>
+        /// Jumps to a point of the state: no events
+        /// </summary>
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            CurrentState = stateName;
+        }
+
+        /// <summary>
+        /// A looping blend: it never ends
+        /// </summary>
+        public void CrossFade(string stateName, float normalizedTransitionDuration)
+        {
+            CurrentState = stateName;
+        }
+
+        public void Update(float deltaTime)
+        {
+        }
+
+        public void StopPlayback()
+        {
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27,
+        E = 101,
+        R = 114
+    }
+
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    /// <summary>
+    /// Input as the host or a test drives it: PressKey makes GetKeyDown true during the next frame,
+    /// Touches are the fingers on the screen
+    /// </summary>
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+
+        public static readonly List<Touch> Touches = new List<Touch>();
+
+        public static int touchCount
+        {
+            get { return Touches.Count; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return Touches[index];
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_down.Contains(key);
+        }
+
+        public static void PressKey(KeyCode _key)
+        {
+            s_pressed.Add(_key);
+        }
+
+        internal static void NextFrame()
+        {
+            s_down.Clear();
+            s_down.UnionWith(s_pressed);
+            s_pressed.Clear();
+        }
+
+        internal static void Reset()
+        {
+            s_pressed.Clear();
+            s_down.Clear();
+            Touches.Clear();
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface IBeginDragHandler : IEventSystemHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+
+    public class PointerEventData
+    {
+        public Vector2 position { get; set; }
+    }
+
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake()
+        {
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        [SerializeField]
+        private bool m_Interactable = true;
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        /// <summary>
+        /// Interactable, enabled and on an active object: what the pointer can act on
+        /// </summary>
+        public bool IsInteractable()
+        {
+            return m_Interactable && isActiveAndEnabled;
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [System.Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable())
+                onClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [System.Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField]
+        private bool m_IsOn;
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value)
+                    return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsInteractable())
+                isOn = !isOn;
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float value { get; set; }
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class OptionData
+        {
+            public string text { get; set; }
+        }
+
+        public int value { get; set; }
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+
+        public void RefreshShownValue()
+        {
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = "";
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public bool horizontal = true;
+    }
+
+    public class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class Text : Graphic
+    {
+        [SerializeField]
+        private string m_Text = "";
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value; }
+        }
+    }
+}
+
+namespace TMPro
+{
+    public class TMP_Text : UnityEngine.UI.Graphic
+    {
+        [UnityEngine.SerializeField]
+        private string m_text = "";
+
+        public virtual string text
+        {
+            get { return m_text; }
+            set { m_text = value; }
+        }
+    }
+
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
+}
