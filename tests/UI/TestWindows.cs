@@ -35,6 +35,14 @@ namespace Tests.UI
 
     public class TestPopup : PopupWindowViewController
     {
+        public int Shown;
+
+        protected override void OnShow()
+        {
+            base.OnShow();
+            Shown++;
+        }
+
         public void Close()
         {
             ClosePopup();

@@ -9,6 +9,7 @@ using GameLibrary.Core.UI.Localization.NGettext.PluralCompile;
 using GameLibrary.Core.UI.Windows.Animation.Model;
 using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Core.UI.Windows.WindowModel;
 using Tests.Helpers;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -39,7 +40,7 @@ namespace Tests.UI
                 NavigationQueueAction.Discard, null);
         }
 
-        private void StartUI(bool _clearHistoryAtC03 = false)
+        private void StartUI(System.Action<UIBackendAddonConfig> _tweak = null)
         {
             var app = StartShippedApp();
             int index = System.Array.FindIndex(app.AddonConfigs, c => c is UIBackendAddonConfig);
@@ -51,12 +52,14 @@ namespace Tests.UI
                 Data(WindowType.Navigation, C01, 1, _connections: new[] { C02 }),
                 Data(WindowType.Navigation, C02, 2, _connections: new[] { C03, C01 },
                     _animations: new List<GUIAnimation> { new GUIAnimation(GUIAnimationContext.Entry, new AnimationClip(), 1f) }),
-                Data(WindowType.Navigation, C03, 3, _clearHistoryAtC03, new[] { C02 }),
+                Data(WindowType.Navigation, C03, 3, _connections: new[] { C02 }),
                 Data(WindowType.Loading, WindowId.A01_PreLoad),
                 Data(WindowType.Popup, Dialog),
                 Data(WindowType.Popup, WindowId.B07_Configuration, _forbidden: new[] { C02 }),
                 Data(WindowType.Popup, WindowId.B04_ActionPhasePause, _allowed: new[] { WindowId.C06_ActionPhase })
             };
+            if (_tweak != null)
+                _tweak(config);
             app.AddonConfigs[index] = config;
             RunUntilReady(app);
             m_ui = app.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
@@ -112,11 +115,41 @@ namespace Tests.UI
             StartUI();
             Tap("Dialog");
             Assert.Equal(Dialog, Windows.CurrentPopup.WindowId);
-            Assert.False(Windows.CurrentWindow.ViewController.gameObject.activeSelf && Windows.CurrentPopup.ViewController == null);
+            Assert.Equal(Window.WindowVisibility.Background, Windows.CurrentWindow.Visibility);
+            Assert.Equal(1, ((TestPopup)Windows.CurrentPopup.ViewController).Shown);
 
             Tap("Close");
             Assert.Null(Windows.CurrentPopup);
-            Assert.Empty(Windows.PopupStack);
+            Assert.Equal(Window.WindowVisibility.Foreground, Windows.CurrentWindow.Visibility);
+        }
+
+        [Fact]
+        public void Closing_a_covered_popup_reports_that_popup()
+        {
+            StartUI();
+            var reports = new List<WindowId[]>();
+            Windows.OnBackEvent.AddListener((r, from, to) => reports.Add(new[] { from, to }));
+            Windows.NavigateTo(Dialog);
+            Frames();
+            Windows.NavigateTo(WindowId.B07_Configuration);
+            Frames();
+
+            Windows.ClosePopup(Dialog);
+            Frames();
+            Assert.Equal(new[] { Dialog, WindowId.B07_Configuration }, reports.Single());
+            Assert.Equal(WindowId.B07_Configuration, Windows.CurrentPopup.WindowId);
+        }
+
+        [Fact]
+        public void Hidden_windows_unload_after_the_unload_delay()
+        {
+            StartUI(c => c.UnLoadDelay = 2f);
+            var welcome = Windows.CurrentWindow;
+            Windows.NavigateTo(C02);
+            Frames();
+            Assert.NotNull(welcome.ViewController);
+
+            Assert.True(Host.RunUntil(() => welcome.ViewController == null, 90));
         }
 
         [Fact]
@@ -217,7 +250,7 @@ namespace Tests.UI
         [Fact]
         public void A_clearing_window_resets_the_history_and_back_follows_the_levels()
         {
-            StartUI(_clearHistoryAtC03: true);
+            StartUI(c => c.WindowsData[2].ClearHistory = true);
             Windows.NavigateTo(C02);
             Frames();
             Windows.NavigateTo(C03);

@@ -453,7 +453,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
                 m_windowsToUnload.Remove(LoadingWindow);
             }
 
-            if (m_preLoadManagement.Delay == -1)
+            if (m_unLoadManagement.Delay == -1)
             {
                 //Execute all at once
                 for (int i = m_windowsToUnload.Count - 1; i >= 0; i--)
@@ -763,7 +763,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
         private void ClosePopupInternal(PopupWindow _popupWindow)
         {
-            var previous = CurrentPopup.WindowId;
+            var previous = _popupWindow.WindowId;
             if (RemoveFromPopupStack(_popupWindow))
             {
                 _popupWindow.Hide(false, null);

@@ -59,8 +59,6 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
 
         internal override void InitializeComponents()
         {
-            base.InitializeComponents();
-
             if (ViewController != null)
             {
                 (ViewController as PopupWindowViewController).Initialize(this, RenderedEffect);
