@@ -1,6 +1,7 @@
 // The start: does Unity's part and no more. It creates the first scene's GameApp object from the
 // prefab that ships in src/Resources, then runs frames in real time, printing the log, until it is
-// stopped: Ctrl+C, Application.Quit, or the end of --seconds N.
+// stopped: Ctrl+C, Application.Quit, or the end of --seconds N. It plays the player's part too:
+// the commands read on standard input (Player.cs).
 //
 //   dotnet run --project example -- [--seconds N] [--data FOLDER]
 using System;
@@ -40,11 +41,13 @@ namespace Start
             var app = UnityEngine.Object.Instantiate(prefab);
             app.name = prefab.name;
 
+            Player.Listen();
             var clock = Stopwatch.StartNew();
             double last = 0;
             while (!Host.QuitRequested && clock.Elapsed.TotalSeconds < seconds)
             {
                 double now = clock.Elapsed.TotalSeconds;
+                Player.Frame();
                 Host.Step((float)(now - last));
                 last = now;
                 int sleep = (int)((FRAME_SECONDS - (clock.Elapsed.TotalSeconds - now)) * 1000);
