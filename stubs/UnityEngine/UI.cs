@@ -82,8 +82,14 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>
+    /// The stand-in draws nothing: shader values are not kept
+    /// </summary>
     public class Material : Object
     {
+        public void SetFloat(string name, float value)
+        {
+        }
     }
 
     public class AnimationClip : Object
@@ -127,6 +133,17 @@ namespace UnityEngine
         }
 
         public void Update(float deltaTime)
+        {
+        }
+
+        /// <summary>
+        /// Parameters of the state machine: kept, they lead nowhere without clips
+        /// </summary>
+        public void SetTrigger(string name)
+        {
+        }
+
+        public void SetFloat(string name, float value)
         {
         }
 
