@@ -263,6 +263,23 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void Back_past_a_revisited_window_trims_the_history()
+        {
+            StartUI();
+            foreach (var id in new[] { C02, C03, C02 })
+            {
+                Windows.NavigateTo(id);
+                Frames();
+            }
+            Assert.Equal(new[] { C02, C03, C02, C01 }, Windows.WindowHistory);
+
+            Windows.Back();
+            Frames();
+            Assert.Equal(C01, Windows.CurrentWindow.WindowId);
+            Assert.Equal(new[] { C01 }, Windows.WindowHistory);
+        }
+
+        [Fact]
         public void J13_A_proxy_list_fills_from_its_cache_list()
         {
             StartUI();
