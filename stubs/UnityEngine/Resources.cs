@@ -46,7 +46,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
 
         /// <summary>
-        /// What resolves once the prefab being read is complete: references to its own objects
+        /// What resolves once the file being read is complete: references to a prefab's own objects, persistent calls
         /// </summary>
         private static List<Action<GameObject>> s_fixups = new List<Action<GameObject>>();
 
@@ -100,18 +100,15 @@ namespace UnityEngine
             {
                 using (var json = JsonDocument.Parse(File.ReadAllText(file)))
                 {
+                    var fixups = s_fixups;
+                    s_fixups = new List<Action<GameObject>>();
                     if (extension == ".asset")
                         asset = ReadAsset(json.RootElement);
                     else
-                    {
-                        var fixups = s_fixups;
-                        s_fixups = new List<Action<GameObject>>();
-                        var root = ReadPrefab(json.RootElement, null);
-                        foreach (var fixup in s_fixups)
-                            fixup(root);
-                        s_fixups = fixups;
-                        asset = root;
-                    }
+                        asset = ReadPrefab(json.RootElement, null);
+                    foreach (var fixup in s_fixups)
+                        fixup(asset as GameObject);
+                    s_fixups = fixups;
                 }
             }
             else
@@ -186,8 +183,7 @@ namespace UnityEngine
                     ?? _target.GetType().GetField(property.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (field == null)
                     throw new InvalidOperationException("No field " + property.Name + " on " + _target.GetType().FullName);
-                JsonElement path;
-                if (property.Value.ValueKind == JsonValueKind.Object && property.Value.TryGetProperty("ref", out path))
+                if (property.Value.ValueKind == JsonValueKind.Object && property.Value.TryGetProperty("ref", out _))
                 {
                     var json = property.Value.Clone();
                     s_fixups.Add(root => field.SetValue(_target, Resolve(root, json, field.FieldType)));
@@ -212,8 +208,7 @@ namespace UnityEngine
                     throw new InvalidOperationException("No object " + _json.GetProperty("ref").GetString() + " in prefab " + _root.name);
                 go = child.gameObject;
             }
-            JsonElement component;
-            if (_json.TryGetProperty("component", out component))
+            if (_json.TryGetProperty("component", out _))
                 return go.GetComponent(TypeOf(_json, "component"));
             return _type == typeof(GameObject) || _type == typeof(Object) ? (Object)go : go.GetComponent(_type);
         }
