@@ -26,6 +26,13 @@ namespace Tests.UI
             Title.text = TranslationMgr.GetString("STR_TAP_TO_CONTINUE");
         }
 
+        public int Actions;
+
+        public void Act()
+        {
+            Actions++;
+        }
+
         public void Open(WindowId _popup)
         {
             var ui = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;

@@ -233,6 +233,23 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void Actions_are_refused_with_several_touches_or_a_popup_open()
+        {
+            StartUI();
+            var window = (TestWindow)Windows.CurrentWindow.ViewController;
+            Input.Touches.AddRange(new[] { new Touch(), new Touch() });
+            Tap("Action");
+            Input.Touches.RemoveAt(0);
+            Tap("Action");
+            Assert.Equal(1, window.Actions);
+
+            Windows.NavigateTo(Dialog);
+            Frames();
+            Tap("Action");
+            Assert.Equal(1, window.Actions);
+        }
+
+        [Fact]
         public void Navigation_while_busy_is_dropped_or_queued_by_priority()
         {
             StartUI();
