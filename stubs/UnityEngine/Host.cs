@@ -38,6 +38,7 @@ namespace UnityEngine
         public static void Step(float _deltaTime)
         {
             Time.Advance(_deltaTime);
+            Input.NextFrame();
 
             foreach (var mono in Behaviours())
             {
@@ -105,6 +106,7 @@ namespace UnityEngine
             Time.Reset();
             SceneManagement.SceneManager.Reset();
             Resources.UnloadAll();
+            Input.Reset();
         }
 
         /// <summary>
