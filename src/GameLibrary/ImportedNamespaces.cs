@@ -6,3 +6,15 @@ namespace GameLibrary.Core.Enums
 namespace GameLibrary.Core.SaveGame.Data.Tweaks
 {
 }
+
+namespace GameLibrary.Core.PushNotification.Addons
+{
+}
+
+namespace GameLibrary.Core.Utils.Downloads
+{
+}
+
+namespace UnityEngine.Networking
+{
+}

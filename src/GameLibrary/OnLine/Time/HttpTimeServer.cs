@@ -38,7 +38,7 @@ namespace GameLibrary.OnLine.Time
 					if (req.responseHeaders.TryGetValue("DATE", out dateInfo))
 					{
 						DateTime time;
-						if (DateTime.TryParse(TryFixDateTime(dateInfo), out time))
+						if (DateTime.TryParse(TryFixDateTime(dateInfo), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out time))
 						{
 							_callback.Invoke(time);
 						}

@@ -37,6 +37,17 @@ namespace GameLibrary.OnLine.Downloader.Addons
 				DownloaderBackendAddonConfig cfg = AddonConfig as DownloaderBackendAddonConfig;
 				m_downloader = new DownloadManager(_theApp, cfg.CacheType, cfg.WaitDelay, cfg.MaxConcurrentRequests, cfg.UseHostInCache);
 				IsInitialized = true;
+				_theApp.StartCoroutine(LateUpdateEachFrame());
+			}
+		}
+
+		// an addon gets no LateUpdate message: the app's coroutine calls it each frame
+		IEnumerator LateUpdateEachFrame()
+		{
+			while (m_downloader != null)
+			{
+				yield return new WaitForEndOfFrame();
+				LateUpdate();
 			}
 		}
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 
 using GameLibrary.Core.Addons;
+using GameLibrary.Core.Addons.Data;
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.App;
 using GameLibrary.Core.SaveGame.Data;

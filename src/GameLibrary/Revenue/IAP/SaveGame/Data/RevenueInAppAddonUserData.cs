@@ -12,7 +12,7 @@ using UnityEngine.Purchasing;
 
 namespace GameLibrary.Revenue.IAP.SaveGame.Data
 {
-    [DataClass("Revenue InApp USER", 0, 1)]
+    [DataClass("Revenue InApp USER", 1, 0)]
     public sealed class RevenueInAppAddonUserData : AddonUserData
     {
         // Use this to keep a list of non-consumable but repurchasable items
