@@ -97,7 +97,7 @@ namespace SignIn
 
         public override ICreateUserEventData BuildCreateUserEventData() { return new SignInEventData(); }
         public override ILoginEventData BuildLoginEventData() { return new SignInEventData(); }
-        public override ILogoutEventData BuildLogoutEventData() { return new SignInEventData(); }
+        public override ILogoutEventData BuildLogoutEventData() { return new SignInEventData { UserName = m_userId }; }
 
         protected override bool RequestCreateUserAndLoginImpl(ICreateUserEventData _data)
         {
