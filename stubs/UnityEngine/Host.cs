@@ -388,10 +388,8 @@ namespace UnityEngine
         public static string identifier = "com.standin.game";
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
+        /// <summary>The player's platform; a test may play another one</summary>
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 
         public static void Quit()
         {

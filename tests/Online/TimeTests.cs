@@ -4,6 +4,7 @@ using System.Linq;
 using GameLibrary.Core.App;
 using GameLibrary.OnLine.Time.Addons;
 using GameLibrary.OnLine.Time.Addons.Config;
+using GameLibrary.OnLine.Time.SaveGame.Data;
 using Tests.Helpers;
 using UnityEngine;
 using Xunit;
@@ -47,6 +48,21 @@ namespace Tests.Online
             Assert.True(Math.Abs((_expected - _actual).TotalSeconds) < 2, "expected " + _expected.ToString("o") + ", got " + _actual.ToString("o"));
         }
 
+        /// <summary>
+        /// Asks the servers for the time; what the sync gave: from a server, and the time
+        /// </summary>
+        private static KeyValuePair<bool, DateTime> Sync(TimeManagerBackendAddon _addon)
+        {
+            var received = new List<KeyValuePair<bool, DateTime>>();
+            UnityEngine.Events.UnityAction<bool, DateTime> listener = (_fromServer, _time) => received.Add(new KeyValuePair<bool, DateTime>(_fromServer, _time));
+            var config = (TimeManagerBackendAddonConfig)_addon.AddonConfig;
+            config.OnTimeReceivedEvent.AddListener(listener);
+            Assert.True(_addon.RequestServerTime());
+            Assert.True(Frames.RunRealtime(() => received.Count > 0), "the sync did not end");
+            config.OnTimeReceivedEvent.RemoveListener(listener);
+            return received[0];
+        }
+
         [Fact]
         public void TheStartedAppTakesItsTimeFromTheLoopbackNtpServer()
         {
@@ -76,35 +92,24 @@ namespace Tests.Online
             {
                 using (var http = new LoopbackHttp { DateHeader = T2 })
                 {
-                    var config = Config(false, Ntp(), Http(http));
-                    var received = new List<KeyValuePair<bool, DateTime>>();
-                    config.OnTimeReceivedEvent.AddListener((_fromServer, _time) => received.Add(new KeyValuePair<bool, DateTime>(_fromServer, _time)));
-                    var app = CreateApp(config);
+                    var app = CreateApp(Config(false, Ntp(), Http(http)));
                     RunUntilReady(app);
                     var addon = Addon(app);
 
-                    Func<KeyValuePair<bool, DateTime>> sync = () =>
-                    {
-                        received.Clear();
-                        Assert.True(addon.RequestServerTime());
-                        Assert.True(Frames.RunRealtime(() => received.Count > 0), "the sync did not end");
-                        return received[0];
-                    };
-
                     // no NTP server: the HTTP one answers
-                    var answer = sync();
+                    var answer = Sync(addon);
                     Assert.True(answer.Key);
                     AssertClose(T2, answer.Value);
 
                     using (new NtpResponder(T1))
                     {
-                        answer = sync();
+                        answer = Sync(addon);
                         Assert.True(answer.Key);
                         AssertClose(T1, answer.Value);
                     }
 
                     http.Dispose();
-                    answer = sync();
+                    answer = Sync(addon);
                     Assert.False(answer.Key);
                     AssertClose(DateTime.UtcNow, answer.Value);
                     Assert.True(addon.HasReceivedTime);
@@ -115,6 +120,43 @@ namespace Tests.Online
                 Environment.SetEnvironmentVariable("TZ", zone);
                 TimeZoneInfo.ClearCachedData();
             }
+        }
+
+        [Fact]
+        public void PlayedTimeAddsTheServerTimeBetweenSyncsAndNoneBeforeTheFirst()
+        {
+            using (var http = new LoopbackHttp { DateHeader = DateTime.UtcNow })
+            {
+                var app = CreateApp(Resources.Load<GameLibrary.Core.Addons.Config.AddonConfig>("Addons/JsonStream"), Config(false, Http(http)));
+                RunUntilReady(app);
+                app.RequestNewGame();
+                var data = (TimeManagerAddonUserData)app.UserMgr.GetCurrentUser.GetAddonData(TimeManagerBackendAddon.ADDON_TOKEN);
+
+                Sync(Addon(app));
+                Assert.InRange(data.TotalPlayedTime, -2, 2);
+                http.DateHeader = http.DateHeader.Value.AddMinutes(1);
+                Sync(Addon(app));
+                Assert.InRange(data.TotalPlayedTime, 58, 62);
+            }
+        }
+
+        [Fact]
+        public void PausesNestAndAForcedResumeEndsThem()
+        {
+            var app = CreateApp(Config(false, Ntp()));
+            RunUntilReady(app);
+            var addon = Addon(app);
+
+            addon.PauseGame();
+            addon.PauseGame();
+            addon.ResumeGame(false);
+            Assert.Equal(0f, UnityEngine.Time.timeScale);
+            addon.ResumeGame(false);
+            Assert.Equal(1f, UnityEngine.Time.timeScale);
+            addon.PauseGame();
+            addon.PauseGame();
+            addon.ResumeGame(true);
+            Assert.Equal(1f, UnityEngine.Time.timeScale);
         }
 
         [Fact]

@@ -145,6 +145,35 @@ namespace Tests.Revenue
         }
 
         /// <summary>
+        /// On an Apple device the store hands its owned products again: to a user who has them nothing more,
+        /// to a new user the item
+        /// </summary>
+        [Fact]
+        public void RestoringHandsOwnedProductsOnlyToAUserWithoutThem()
+        {
+            StandInStore.AnswerPaid = true;
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            try
+            {
+                var pack = HardPack(ProductType.NonConsumable);
+                var store = StartStore(true, pack);
+                store.BuyProductID(pack);
+                store.RestorePurchases();
+                Assert.Equal("150", Hard());
+
+                GameApp.Instance.RequestNewGame();
+                store.RestorePurchases();
+                Assert.Equal("150", Hard());
+                Assert.Equal(1u, Count(pack));
+                Assert.Equal(new[] { "success hard_100", "success hard_100" }, m_events);
+            }
+            finally
+            {
+                Application.platform = RuntimePlatform.LinuxPlayer;
+            }
+        }
+
+        /// <summary>
         /// A new game opens the offer for its duration; once bought, the store handing it again expires it
         /// </summary>
         [Fact]
