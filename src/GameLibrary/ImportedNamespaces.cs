@@ -10,3 +10,15 @@ namespace GameLibrary.Core.SaveGame.Data.Tweaks
 namespace GameLibrary.Core.AssetManager
 {
 }
+
+namespace GameLibrary.Core.PushNotification.Addons
+{
+}
+
+namespace GameLibrary.Core.Utils.Downloads
+{
+}
+
+namespace UnityEngine.Networking
+{
+}

@@ -14,7 +14,7 @@ using Binary = GameLibrary.Serializers.FileSystem.Data.Serialization.BinaryStrea
 
 namespace Tests.SaveGame
 {
-    [DataClass("Sample", 2, 1)]
+    [DataClass("Sample", 1, 2)]
     public class Sample : DataContainer
     {
         [Data("Count", 0, 7)] public int Count;

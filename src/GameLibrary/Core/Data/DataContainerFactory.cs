@@ -72,7 +72,7 @@ namespace GameLibrary.Core.Data
                 var version = VersionOf(type);
                 _writer.WriteString(CLASS_KEY, type.FullName);
                 _writer.WriteUInt(VERSION_KEY, version);
-                foreach (var member in DataContainer.MembersOf(type))
+                foreach (var member in DataContainer.MembersOf(type).Where(_member => _member.Version <= version))
                     WriteValue(_writer, member.Name, member.Field.FieldType, member.Field.GetValue(_container));
             }
             _writer.EndWrite(_name);

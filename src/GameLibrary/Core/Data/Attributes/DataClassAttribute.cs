@@ -3,8 +3,9 @@ using System;
 namespace GameLibrary.Core.Data.Attributes
 {
     /// <summary>
-    /// Names a data container class and gives the version its data is written with. Data written with a
-    /// version older than MinVersion is not read back: the container keeps its defaults
+    /// Names a data container class and gives the version its data is written with (the last argument:
+    /// a member brought by a later version names it). Data written with a version older than MinVersion
+    /// is not read back: the container keeps its defaults
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public sealed class DataClassAttribute : Attribute
@@ -13,7 +14,7 @@ namespace GameLibrary.Core.Data.Attributes
         public uint Version { get; private set; }
         public uint MinVersion { get; private set; }
 
-        public DataClassAttribute(string name, uint version = 0, uint minVersion = 0)
+        public DataClassAttribute(string name, uint minVersion = 0, uint version = 0)
         {
             Name = name;
             Version = version;
