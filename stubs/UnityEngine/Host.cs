@@ -49,6 +49,7 @@ namespace UnityEngine
                 s_fixedAccumulator -= Time.fixedDeltaTime;
                 SendToAll("FixedUpdate");
                 Scheduler.Resume(Scheduler.Phase.FixedUpdate);
+                Physics.Simulate();
             }
 
             SendToAll("Update");
@@ -97,6 +98,8 @@ namespace UnityEngine
             s_fixedAccumulator = 0f;
             QuitRequested = false;
             Scheduler.Clear();
+            Physics.Reset();
+            SceneManagement.SceneManager.Reset();
             Time.Reset();
             Resources.UnloadAll();
         }

@@ -31,6 +31,11 @@ namespace UnityEngine
         {
             return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";
         }
+
+        public static float Distance(Vector2 a, Vector2 b)
+        {
+            return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y));
+        }
     }
 
     [Serializable]
