@@ -55,6 +55,7 @@ namespace UnityEngine
                 s_fixedAccumulator -= Time.fixedDeltaTime;
                 SendToAll("FixedUpdate");
                 Scheduler.Resume(Scheduler.Phase.FixedUpdate);
+                Physics.Simulate();
             }
 
             SendToAll("Update");
@@ -103,6 +104,8 @@ namespace UnityEngine
             s_fixedAccumulator = 0f;
             QuitRequested = false;
             Scheduler.Clear();
+            Physics.Reset();
+            SceneManagement.SceneManager.Reset();
             Time.Reset();
             SceneManagement.SceneManager.Reset();
             Resources.UnloadAll();

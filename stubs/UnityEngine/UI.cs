@@ -34,6 +34,11 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float[] layerCullDistances = new float[32];
+
         /// <summary>
         /// The first enabled camera tagged MainCamera
         /// </summary>
@@ -85,13 +90,6 @@ namespace UnityEngine
     /// <summary>
     /// The stand-in draws nothing: shader values are not kept
     /// </summary>
-    public class Material : Object
-    {
-        public void SetFloat(string name, float value)
-        {
-        }
-    }
-
     public class AnimationClip : Object
     {
     }
@@ -136,6 +134,8 @@ namespace UnityEngine
         {
         }
 
+        private readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
+
         /// <summary>
         /// Parameters of the state machine: kept, they lead nowhere without clips
         /// </summary>
@@ -143,9 +143,11 @@ namespace UnityEngine
         {
         }
 
-        public void SetFloat(string name, float value)
-        {
-        }
+        public void SetBool(string name, bool value) { m_parameters[name] = value; }
+        public bool GetBool(string name) { object v; return m_parameters.TryGetValue(name, out v) && (bool)v; }
+        public void SetFloat(string name, float value) { m_parameters[name] = value; }
+        public float GetFloat(string name) { object v; return m_parameters.TryGetValue(name, out v) ? (float)v : 0f; }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
 
         public void StopPlayback()
         {
@@ -184,6 +186,7 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 
         public static readonly List<Touch> Touches = new List<Touch>();
 
@@ -202,6 +205,14 @@ namespace UnityEngine
             return s_down.Contains(key);
         }
 
+        /// <summary>
+        /// True on the frame after the one the key went down: a pressed key is released a frame later
+        /// </summary>
+        public static bool GetKeyUp(KeyCode key)
+        {
+            return s_up.Contains(key);
+        }
+
         public static void PressKey(KeyCode _key)
         {
             s_pressed.Add(_key);
@@ -209,6 +220,8 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
+            s_up.Clear();
+            s_up.UnionWith(s_down);
             s_down.Clear();
             s_down.UnionWith(s_pressed);
             s_pressed.Clear();
@@ -218,6 +231,7 @@ namespace UnityEngine
         {
             s_pressed.Clear();
             s_down.Clear();
+            s_up.Clear();
             Touches.Clear();
         }
     }
