@@ -22,3 +22,23 @@ namespace GameLibrary.Core.Utils.Downloads
 namespace UnityEngine.Networking
 {
 }
+
+namespace GameLibrary.Core.Data.Container
+{
+}
+
+namespace GameLibrary.Core.Utils.Analytics
+{
+}
+
+namespace GameLibrary.OnLine.Analytics.Enums
+{
+}
+
+namespace GameLibrary.OnLine.Managers
+{
+}
+
+namespace JetBrains.Annotations
+{
+}

@@ -21,6 +21,7 @@ public class RCC_WheelCollider : MonoBehaviour
 [RequireComponent(typeof(Rigidbody))]
 public class RCC_CarControllerV3 : MonoBehaviour
 {
+    public System.Collections.Generic.List<GameObject> contactSparkeList = new System.Collections.Generic.List<GameObject>();
     public RCC_WheelCollider FrontLeftWheelCollider;
     public RCC_WheelCollider FrontRightWheelCollider;
     public RCC_WheelCollider RearLeftWheelCollider;

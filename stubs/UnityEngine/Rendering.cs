@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 
         public Material()
         {
@@ -24,6 +25,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { m_colors[name] = value; }
         public Color GetColor(string name) { Color c; return m_colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetFloat(string name, float value) { m_floats[name] = value; }
+        public void SetTexture(string name, Texture value) { m_textures[name] = value; }
         public float GetFloat(string name) { float f; return m_floats.TryGetValue(name, out f) ? f : 0f; }
     }
 

@@ -436,3 +436,13 @@ namespace TMPro
     {
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A cube texture (art: a blank placeholder)
+    /// </summary>
+    public class Cubemap : Texture
+    {
+    }
+}

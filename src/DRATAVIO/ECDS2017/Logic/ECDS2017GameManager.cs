@@ -163,7 +163,7 @@ namespace DRATAVIO.ECDS2017.Logic
         private void OnShortOnCurrencyEventHandler(string _currencyName, uint _requiredAmount) {
             // Show "Out of Funds" popup!
             // NOT-ENOUGH-MONEY-TO-BUY
-            var theCurrency = _currencyName == "Hard" ? PriceType.IAP : _currencyName == "Soft" ? PriceType.SOFT_CURRENCY : PriceType.INVALID;
+            var theCurrency = _currencyName == "Hard" ? PriceType.HARD_CURRENCY : _currencyName == "Soft" ? PriceType.SOFT_CURRENCY : PriceType.INVALID;
             if (theCurrency != PriceType.INVALID) {
                 var _theConfig = ScriptableObject.CreateInstance<B14_NotEnoughCurrencyWindowConfiguration>();
                 _theConfig.CurrencyType = theCurrency;

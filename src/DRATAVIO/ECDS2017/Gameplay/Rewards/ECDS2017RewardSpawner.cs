@@ -207,7 +207,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
 
             foreach (var cluster in rewardClusters)
             {
-                if (cluster.Id == ClusterType.FIRST_SPAWN)
+                if (cluster.Id == ClusterType.CLUSTER_INITIAL)
                 {
                     if (_userAddonData.FirstSpawnIsDone == true)
                     {
@@ -221,7 +221,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
 
                 foreach (var group in cluster.Groups)
                 {
-                    if ((cluster.Id != ClusterType.FIRST_SPAWN) && _userAddonData.GetCooldown(GetCooldownKey(cluster.Id, group.Id)) > 0)
+                    if ((cluster.Id != ClusterType.CLUSTER_INITIAL) && _userAddonData.GetCooldown(GetCooldownKey(cluster.Id, group.Id)) > 0)
                     {
                         continue;
                     }
@@ -265,7 +265,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
                     }
 
                     //Add Cooldown to all boxes from the same groupId
-                    if (hasSpawned && (cluster.Id != ClusterType.FIRST_SPAWN))
+                    if (hasSpawned && (cluster.Id != ClusterType.CLUSTER_INITIAL))
                     {
                         _userAddonData.SetCooldown(GetCooldownKey(cluster.Id, group.Id), group.CooldownSeconds);
                     }

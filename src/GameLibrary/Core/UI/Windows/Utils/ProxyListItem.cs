@@ -9,6 +9,15 @@ namespace GameLibrary.Core.UI.Windows.Utils
         public Toggle SelectedToggle;
 
         protected T m_item;
+
+        /// <summary>
+        /// Logs a message of this item
+        /// </summary>
+        protected void _LOG(string _message)
+        {
+            UnityEngine.Debug.Log("[" + GetType().Name + "] " + _message);
+        }
+
         protected ProxySelectableList<T> m_owner;
 
         public bool IsSelected

@@ -124,7 +124,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
                 }
                 else
                 {
-                    m_theTimeAddon.AddonConfig.OnTimeReceivedEvent.AddListener(OnTimeReceivedEventHandler);
+                    ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.AddListener(OnTimeReceivedEventHandler);
                 }
 
                 m_theUserData = Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN) as RewardAddonUserData;
@@ -190,7 +190,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
         {
             if (_isUpdated && Item != null && Item.CanBeClaim)
             {
-                m_theTimeAddon.AddonConfig.OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
+                ((OnLine.Time.Addons.Config.TimeManagerBackendAddonConfig)m_theTimeAddon.AddonConfig).OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
             }
          
             UpdateUIState();
