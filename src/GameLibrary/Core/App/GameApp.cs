@@ -166,21 +166,34 @@ namespace GameLibrary.Core.App
         }
 
         /// <summary>
-        /// A new user, who becomes the current one, is created and saved
+        /// A new user, who becomes the current one, is created, made ready to play (PostLoad) and saved
         /// </summary>
         public void RequestNewGame()
         {
-            if (m_userManager == null)
-                m_userManager = CreateUserManager();
-            m_userManager.AddNewUser(false);
-
-            RequestSaveGame();
-            OnGameNewEvent.Invoke();
+            StartCoroutine(NewGame());
         }
 
         public void RequestLoadGame()
         {
             StartCoroutine(LoadGame());
+        }
+
+        /// <summary>
+        /// A game requested while the app starts is made once the app is ready, so that its listeners,
+        /// which subscribe on OnAppReadyEvent, hear of it
+        /// </summary>
+        private IEnumerator NewGame()
+        {
+            yield return new WaitUntil(() => IsReady);
+
+            if (m_userManager == null)
+                m_userManager = CreateUserManager();
+            m_userManager.AddNewUser(false);
+            m_userManager.GetCurrentUser.PostLoad();
+
+            RequestSaveGame();
+            UnityEngine.Debug.Log("[GameApp] A new game was made");
+            OnGameNewEvent.Invoke();
         }
 
         public void RequestSaveGame(Action<bool> _onSaved = null)
@@ -211,6 +224,8 @@ namespace GameLibrary.Core.App
 
         private IEnumerator LoadGame()
         {
+            yield return new WaitUntil(() => IsReady);
+
             UserManager users = null;
             yield return Read<UserManager>(USERS_CONTEXT, CreateUserManager(), _read => users = _read);
 
@@ -222,6 +237,7 @@ namespace GameLibrary.Core.App
                     m_userManager.GetCurrentUser.PostLoad();
             }
 
+            UnityEngine.Debug.Log(users != null ? "[GameApp] The saved game was loaded" : "[GameApp] The saved game could not be loaded");
             OnGameLoadedEvent.Invoke(users != null);
         }
 
