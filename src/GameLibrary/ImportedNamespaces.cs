@@ -42,3 +42,7 @@ namespace GameLibrary.OnLine.Managers
 namespace JetBrains.Annotations
 {
 }
+
+namespace AOT
+{
+}

@@ -98,10 +98,64 @@ namespace UnityEngine
     /// Plays states by name. The stand-in has no clips: a state played at a non-zero speed ends at
     /// once, sending the clip's start and end events (TweenStarted, TweenEnded) to the object
     /// </summary>
+    /// <summary>
+    /// An animator controller: its states, the one it starts in, and the transitions a trigger takes
+    /// </summary>
+    public class RuntimeAnimatorController : ScriptableObject
+    {
+        [System.Serializable]
+        public class Transition
+        {
+            public string From;
+            public string Trigger;
+            public string To;
+        }
+
+        public string DefaultState;
+        public Transition[] Transitions;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private readonly string m_state;
+
+        internal AnimatorStateInfo(string _state)
+        {
+            m_state = _state;
+        }
+
+        public bool IsName(string name)
+        {
+            return m_state == name;
+        }
+    }
+
     public class Animator : Behaviour
     {
+        public RuntimeAnimatorController runtimeAnimatorController;
+
         public float speed { get; set; } = 1f;
-        public string CurrentState { get; private set; }
+
+        private string m_state;
+
+        public string CurrentState
+        {
+            get { return m_state ?? (runtimeAnimatorController != null ? runtimeAnimatorController.DefaultState : null); }
+            private set { m_state = value; }
+        }
+
+        /// <summary>
+        /// Transitions take no time: the animator is never between two states
+        /// </summary>
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(CurrentState);
+        }
 
         public void Play(string stateName)
         {
@@ -137,10 +191,20 @@ namespace UnityEngine
         private readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
 
         /// <summary>
-        /// Parameters of the state machine: kept, they lead nowhere without clips
+        /// Takes the controller's transition for the trigger out of the current state, if there is one
         /// </summary>
         public void SetTrigger(string name)
         {
+            if (runtimeAnimatorController == null || runtimeAnimatorController.Transitions == null)
+                return;
+            foreach (var transition in runtimeAnimatorController.Transitions)
+            {
+                if (transition.Trigger == name && transition.From == CurrentState)
+                {
+                    Play(transition.To);
+                    return;
+                }
+            }
         }
 
         public void SetBool(string name, bool value) { m_parameters[name] = value; }
@@ -173,6 +237,8 @@ namespace UnityEngine
 
     public struct Touch
     {
+        public float pressure { get; set; }
+        public float maximumPossiblePressure { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
