@@ -39,6 +39,13 @@ namespace PathologicalGames
 		public string poolName;
 		public readonly List<PrefabPool> prefabPools = new List<PrefabPool>();
 
+		void OnDestroy()
+		{
+			SpawnPool registered;
+			if (poolName != null && PoolManager.Pools.TryGetValue(poolName, out registered) && registered == this)
+				PoolManager.Pools.Remove(poolName);
+		}
+
 		public void CreatePrefabPool(PrefabPool _prefabPool)
 		{
 			_prefabPool.m_spawnPool = this;
