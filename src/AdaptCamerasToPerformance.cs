@@ -16,6 +16,9 @@ public class AdaptCamerasToPerformance : MonoBehaviour
             for (int i = 0; i < closeCamerasReference.Length; i++)
             {
                 closeCamerasReference[i].farClipPlane = (float)recomendedSpecs.lowCloseCameraFarClip;
+            }
+            for (int i = 0; i < farCamerasReference.Length; i++)
+            {
                 farCamerasReference[i].nearClipPlane = (float)recomendedSpecs.lowFarCameraNearClip;
             }
 
@@ -30,6 +33,9 @@ public class AdaptCamerasToPerformance : MonoBehaviour
             for (int i = 0; i < closeCamerasReference.Length; i++)
             {
                 closeCamerasReference[i].farClipPlane = (float)recomendedSpecs.highCloseCameraFarClip;
+            }
+            for (int i = 0; i < farCamerasReference.Length; i++)
+            {
                 farCamerasReference[i].nearClipPlane = (float)recomendedSpecs.highFarCameraNearClip;
             }
 

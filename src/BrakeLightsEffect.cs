@@ -16,7 +16,7 @@ public class BrakeLightsEffect : MonoBehaviour
 
     void Update()
     {
-        particleSize = Mathf.Lerp(0, rccController.brakeInput * brakeParticleSize, brakeLightSpeed * Time.deltaTime);
+        particleSize = Mathf.Lerp(particleSize, rccController.brakeInput * brakeParticleSize, brakeLightSpeed * Time.deltaTime);
 
 
         for (int i = 0; i < brakeLights.Length; i++)

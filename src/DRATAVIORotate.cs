@@ -11,7 +11,7 @@ public class DRATAVIORotate : MonoBehaviour
 
    private void Update () 
    {
-      transform.Rotate(new Vector3(transform.localRotation.x, transform.localRotation.y ,speed * Time.unscaledDeltaTime));
+      transform.Rotate(new Vector3(0f, 0f, speed * Time.unscaledDeltaTime));
 
    } 
 }

@@ -1,0 +1,107 @@
+using DRATAVIO.ECDS2017.GarageCameraSystem;
+using Tests.Helpers;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.World
+{
+    /// <summary>
+    /// J34: the garage cameras, the cameras and fog adapted to the device
+    /// </summary>
+    public class CameraTests : PlayerTest
+    {
+        private static Transform Point(string _name, Vector3 _position, Transform _parent = null)
+        {
+            var point = new GameObject(_name).transform;
+            point.SetParent(_parent);
+            point.position = _position;
+            return point;
+        }
+
+        private static GarageCameraManager Garage(Transform _car)
+        {
+            var manager = new GameObject("GarageCameras").AddComponent<GarageCameraManager>();
+            manager.SelectionPosition = Point("Selection", new Vector3(5f, 2f, 5f));
+            manager.cameraParent = Point("CameraParent", new Vector3(5f, 2f, 5f));
+            manager.garageCamera = manager.cameraParent.gameObject.AddComponent<Camera>();
+            manager.garageCameraIdleMovement = manager.cameraParent.gameObject.AddComponent<GarageCameraIdle>();
+            manager.orbitCamera = new GameObject("Orbit").AddComponent<DRATAVIO_OrbitCamera>();
+            manager.orbitCamera.demoObject = _car;
+            var cinematic = new GameObject("Cinematic");
+            cinematic.SetActive(false);
+            manager.animatedPurchaseCamera = cinematic.AddComponent<DratavioCinematicCameraBehaviour>();
+            manager.animatedPurchaseCamera.animationMachine = cinematic.AddComponent<Animator>();
+            manager.animatedPurchaseCamera.target = _car;
+            cinematic.SetActive(true);
+            return manager;
+        }
+
+        [Fact]
+        public void TheGarageOrbitCameraTurnsAroundTheCarWithADragAndKeepsTurningAfterRelease()
+        {
+            var car = Point("Car", Vector3.zero);
+            var garage = Garage(car);
+            Host.Step(0.05f);
+            garage.ChangeToOrbitCamera();
+            Assert.False(garage.garageCameraIdleMovement.enabled);
+            Assert.Equal(garage.orbitCamera.transform, garage.cameraParent.parent);
+
+            Input.Touches.Add(new Touch { deltaPosition = new Vector2(40f, 0f) });
+            Host.RunUntil(() => false, 10, 0.05f);
+            Input.Touches.Clear();
+            float yaw = garage.orbitCamera.transform.eulerAngles.y;
+            Assert.InRange(yaw, 1f, 90f);
+            Assert.Equal(2f, Vector3.Distance(garage.orbitCamera.transform.position, car.position), 3);
+
+            Host.RunUntil(() => false, 10, 0.05f);
+            Assert.True(garage.orbitCamera.transform.eulerAngles.y > yaw);
+
+            garage.ExitOrbitCamera();
+            Assert.True(garage.garageCameraIdleMovement.enabled);
+            Assert.True(Host.RunUntil(() => garage.cameraParent.localPosition.sqrMagnitude == 0f, 2000, 0.05f));
+            Assert.Equal(garage.SelectionPosition.position, garage.cameraParent.position);
+        }
+
+        [Fact]
+        public void ThePurchaseCameraPlaysAndLooksAtTheCarsFrontFromTenUnits()
+        {
+            var car = Point("Car", new Vector3(0f, 0f, 3f));
+            var garage = Garage(car);
+            Host.Step(0.05f);
+            garage.ChangeToAnimatedPurchaseCamera();
+            Assert.True(garage.animatedPurchaseCamera.animationMachine.GetBool("play"));
+
+            Host.RunUntil(() => false, 200, 0.05f);
+            var camera = garage.animatedPurchaseCamera.transform;
+            Assert.Equal(180f, camera.eulerAngles.y, 0);
+            Assert.Equal(13f, camera.position.z, 1);
+        }
+
+        [Fact]
+        public void ALowMemoryDeviceGetsTheLowPresetOnEveryCameraAndTheFog()
+        {
+            SystemInfo.systemMemorySize = 1024;
+            try
+            {
+                var go = new GameObject("Cameras");
+                go.SetActive(false);
+                var adapt = go.AddComponent<AdaptCamerasToPerformance>();
+                adapt.closeCamerasReference = new[] { go.AddComponent<Camera>() };
+                adapt.farCamerasReference = new[] { go.AddComponent<Camera>(), go.AddComponent<Camera>() };
+                adapt.recomendedSpecs.lowFarCameraNearClip = 150;
+                adapt.recomendedSpecs.lowFogDistance = 120;
+                adapt.fogSettginsReference = go.AddComponent<FogSettings>();
+                go.SetActive(true);
+                Host.Step(0.05f);
+
+                Assert.Equal(300f, adapt.closeCamerasReference[0].farClipPlane);
+                Assert.All(adapt.farCamerasReference, c => Assert.Equal(150f, c.nearClipPlane));
+                Assert.Equal(120f, Shader.GetGlobalFloat("_MinDistanceShaderFog"));
+            }
+            finally
+            {
+                SystemInfo.systemMemorySize = 2048;
+            }
+        }
+    }
+}
