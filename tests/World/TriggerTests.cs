@@ -44,10 +44,10 @@ namespace Tests.World
             var car = DrivingCar(20f);
 
             Assert.True(Host.RunUntil(() => car.transform.position.z > 30f, 200, 0.02f));
-            Assert.Equal(1, SceneManager.sceneCount);
-            Assert.Equal("Airport", SceneManager.GetSceneAt(0).name);
+            Assert.Equal(2, SceneManager.sceneCount);
+            Assert.Equal("Airport", SceneManager.GetSceneAt(1).name);
 
-            Assert.True(Host.RunUntil(() => SceneManager.sceneCount == 0, 200, 0.02f));
+            Assert.True(Host.RunUntil(() => SceneManager.sceneCount == 1, 200, 0.02f));
         }
 
         [Fact]
