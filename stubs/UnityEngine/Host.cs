@@ -61,6 +61,7 @@ namespace UnityEngine
             SendToAll("Update");
             Scheduler.Resume(Scheduler.Phase.Update);
             SendToAll("LateUpdate");
+            SendToAll("OnGUI");
             Scheduler.Resume(Scheduler.Phase.EndOfFrame);
 
             ProcessDestroys();

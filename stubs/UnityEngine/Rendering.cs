@@ -205,10 +205,14 @@ namespace UnityEngine
 
     public static class GUI
     {
+        private static readonly List<string> s_clicks = new List<string>();
+
         /// <summary>
-        /// Nobody clicks an IMGUI button here
+        /// The player clicks the IMGUI button of that text: its next Button call answers true
         /// </summary>
-        public static bool Button(Rect position, string text) { return false; }
+        public static void Click(string _text) { s_clicks.Add(_text); }
+
+        public static bool Button(Rect position, string text) { return s_clicks.Remove(text); }
 
         public static void Label(Rect position, string text) { }
     }

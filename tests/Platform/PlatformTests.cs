@@ -56,6 +56,24 @@ namespace Tests.Platform
         }
 
         [Fact]
+        public void TheReplayDemoRecordsStopsPreviewsAndDiscardsByItsButtons()
+        {
+            new GameObject("Demo").AddComponent<ReplayDemo>();
+
+            GUI.Click("Start Recording");
+            Host.Step(0.1f);
+            Assert.True(Binding.IsRecording);
+            GUI.Click("Stop Recording");
+            Host.Step(0.1f);
+            Assert.True(Binding.HaveRecordingAvailable);
+            GUI.Click("Preview");
+            GUI.Click("Discard");
+            Host.Step(0.1f);
+            Assert.False(Binding.HaveRecordingAvailable);
+            Assert.Equal(string.Empty, Binding.LastError);
+        }
+
+        [Fact]
         public void ThePressureOfATouchIsShownAndThePeekWindowShowsAndHides()
         {
             var go = new GameObject("Force Touch");
