@@ -103,9 +103,16 @@ namespace UnityEngine
             return asset;
         }
 
-        private static ScriptableObject ReadAsset(JsonElement _json)
+        private static Object ReadAsset(JsonElement _json)
         {
             var type = TypeOf(_json);
+            if (!typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // an engine asset (a material, a substance)
+                var engineAsset = (Object)Activator.CreateInstance(type);
+                SetFields(engineAsset, _json);
+                return engineAsset;
+            }
             return ScriptableObject.Create(type, so => SetFields(so, _json));
         }
 

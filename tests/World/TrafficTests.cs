@@ -131,5 +131,51 @@ namespace Tests.World
             Host.RunUntil(() => false, 10, 0.05f);
             Assert.False(light.activeSelf);
         }
+
+        [Fact]
+        public void ARespawnedTrafficCarTakesARandomPaintOfItsType()
+        {
+            var paints = new GameObject("Paints").AddComponent<TrafficCarPaintsPool>();
+            paints.suvCarMaterials = new[] { new Material { name = "red" }, new Material { name = "blue" } };
+            var car = TrafficCar();
+            car.SetActive(false);
+            m_input.typeOfVehicle = TrafficCarType.suv;
+            var paint = car.AddComponent<PaintTrafficCar>();
+            paint.carRenderer = new Renderer[] { car.AddComponent<MeshRenderer>() };
+
+            var seen = new HashSet<string>();
+            for (int i = 0; i < 40; ++i)
+            {
+                car.SetActive(true);
+                seen.Add(paint.carRenderer[0].sharedMaterial.name);
+                car.SetActive(false);
+            }
+            Assert.Equal(new[] { "blue", "red" }, seen.OrderBy(n => n));
+        }
+
+        [Fact]
+        public void PedestriansWalkByTheAIAndTheAntiRollBarPushesTheCompressedWheel()
+        {
+            var walker = new GameObject("Pedestrian");
+            var body = walker.AddComponent<Rigidbody>();
+            var animator = walker.AddComponent<Animator>();
+            var ai = walker.AddComponent<TSTrafficAI>();
+            ai.throttle = 0.8f;
+            ai.brake = 0.3f;
+            ai.steering = -0.5f;
+            walker.AddComponent<PedestrianController>();
+            var bar = new GameObject("AntiRoll").AddComponent<TSAntiRollBar>();
+            bar.wheel1 = new GameObject("L").AddComponent<TSSimpleCar_Wheel>();
+            bar.wheel2 = new GameObject("R").AddComponent<TSSimpleCar_Wheel>();
+            bar.wheel1.compression = 0.6f;
+            bar.wheel2.compression = 0.2f;
+            Host.RunUntil(() => false, 3, 0.05f);
+
+            Assert.Equal(0.5f, animator.GetFloat("Speed"), 3);
+            Assert.Equal(-22.5f, animator.GetFloat("Direction"), 3);
+            Assert.Equal(RigidbodyConstraints.FreezeRotation, body.constraints);
+            Assert.Equal(2400f, bar.wheel1.AntiRollBarForce, 1);
+            Assert.Equal(-2400f, bar.wheel2.AntiRollBarForce, 1);
+        }
     }
 }
