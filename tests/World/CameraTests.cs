@@ -78,6 +78,31 @@ namespace Tests.World
         }
 
         [Fact]
+        public void TheChaseCameraRisesWhileAWallHidesTheCarAndComesBackDownOnceClear()
+        {
+            var camera = new GameObject("ChaseCamera");
+            camera.SetActive(false);
+            camera.transform.position = new Vector3(0f, 2f, -6f);
+            var controller = camera.AddComponent<DRATAVIOCameraCollisionController>();
+            controller.rccCamera = camera.AddComponent<RCC_Camera>();
+            controller.keepPositionObject = Point("Keep", new Vector3(0f, 2f, -6f), camera.transform);
+            controller.keepDistanceOrigin = camera.transform;
+            controller.lineCastTarget = Point("Car", Vector3.zero);
+            controller.lineCastMask = ~0;
+            camera.SetActive(true);
+            var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.size = new Vector3(10f, 10f, 1f);
+            wall.transform.position = new Vector3(0f, 0f, -3f);
+
+            Host.RunUntil(() => false, 5, 0.05f);
+            Assert.Equal(0.5f, controller.rccCamera.wantedHeightAdjustment, 3);
+
+            wall.enabled = false;
+            Host.RunUntil(() => false, 10, 0.05f);
+            Assert.Equal(0f, controller.rccCamera.wantedHeightAdjustment);
+        }
+
+        [Fact]
         public void ALowMemoryDeviceGetsTheLowPresetOnEveryCameraAndTheFog()
         {
             SystemInfo.systemMemorySize = 1024;
