@@ -179,6 +179,19 @@ namespace UnityEngine
         public static int systemMemorySize = 2048;
     }
 
+    public static class Handheld
+    {
+        /// <summary>
+        /// How many times the device was asked to vibrate
+        /// </summary>
+        public static int vibrations;
+
+        public static void Vibrate()
+        {
+            ++vibrations;
+        }
+    }
+
     public static class Gizmos
     {
         public static Color color { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the few members of Camera, Animator, Input (touches, keys) and Texture
+// Stand-in for the Unity engine: the few members of Camera, Animator, Input (touches, keys) and Texture (Cubemap)
 // that the scene-side scripts call (to merge with the UI stand-in's versions of these types). Nothing is
 // drawn or animated: a camera keeps its settings, an animator its parameters; a test or the program
 // doing Unity's part sets the touches and keys of the frame.
@@ -7,6 +7,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Texture : Object
+    {
+    }
+
+    public class Cubemap : Texture
     {
     }
 
