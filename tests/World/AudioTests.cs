@@ -92,5 +92,26 @@ namespace Tests.World
             Host.Step(0.1f);
             Assert.Equal(new[] { "offroad" }, music.AudioPlayers.Where(p => p.audiosource.isPlaying).Select(p => p.audiosource.clip.name));
         }
+
+        [Fact]
+        public void TheCarAudioManagerSetsUpPlayingSourcesIn3DOr2DWithTheirHighPassFilter()
+        {
+            var car = new GameObject("Car").AddComponent<DRATAVIO_CarAudioManager>();
+            var engine = car.gameObject.AddComponent<AudioSource>();
+            var wind = car.gameObject.AddComponent<AudioSource>();
+            var clip = new AudioClip();
+            car.ConfigureAudioSource(ref engine, 5f, 50f, 0.8f, clip, true, true, false);
+            car.ConfigureAudioSource(ref wind, 0f, 0f, 0.3f, clip, true, false, false);
+            car.NewHighPassFilter(engine, 800f, 2);
+
+            Assert.True(engine.isPlaying);
+            Assert.Equal(1f, engine.spatialBlend);
+            Assert.Equal(0.8f, engine.volume);
+            Assert.False(wind.isPlaying);
+            Assert.Equal(0f, wind.spatialBlend);
+            var filter = car.GetComponent<AudioHighPassFilter>();
+            Assert.Equal(800f, filter.cutoffFrequency);
+            Assert.Equal(2f, filter.highpassResonanceQ);
+        }
     }
 }

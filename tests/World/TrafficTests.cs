@@ -177,5 +177,22 @@ namespace Tests.World
             Assert.Equal(2400f, bar.wheel1.AntiRollBarForce, 1);
             Assert.Equal(-2400f, bar.wheel2.AntiRollBarForce, 1);
         }
+
+        [Fact]
+        public void ATrafficCarLeavingARoadSectionIsNoLongerCountedOnIt()
+        {
+            var car = TrafficCar();
+            car.layer = LayerMask.NameToLayer("Traffic Cars");
+            var section = new GameObject("Section");
+            var box = section.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(10f, 10f, 10f);
+            var volume = section.AddComponent<TSTrafficVolume>();
+            volume.carsOnThisSection.Add(m_ai);
+            Host.Step(0.05f);
+
+            car.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 20f);
+            Assert.True(Host.RunUntil(() => volume.carsOnThisSection.Count == 0, 50, 0.05f));
+        }
     }
 }
