@@ -1,7 +1,7 @@
 /*
  * Animates a character from traffic-AI output. Start installs two delegates on the TSTrafficAI:
- * one receives steering, brake and throttle, and the other reports the body's world-space z
- * velocity back. Update feeds the stored values to Locomotion every frame.
+ * one receives steering, brake and throttle, and the other reports the body's speed
+ * back. Update feeds the stored values to Locomotion every frame.
  */
 using UnityEngine;
 
@@ -25,7 +25,7 @@ public class PedestrianController : MonoBehaviour
 
     private void UpdateSpeed(out float carSpeed)
     {
-        carSpeed = body.velocity.z;
+        carSpeed = body.velocity.magnitude;
     }
 
     private void OnAIUpdate(float steering, float brake, float throttle, float speed, bool isUpSideDown, Vector3 targetPosition, bool playerDetected = false)

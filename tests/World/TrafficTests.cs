@@ -169,11 +169,13 @@ namespace Tests.World
             bar.wheel2 = new GameObject("R").AddComponent<TSSimpleCar_Wheel>();
             bar.wheel1.compression = 0.6f;
             bar.wheel2.compression = 0.2f;
+            body.velocity = new Vector3(-1.5f, 0f, 0f);
             Host.RunUntil(() => false, 3, 0.05f);
 
             Assert.Equal(0.5f, animator.GetFloat("Speed"), 3);
             Assert.Equal(-22.5f, animator.GetFloat("Direction"), 3);
             Assert.Equal(RigidbodyConstraints.FreezeRotation, body.constraints);
+            Assert.Equal(1.5f, ai.currentSpeed, 3);
             Assert.Equal(2400f, bar.wheel1.AntiRollBarForce, 1);
             Assert.Equal(-2400f, bar.wheel2.AntiRollBarForce, 1);
         }
