@@ -131,5 +131,70 @@ namespace Tests.World
             Host.RunUntil(() => false, 10, 0.05f);
             Assert.False(light.activeSelf);
         }
+
+        [Fact]
+        public void ARespawnedTrafficCarTakesARandomPaintOfItsType()
+        {
+            var paints = new GameObject("Paints").AddComponent<TrafficCarPaintsPool>();
+            paints.suvCarMaterials = new[] { new Material { name = "red" }, new Material { name = "blue" } };
+            var car = TrafficCar();
+            car.SetActive(false);
+            m_input.typeOfVehicle = TrafficCarType.suv;
+            var paint = car.AddComponent<PaintTrafficCar>();
+            paint.carRenderer = new Renderer[] { car.AddComponent<MeshRenderer>() };
+
+            var seen = new HashSet<string>();
+            for (int i = 0; i < 40; ++i)
+            {
+                car.SetActive(true);
+                seen.Add(paint.carRenderer[0].sharedMaterial.name);
+                car.SetActive(false);
+            }
+            Assert.Equal(new[] { "blue", "red" }, seen.OrderBy(n => n));
+        }
+
+        [Fact]
+        public void PedestriansWalkByTheAIAndTheAntiRollBarPushesTheCompressedWheel()
+        {
+            var walker = new GameObject("Pedestrian");
+            var body = walker.AddComponent<Rigidbody>();
+            var animator = walker.AddComponent<Animator>();
+            var ai = walker.AddComponent<TSTrafficAI>();
+            ai.throttle = 0.8f;
+            ai.brake = 0.3f;
+            ai.steering = -0.5f;
+            walker.AddComponent<PedestrianController>();
+            var bar = new GameObject("AntiRoll").AddComponent<TSAntiRollBar>();
+            bar.wheel1 = new GameObject("L").AddComponent<TSSimpleCar_Wheel>();
+            bar.wheel2 = new GameObject("R").AddComponent<TSSimpleCar_Wheel>();
+            bar.wheel1.compression = 0.6f;
+            bar.wheel2.compression = 0.2f;
+            body.velocity = new Vector3(-1.5f, 0f, 0f);
+            Host.RunUntil(() => false, 3, 0.05f);
+
+            Assert.Equal(0.5f, animator.GetFloat("Speed"), 3);
+            Assert.Equal(-22.5f, animator.GetFloat("Direction"), 3);
+            Assert.Equal(RigidbodyConstraints.FreezeRotation, body.constraints);
+            Assert.Equal(1.5f, ai.currentSpeed, 3);
+            Assert.Equal(2400f, bar.wheel1.AntiRollBarForce, 1);
+            Assert.Equal(-2400f, bar.wheel2.AntiRollBarForce, 1);
+        }
+
+        [Fact]
+        public void ATrafficCarLeavingARoadSectionIsNoLongerCountedOnIt()
+        {
+            var car = TrafficCar();
+            car.layer = LayerMask.NameToLayer("Traffic Cars");
+            var section = new GameObject("Section");
+            var box = section.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(10f, 10f, 10f);
+            var volume = section.AddComponent<TSTrafficVolume>();
+            volume.carsOnThisSection.Add(m_ai);
+            Host.Step(0.05f);
+
+            car.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 20f);
+            Assert.True(Host.RunUntil(() => volume.carsOnThisSection.Count == 0, 50, 0.05f));
+        }
     }
 }
