@@ -46,3 +46,11 @@ namespace JetBrains.Annotations
 namespace AOT
 {
 }
+
+namespace GameLibrary.Core.UI.Data
+{
+}
+
+namespace GameLibrary.Core.UI.Configuration
+{
+}

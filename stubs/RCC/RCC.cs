@@ -73,6 +73,9 @@ public class RCC_CarControllerV3 : MonoBehaviour
 public class RCC_Camera : MonoBehaviour
 {
     public RCC_CarControllerV3 playerCar;
+    public Transform _playerCar;
+    public Camera cam;
+    public Camera camFixed;
     public float wantedHeightAdjustment;
 }
 

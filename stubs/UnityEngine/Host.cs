@@ -454,6 +454,13 @@ namespace UnityEngine
             Console.Out.WriteLine("Error: " + message);
         }
 
+        /// <summary>
+        /// Nothing is drawn
+        /// </summary>
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+        {
+        }
+
         public static void LogException(Exception exception)
         {
             Console.Out.WriteLine("Exception: " + exception);

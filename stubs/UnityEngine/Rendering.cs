@@ -127,6 +127,24 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
+        private Particle[] m_particles = new Particle[0];
+
+        /// <summary>
+        /// The particles alive, as last set: nothing is simulated
+        /// </summary>
+        public int GetParticles(Particle[] particles)
+        {
+            int count = System.Math.Min(particles.Length, m_particles.Length);
+            System.Array.Copy(m_particles, particles, count);
+            return count;
+        }
+
+        public void SetParticles(Particle[] particles, int size)
+        {
+            m_particles = new Particle[size];
+            System.Array.Copy(particles, m_particles, size);
+        }
+
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }
