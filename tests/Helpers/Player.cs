@@ -58,6 +58,9 @@ namespace Tests.Helpers
             app.UserDataClassName = typeof(WalletUser).AssemblyQualifiedName;
             app.GameManagerClassName = typeof(RecordingGameManager).AssemblyQualifiedName;
             RunUntilReady(app);
+            // games are made once the tweaks are loaded, as the game's manager does
+            var tweaks = app.GetAddon<GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon>(GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon.ADDON_TOKEN);
+            Assert.True(Frames.RunRealtime(() => tweaks.Data != null), "the tweaks did not load");
             return app;
         }
 

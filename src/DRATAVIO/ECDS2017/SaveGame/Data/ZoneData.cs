@@ -17,6 +17,7 @@ namespace DRATAVIO.ECDS2017.SaveGame.Data
         /// <summary>
         /// The zone type.
         /// </summary>
+        [Data("Zone Type", 0u, ZoneType.INVALID)]
         public ZoneType ZoneType;
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons.Data
 
                 if(m_tweaksData != null)
                 {
-                    return m_tweaksData.Time2SoftCurrencyConversion(Reward.RequiredSoftCurrency2Unlock, (int)m_pendindTime.TotalSeconds, Reward.RequiredTime2UnlockInSeconds);
+                    return m_tweaksData.Time2SoftCurrencyConversion(Reward.RequiredSoftCurrency2Unlock, Reward.RequiredTime2UnlockInSeconds, (int)m_pendindTime.TotalSeconds);
                 }
 
                 return Reward.RequiredSoftCurrency2Unlock;
@@ -81,7 +81,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons.Data
 
                 if (m_tweaksData != null)
                 {
-                    return m_tweaksData.Time2HardCurrencyConversion(Reward.RequiredHardCurrency2Unlock, (int)m_pendindTime.TotalSeconds, Reward.RequiredTime2UnlockInSeconds);
+                    return m_tweaksData.Time2HardCurrencyConversion(Reward.RequiredHardCurrency2Unlock, Reward.RequiredTime2UnlockInSeconds, (int)m_pendindTime.TotalSeconds);
                 }
 
                 return Reward.RequiredHardCurrency2Unlock;
