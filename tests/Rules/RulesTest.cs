@@ -75,7 +75,7 @@ namespace Tests.Rules
                 return info;
             }).ToArray();
             Loader.CarColors = ScriptableObject.CreateInstance<AvailableCarColors>();
-            Loader.CarColors.Colors = Enum.GetValues(typeof(CarColorType)).Cast<CarColorType>().Skip(1).Select(_color =>
+            Loader.CarColors.Colors = Enum.GetValues(typeof(CarColorType)).Cast<CarColorType>().Where(_color => _color != CarColorType.INVALID).Select(_color =>
             {
                 var color = ScriptableObject.CreateInstance<CarColor>();
                 color.Id = _color;
