@@ -12,7 +12,6 @@ using GameLibrary.Revenue.IAP.Addons.Data;
 using GameLibrary.Core.UI.Windows.Database;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -136,8 +135,7 @@ namespace Tests.Rules
             ads.OnIncentivizedAdNothing2ShowEvent.Invoke("rewarded");
             Assert.Equal(WindowId.DialogPopup, PopupShown());
 
-            var audio = new GameObject("Audio").AddComponent<ManagerAudio>();
-            audio.masterAudioMixer = new AudioMixer();
+            var audio = ManagerAudio.Instance;
             float volume;
             ads.OnVideoAdAudioMuteRequestEvent.Invoke(true, "video");
             Assert.True(audio.masterAudioMixer.GetFloat("Vol_MUSIC", out volume) && volume == -100f);

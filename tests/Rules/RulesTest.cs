@@ -65,6 +65,8 @@ namespace Tests.Rules
             ui.WindowsData = new List<WindowData> { UITests.Data(WindowType.Navigation, WindowId.C01_WelcomeScreen, 1), UITests.Data(WindowType.Loading, WindowId.A01_PreLoad) };
             foreach (var popup in new[] { WindowId.DialogPopup, WindowId.B14_NotEnoughCurrency, WindowId.B16_PurchaseSuccess, WindowId.B17_PurchaseFail, WindowId.B01_Rewards })
                 ui.WindowsData.Add(UITests.Data(WindowType.Popup, popup));
+            // the scene's audio manager, which ads mute
+            new GameObject("Audio").AddComponent<DRATAVIO.ECDS2017.Audio.ManagerAudio.ManagerAudio>().masterAudioMixer = new UnityEngine.Audio.AudioMixer();
             Loader = new GameObject("UserLoader").AddComponent<UserLoader>();
             Loader.Cars = ScriptableObject.CreateInstance<AvailableCars>();
             Loader.Cars.Cars = Enum.GetValues(typeof(CarType)).Cast<CarType>().Skip(1).Select(_car =>

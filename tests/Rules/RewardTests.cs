@@ -1,0 +1,166 @@
+using System.Linq;
+using DRATAVIO.ECDS2017.Analytics;
+using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.Gameplay.Rewards.Implementation;
+using DRATAVIO.ECDS2017.SaveGame.Data;
+using GameLibrary.Gameplay.Rewards.Addons;
+using GameLibrary.Gameplay.Rewards.Addons.Data;
+using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
+using GameLibrary.Gameplay.Rewards.SaveGame.Data;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Rules
+{
+    /// <summary>
+    /// Boxes placed in the world, picked up, unlocked on the online time and claimed; gachas (J23-J25)
+    /// </summary>
+    public class RewardTests : RulesTest
+    {
+        private RewardAddonUserData Rewards { get { return (RewardAddonUserData)App.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN); } }
+        private RewardBackendAddon Addon { get { return App.GetAddon<RewardBackendAddon>(RewardBackendAddon.ADDON_TOKEN); } }
+
+        /// <summary>
+        /// What the box holds of the currency, times two when doubled
+        /// </summary>
+        private static int Holds<T>(RewardItem _box, bool _double = false) where T : RewardItemFixQuantity
+        {
+            return ((RewardItemMisteryBox)_box).Rewards.OfType<T>().Sum(_item => (int)_item.Quantity) * (_double ? 2 : 1);
+        }
+
+        /// <summary>
+        /// Picks up the box at the first spawn point in [_from, _to) and starts unlocking it
+        /// </summary>
+        private RewardUnlocker PickUpAndUnlock(int _from, int _to)
+        {
+            int point = Rewards.WorldSpawnPointsWithRewards.First(_point => _point >= _from && _point < _to);
+            var box = Rewards.GetWorldRewardForSpawnPoint(point);
+            Assert.True(Addon.AddReward2InventoryFromWorld(point, box));
+            Assert.True(Addon.Start2UnlockFromInventory(box));
+            return Rewards.RewardUnlockerSlots.First(_unlocker => _unlocker != null && _unlocker.Reward == box);
+        }
+
+        [Fact]
+        public void BoxesAppearByClusterAndCooldownAndArePickedUpIntoTheInventoryWhileItHasRoom()
+        {
+            StartGame();
+            // the first cluster once, then two boxes in each city group, which then cools down
+            var world = Rewards.WorldSpawnPointsWithRewards;
+            Assert.Equal(new[] { 2, 2, 2 }, new[] { world.Count(_p => _p < 10), world.Count(_p => _p >= 10 && _p < 20), world.Count(_p => _p >= 20) });
+            Assert.True(Rewards.FirstSpawnIsDone);
+            Assert.InRange(Rewards.GetCooldown("CLUSTER_001/GROUP_002"), 590, 600);
+            Assert.InRange(Rewards.GetCooldown("CLUSTER_001/GROUP_003"), 1790, 1800);
+            Assert.All(world.Select(Rewards.GetWorldRewardForSpawnPoint), _box => Assert.Equal(3, ((RewardItemMisteryBox)_box).Quantity));
+
+            var picked = world.Take(5).Select(_point => Addon.AddReward2InventoryFromWorld(_point, Rewards.GetWorldRewardForSpawnPoint(_point))).ToList();
+            Assert.Equal(new[] { true, true, true, true, false }, picked);
+            Assert.Equal(4, Rewards.PendingRewardCount);
+            // nothing comes back while the groups cool down, nor from the first cluster
+            Assert.Equal(2, Rewards.WorldSpawnPointsWithRewards.Length);
+
+            App.RequestSaveGame();
+            Restart();
+            StartGame();
+            Assert.Equal(4, Rewards.PendingRewardCount);
+            Assert.Equal(2, Rewards.WorldSpawnPointsWithRewards.Length);
+        }
+
+        [Fact]
+        public void ABoxUnlocksOnTheOnlineTimeAndIsClaimedDoubledAfterAVideo()
+        {
+            StartGame();
+            SyncTime();
+            var unlocker = PickUpAndUnlock(0, 10);
+            Assert.Equal(120, Tweaks.GetTimerForBoxAndCycle(BoxFreeRoamType.BOX_000, 1));
+
+            SyncTime(119);
+            Assert.False(unlocker.CanBeClaim);
+            Assert.False(Rewards.ClaimRewardFromUnlocker(unlocker));
+            SyncTime(2);
+            Assert.True(unlocker.CanBeClaim);
+
+            Assert.True(unlocker.WatchVideo(true));
+            Host.RunUntil(() => false, 3);
+            Assert.True(unlocker.ShouldGiveDoubleQuantity);
+            int soft = Amount("Soft"), hard = Amount("Hard"), points = Amount(ECDS2017Wallet.UPGRADE_POINT_POWER_CURRENCY_TOKEN) + Amount(ECDS2017Wallet.UPGRADE_POINT_HANDLING_CURRENCY_TOKEN) + Amount(ECDS2017Wallet.UPGRADE_POINT_BRAKE_CURRENCY_TOKEN);
+            int soft2 = Holds<RewardItemSoftCurrency>(unlocker.Reward, true), hard2 = Holds<RewardItemHardCurrency>(unlocker.Reward, true), points2 = Holds<RewardItemUpgradePoint>(unlocker.Reward, true);
+            Assert.True(Rewards.ClaimRewardFromUnlocker(unlocker));
+            Assert.Equal(new[] { soft + soft2, hard + hard2, points + points2 }, new[] { Amount("Soft"), Amount("Hard"), Amount(ECDS2017Wallet.UPGRADE_POINT_POWER_CURRENCY_TOKEN) + Amount(ECDS2017Wallet.UPGRADE_POINT_HANDLING_CURRENCY_TOKEN) + Amount(ECDS2017Wallet.UPGRADE_POINT_BRAKE_CURRENCY_TOKEN) });
+            Assert.Equal(2, points2);
+            Assert.DoesNotContain(unlocker, Rewards.RewardUnlockerSlots);
+        }
+
+        /// <summary>
+        /// The Hard price to open now follows the time left, a video takes its skip off the timer
+        /// </summary>
+        [Fact]
+        public void ABoxOpensNowForHardPricedOnTheTimeLeftOrAVideoSkipsPartOfIt()
+        {
+            StartGame();
+            SyncTime();
+            var unlocker = PickUpAndUnlock(20, 30);
+            int timer = unlocker.Reward.RequiredTime2UnlockInSeconds;
+            Assert.Equal(Tweaks.GetTimerForBoxAndCycle((BoxFreeRoamType)unlocker.Reward.AnalyticsId, 1), timer);
+            Assert.True(timer > 1800);
+            SyncTime(timer - 1800);
+            Assert.Equal(5u, unlocker.RequiredHardCurrency2Unlock);
+
+            Assert.True(unlocker.WatchVideo(false));
+            Host.RunUntil(() => false, 3);
+            Assert.Equal(1500, (int)unlocker.RealPendingTime.TotalSeconds);
+            SyncTime(1499);
+            Assert.False(unlocker.CanBeClaim);
+            Assert.Equal(1u, unlocker.RequiredHardCurrency2Unlock);
+
+            Assert.True(unlocker.PayWithHardCurrency());
+            Assert.Equal(49, Amount("Hard"));
+            Assert.True(Rewards.ClaimRewardFromUnlocker(unlocker));
+        }
+
+        [Fact]
+        public void AGachaIsBoughtWithHardAndClaimedThenANewOneIsOffered()
+        {
+            StartGame();
+            var gacha = Rewards.GachaInventory.Single();
+            Assert.Equal((int)BoxGachaType.PREMIUM_REGULAR, gacha.UserIdData);
+            Assert.True(gacha.CanBeClaim && gacha.CanUseHardCurrency);
+            Assert.Equal(50u, gacha.RequiredHardCurrency2Unlock);
+
+            var fire = new GameObject("Buy").AddComponent<PurchaseGachaFireAnalytics>();
+            fire.Currency = PriceType.HARD_CURRENCY;
+            fire.CurrencyAmount = fire.gameObject.AddComponent<TextMeshProUGUI>();
+            fire.CurrencyAmount.text = "50";
+            fire.Reward = (RewardItemMisteryBox)gacha.Reward;
+            var log = Log(fire.OnClick);
+            Assert.Contains("[Amplitude] gacha_bought", log);
+
+            // as the rewards window buys it
+            int soft = Amount("Soft") + Holds<RewardItemSoftCurrency>(gacha.Reward), hard = Holds<RewardItemHardCurrency>(gacha.Reward);
+            Assert.Equal(3, ((RewardItemMisteryBox)gacha.Reward).Quantity);
+            Assert.True(Wallet.SpendOfCurrency("Hard", gacha.RequiredHardCurrency2Unlock));
+            Assert.True(Rewards.ClaimGachaFromUnlocker(gacha));
+            Assert.Equal(new[] { soft, hard }, new[] { Amount("Soft"), Amount("Hard") });
+            Assert.NotSame(gacha, Rewards.GachaInventory.Single());
+        }
+
+        /// <summary>
+        /// The gacha's first tier gives Soft seven times in ten (the stand-in's Random takes no seed and
+        /// the game sets none: bounds far outside chance)
+        /// </summary>
+        [Fact]
+        public void GachaContentsFollowTheirOdds()
+        {
+            StartGame();
+            int softFirst = 0;
+            for (int i = 0; i < 400; ++i)
+            {
+                var gacha = Rewards.GachaInventory.Single();
+                if (((RewardItemMisteryBox)gacha.Reward).Rewards[0] is RewardItemSoftCurrency)
+                    softFirst++;
+                Assert.True(Rewards.ClaimGachaFromUnlocker(gacha));
+            }
+            Assert.InRange(softFirst, 230, 330);
+        }
+    }
+}
