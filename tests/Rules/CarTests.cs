@@ -70,6 +70,7 @@ namespace Tests.Rules
             Assert.Equal(new[] { 800, 0 }, new[] { Amount("Soft"), Amount(ECDS2017Wallet.UPGRADE_POINT_POWER_CURRENCY_TOKEN) });
             Assert.Equal(105, car.CurrentRank);
             Assert.Contains("[Amplitude] car_upgraded", log);
+            Assert.Contains("sc_price=200, upgrade_point_type=power, upgrade_point_quantity=1", log);
 
             // the car driven takes the levels' settings
             var body = new GameObject("SC01");

@@ -58,11 +58,16 @@ namespace Tests.Rules
             Assert.Equal(4, Rewards.PendingRewardCount);
             // nothing comes back while the groups cool down, nor from the first cluster
             Assert.Equal(2, Rewards.WorldSpawnPointsWithRewards.Length);
+            // three boxes unlock at a time
+            SyncTime();
+            Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(0, 4).Select(_slot => Addon.Start2UnlockFromInventory(_slot)));
+            Assert.Equal(1, Rewards.PendingRewardCount);
 
             App.RequestSaveGame();
             Restart();
             StartGame();
-            Assert.Equal(4, Rewards.PendingRewardCount);
+            Assert.Equal(1, Rewards.PendingRewardCount);
+            Assert.Equal(3, Rewards.RewardUnlockerSlots.Count(_unlocker => _unlocker != null));
             Assert.Equal(2, Rewards.WorldSpawnPointsWithRewards.Length);
         }
 

@@ -32,17 +32,17 @@ namespace DRATAVIO.ECDS2017.Analytics.Data
       {
         switch (_Req.RequirementType)
         {
-          case CarUpgradeParameterType.NEEDED_BRAKE_LEVEL_AT:
+          case CarUpgradeParameterType.NEED_BRAKE_UPGRADE_POINT:
             this.m_upgradePointType = "brake";
             this.m_upgradePointQuantity = _Req.Quantity;
             break;
 
-          case CarUpgradeParameterType.NEEDED_CONTROL_LEVEL_AT:
+          case CarUpgradeParameterType.NEED_CONTROL_UPGRADE_POINT:
             this.m_upgradePointType = "control";
             this.m_upgradePointQuantity = _Req.Quantity;
             break;
 
-          case CarUpgradeParameterType.NEEDED_POWER_LEVEL_AT:
+          case CarUpgradeParameterType.NEED_POWER_UPGRADE_POINT:
             this.m_upgradePointType = "power";
             this.m_upgradePointQuantity = _Req.Quantity;
             break;
