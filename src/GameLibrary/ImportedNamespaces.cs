@@ -42,3 +42,75 @@ namespace GameLibrary.OnLine.Managers
 namespace JetBrains.Annotations
 {
 }
+
+namespace GameLibrary.Core.UI.Config
+{
+}
+
+namespace GameLibrary.Core.UI.Input.Config
+{
+}
+
+namespace GameLibrary.Core.UI.Addons.Data
+{
+}
+
+namespace GameLibrary.Core.UI.Input.Data
+{
+}
+
+namespace GameLibrary.Revenue.IAP.Data
+{
+}
+
+namespace GameLibrary.OnLine.Time.DataType
+{
+}
+
+namespace GameLibrary.Core.Debug.Debug
+{
+}
+
+namespace GameLibrary.Core.Events
+{
+}
+
+namespace GameLibrary.Core.Game
+{
+}
+
+namespace GameLibrary.Core.Utils.Timer
+{
+}
+
+namespace GameLibrary.Core.UI.Utils
+{
+}
+
+namespace GameLibrary.Core.UI.Windows.WindowProcessing
+{
+}
+
+namespace GameLibrary.OnLine.Time.DataType.DateTime
+{
+}
+
+namespace GameLibrary.Core.UI.Addons.Data.Interfaces
+{
+}
+
+namespace GameLibrary.Core.UI.Utils.Providers
+{
+}
+
+namespace GameLibrary.Core.Game.Requests
+{
+}
+
+namespace GameLibrary.Core.UI.Utils.Providers.TargetProvider
+{
+}
+
+namespace DRATAVIO.ECDS2017.SaveGame.Config
+{
+}

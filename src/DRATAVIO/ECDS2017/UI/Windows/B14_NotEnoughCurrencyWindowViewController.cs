@@ -5,7 +5,6 @@ using DRATAVIO.ECDS2017.Gameplay.Revenue;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.Store;
 using GameLibrary.Core.App;
-using GameLibrary.Core.Core.Runtime;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Addons.Data;
 using GameLibrary.Core.UI.Addons.Data.Interfaces;
