@@ -81,6 +81,10 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
             B14_NotEnoughCurrencyWindowConfiguration _cfg = (B14_NotEnoughCurrencyWindowConfiguration)Configuration;
 
+            CurrencyPopupWindowConfiguration _config = ScriptableObject.CreateInstance<CurrencyPopupWindowConfiguration>();
+            _config.ShowHard = _cfg.CurrencyType == PriceType.HARD_CURRENCY;
+            GoStoreButton.WindowConfiguration = _config;
+
             switch (_cfg.CurrencyType)
             {
                 case PriceType.SOFT_CURRENCY:
@@ -90,11 +94,6 @@ namespace DRATAVIO.ECDS2017.UI.Windows
                     CreateSoftItem(_pack.Pack2);
                     break;
                 case PriceType.HARD_CURRENCY:
-                    CurrencyPopupWindowConfiguration _config = ScriptableObject.CreateInstance<CurrencyPopupWindowConfiguration>();
-                    _config.ShowHard = true;
-
-                    GoStoreButton.WindowConfiguration = _config;
-
                     RecommendedHardCurrencyPack _pack2 = m_tweaksData.GetRecommendedHardCurrencyPack(_cfg.RequiredAmount);
 
                     CreateHardItem(_pack2.Pack1);

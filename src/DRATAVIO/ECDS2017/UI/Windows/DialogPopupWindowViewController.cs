@@ -118,8 +118,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             this.TitleRedLabel.gameObject.SetActive(castConfig.IsTitleRed);
             this.SubTitleLabel.gameObject.SetActive(!castConfig.IsSubTitleRed);
             this.SubTitleRedLabel.gameObject.SetActive(castConfig.IsSubTitleRed);
-            this.MessageLabel.gameObject.SetActive(castConfig.IsMessageRed);
-            this.MessageRedLabel.gameObject.SetActive(!castConfig.IsMessageRed);
+            this.MessageLabel.gameObject.SetActive(!castConfig.IsMessageRed);
+            this.MessageRedLabel.gameObject.SetActive(castConfig.IsMessageRed);
 
             //switch options GO between the variants
             if (castConfig is DialogPopupVariant1WindowViewConfiguration)

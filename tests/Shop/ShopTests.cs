@@ -1,0 +1,82 @@
+using System.Linq;
+using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.UI.Components;
+using DRATAVIO.ECDS2017.UI.Windows;
+using GameLibrary.Core.UI.Windows.Database;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace Tests.Shop
+{
+    public sealed class ShopTests : ScreenTest
+    {
+        private void OpenShop(bool _hard)
+        {
+            var config = ScriptableObject.CreateInstance<CurrencyPopupWindowConfiguration>();
+            config.ShowHard = _hard;
+            Open(WindowId.B09_CurrencyShop, config);
+            Assert.Equal(WindowId.B09_CurrencyShop, Popup);
+        }
+
+        [Fact]
+        public void J27_A_shop_product_fails_unpaid_and_is_granted_paid()
+        {
+            StartGame();
+            uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            OpenShop(true);
+            Tap("Hard001");
+            Assert.Equal(WindowId.B17_PurchaseFail, Popup);
+            Assert.Equal(hard.ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            Tap("Ok");
+
+            StandInStore.AnswerPaid = true;
+            try
+            {
+                OpenShop(true);
+                Tap("Hard001");
+            }
+            finally
+            {
+                StandInStore.AnswerPaid = false;
+            }
+            Assert.Equal(WindowId.B16_PurchaseSuccess, Popup);
+            Assert.Equal((hard + 550).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            // the success popup shows the pack without its purchase button
+            var pack = Object.FindObjectsOfType<PurchasePackItem>().Single();
+            Assert.False(pack.PurchaseButton.activeSelf);
+        }
+
+        [Fact]
+        public void J28_A_shortfall_recommends_packs_and_leads_to_the_store_tab()
+        {
+            StartGame();
+            // a coin shortfall: two recommended packs, the store opens on the coin tab
+            Assert.False(Wallet.HasOfCurrencyAtLeast("Soft", 500000, true));
+            Frames();
+            Assert.Equal(WindowId.B14_NotEnoughCurrency, Popup);
+            Assert.Equal(2, Object.FindObjectsOfType<PurchasePackItem>().Count(p => p.isActiveAndEnabled));
+            Tap("GoStoreButton");
+            Assert.Equal(WindowId.B09_CurrencyShop, Popup);
+            Assert.True(View<B09_CurrencyShopWindowViewController>().SoftParentGO.activeSelf);
+            Assert.False(View<B09_CurrencyShopWindowViewController>().GoldParentGO.activeSelf);
+
+            // a coin pack bought with gold: granted when gold suffices, else the gold shortfall and its tab
+            Wallet.EarnOfCurrency("Hard", 10);
+            uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            uint soft = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Soft"));
+            Tap("Soft000");
+            Assert.Equal(WindowId.B16_PurchaseSuccess, Popup);
+            Assert.Equal((hard - 10).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            Assert.Equal((soft + 1000).ToString(), Wallet.GetDisplayQuantityOfCurrency("Soft"));
+            Tap("Ok");
+
+            Wallet.SpendOfCurrency("Hard", hard - 10);
+            Tap("Soft000");
+            Assert.Equal(WindowId.B14_NotEnoughCurrency, Popup);
+            Tap("GoStoreButton");
+            Assert.Equal(WindowId.B09_CurrencyShop, Popup);
+            Assert.True(View<B09_CurrencyShopWindowViewController>().GoldParentGO.activeSelf);
+        }
+    }
+}
