@@ -32,9 +32,10 @@ namespace Tests.Shop
             get { return m_app.UserMgr.GetCurrentUser.Wallet; }
         }
 
-        protected void StartGame()
+        protected void StartGame(params GameLibrary.Core.Addons.Config.AddonConfig[] _more)
         {
             m_app = StartShippedApp();
+            m_app.AddonConfigs = m_app.AddonConfigs.Concat(_more).ToArray();
             // the garage (a test window) under the popups
             int index = System.Array.FindIndex(m_app.AddonConfigs, c => c is UIBackendAddonConfig);
             var config = Object.Instantiate((UIBackendAddonConfig)m_app.AddonConfigs[index]);

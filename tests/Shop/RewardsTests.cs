@@ -1,0 +1,58 @@
+using System.Linq;
+using DRATAVIO.ECDS2017.Gameplay.Common;
+using DRATAVIO.ECDS2017.Gameplay.Rewards;
+using DRATAVIO.ECDS2017.UI.Windows;
+using DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards;
+using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Gameplay.Rewards.Addons;
+using GameLibrary.Gameplay.Rewards.Addons.Config;
+using GameLibrary.Gameplay.Rewards.SaveGame.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Shop
+{
+    public sealed class RewardsTests : ScreenTest
+    {
+        /// <summary>
+        /// The game with the rewards addon (not yet in the shipped start) and the car data the reward cards show
+        /// </summary>
+        private RewardAddonUserData StartRewards()
+        {
+            var config = ScriptableObject.CreateInstance<RewardBackendAddonConfig>();
+            config.SpawnManager = ScriptableObject.CreateInstance<ECDS2017RewardSpawner>();
+            var card = Resources.Load<GameObject>("UI/Rewards/RewardCarItem").GetComponent<RewardCarItemProxy>();
+            card.AvailableCarClasses = ScriptableObject.CreateInstance<AvailableCarClasses>();
+            StartGame(config);
+            return (RewardAddonUserData)m_app.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
+        }
+
+        private B01_RewardsWindowViewController OpenRewards()
+        {
+            Open(WindowId.B01_Rewards);
+            Assert.Equal(WindowId.B01_Rewards, Popup);
+            var view = View<B01_RewardsWindowViewController>();
+            view.RewardOpenerProxy.AvailableCars = ScriptableObject.CreateInstance<AvailableCars>();
+            return view;
+        }
+
+        [Fact]
+        public void J25_A_gacha_bought_in_B01_is_opened_and_claimed()
+        {
+            var rewards = StartRewards();
+            var gacha = rewards.GachaInventory.First();
+            Wallet.EarnOfCurrency("Hard", gacha.RequiredHardCurrency2Unlock);
+            uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            var view = OpenRewards();
+            Assert.Equal(gacha.RequiredHardCurrency2Unlock.ToString(), view.GachaPriceLabel.text);
+
+            Tap("GachaPurchaseButton");
+            Assert.Equal((hard - gacha.RequiredHardCurrency2Unlock).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            Assert.True(view.RewardOpenerProxy.gameObject.activeSelf);
+            Tap("TapToOpenGO");
+            Tap("Continue");
+            Assert.False(view.RewardOpenerProxy.gameObject.activeSelf);
+            Assert.DoesNotContain(gacha, rewards.GachaInventory);
+        }
+    }
+}
