@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Rewards;
@@ -6,6 +7,8 @@ using DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards;
 using GameLibrary.Core.UI.Windows.Database;
 using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Config;
+using GameLibrary.Gameplay.Rewards.Addons.Data;
+using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
 using UnityEngine;
 using Xunit;
@@ -53,6 +56,40 @@ namespace Tests.Shop
             Tap("Continue");
             Assert.False(view.RewardOpenerProxy.gameObject.activeSelf);
             Assert.DoesNotContain(gacha, rewards.GachaInventory);
+        }
+
+        [Fact]
+        public void J24_A_collected_box_is_unlocked_paid_with_gold_and_claimed()
+        {
+            var rewards = StartRewards();
+            var box = new RewardItemMisteryBox
+            {
+                UnLockedWith = RewardItem.UnlockType.TIME | RewardItem.UnlockType.HARD_CURRENCY,
+                RequiredTime2UnlockInSeconds = 600,
+                Rewards = new List<RewardItem> { new RewardItemSoftCurrency { Quantity = 100 } }
+            };
+            Assert.True(rewards.AddWorldRewardForSpawnPoint(1, box));
+            Assert.True(rewards.AddReward2InventoryFromWorld(1, box));
+            Wallet.EarnOfCurrency("Hard", 100);
+            uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            uint soft = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Soft"));
+            var view = OpenRewards();
+
+            Tap("Unlock");
+            var unlocker = rewards.RewardUnlockerSlots.Single(u => u != null);
+            Assert.Same(box, unlocker.Reward);
+            Assert.False(unlocker.CanBeClaim);
+            uint price = unlocker.RequiredHardCurrency2Unlock;
+            Tap("PayHardCurrencyButton");
+            Assert.True(unlocker.CanBeClaim);
+            Assert.Equal((hard - price).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
+
+            Tap("ClaimReadyButton");
+            Tap("TapToOpenGO");
+            Tap("Continue");
+            Assert.False(view.RewardOpenerProxy.gameObject.activeSelf);
+            Assert.Equal((soft + 100).ToString(), Wallet.GetDisplayQuantityOfCurrency("Soft"));
+            Assert.All(rewards.RewardUnlockerSlots, u => Assert.Null(u));
         }
     }
 }
