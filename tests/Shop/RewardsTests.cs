@@ -68,8 +68,8 @@ namespace Tests.Shop
                 RequiredTime2UnlockInSeconds = 600,
                 Rewards = new List<RewardItem> { new RewardItemSoftCurrency { Quantity = 100 } }
             };
-            Assert.True(rewards.AddWorldRewardForSpawnPoint(1, box));
-            Assert.True(rewards.AddReward2InventoryFromWorld(1, box));
+            Assert.True(rewards.AddWorldRewardForSpawnPoint(999, box));
+            Assert.True(rewards.AddReward2InventoryFromWorld(999, box));
             Wallet.EarnOfCurrency("Hard", 100);
             uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
             uint soft = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Soft"));
