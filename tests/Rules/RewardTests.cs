@@ -4,6 +4,7 @@ using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Rewards.Implementation;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using GameLibrary.Gameplay.Rewards.Addons;
+using GameLibrary.Gameplay.Rewards.Addons.Config;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
@@ -157,15 +158,16 @@ namespace Tests.Rules
         public void GachaContentsFollowTheirOdds()
         {
             StartGame();
+            var spawner = App.AddonConfigs.OfType<RewardBackendAddonConfig>().Single().SpawnManager;
             int softFirst = 0;
-            for (int i = 0; i < 400; ++i)
+            for (int i = 0; i < 1000; ++i)
             {
-                var gacha = Rewards.GachaInventory.Single();
-                if (((RewardItemMisteryBox)gacha.Reward).Rewards[0] is RewardItemSoftCurrency)
+                var offered = new RewardAddonUserData();
+                spawner.CheckAndCreateGacha(offered, System.DateTime.UtcNow);
+                if (((RewardItemMisteryBox)offered.GachaInventory.Single().Reward).Rewards[0] is RewardItemSoftCurrency)
                     softFirst++;
-                Assert.True(Rewards.ClaimGachaFromUnlocker(gacha));
             }
-            Assert.InRange(softFirst, 230, 330);
+            Assert.InRange(softFirst, 600, 800);
         }
     }
 }
