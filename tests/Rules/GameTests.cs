@@ -86,8 +86,13 @@ namespace Tests.Rules
                 Assert.NotNull(Tweaks.GetCarUnlockRequirement(car));
                 Assert.NotEqual(ItemType.INVALID, Tweaks.GetBlueprintFromCarId(car));
                 Assert.NotEqual(CarClassType.INVALID, Tweaks.GetCarClassFromCarId(car));
+                // entry L is level L's setting (0..1 for the car's upgrader) and the cost of the next level
                 foreach (var stat in new[] { UpgradeType.POWER, UpgradeType.HANDLING, UpgradeType.BRAKE })
-                    Assert.NotNull(Tweaks.GetUpgradeRequisitesForStatAndLevel(car, stat, Tweaks.GetMaxCarStat(car, stat)));
+                {
+                    int max = Tweaks.GetMaxCarStat(car, stat);
+                    Assert.Equal(1f, stat == UpgradeType.POWER ? Tweaks.GetPowerFactor(car, max) : stat == UpgradeType.BRAKE ? Tweaks.GetBrakeFactor(car, max) : Tweaks.GetHandlingFactor(car, max));
+                    Assert.All(Enumerable.Range(0, max), _level => Assert.NotEmpty(Tweaks.GetUpgradeRequisitesForStatAndLevel(car, stat, _level).Requirements));
+                }
             }
             var groups = Tweaks.RewardClusters.SelectMany(_cluster => _cluster.Groups).ToList();
             Assert.Equal(groups.Sum(_group => _group.SpawnPoints.Count), groups.SelectMany(_group => _group.SpawnPoints).Distinct().Count());
