@@ -42,3 +42,27 @@ namespace GameLibrary.OnLine.Managers
 namespace JetBrains.Annotations
 {
 }
+
+namespace DRATAVIO.ECDS2017.Gameplay.SubstancesTweaks
+{
+}
+
+namespace UltimateNFS.Car.Behaviour
+{
+}
+
+namespace GameLibrary.IO.Files.Formats.Slots
+{
+}
+
+namespace DRATAVIO.ECDS2017.Utilities
+{
+}
+
+namespace DRATAVIO.ECDS2017.UI.Components
+{
+}
+
+namespace GameLibrary.Core.UI.Components
+{
+}

@@ -47,6 +47,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     public float speed;
     public int groundedWheels;
+    public bool repairNow;
 
     void Awake()
     {
@@ -74,6 +75,13 @@ public class RCC_Camera : MonoBehaviour
 {
     public RCC_CarControllerV3 playerCar;
     public float wantedHeightAdjustment;
+    public Transform _playerCar;
+    public int cameraMode;
+
+    public void ChangeCamera()
+    {
+        cameraMode = (cameraMode + 1) % 4;
+    }
 }
 
 public class RCC_Demo : MonoBehaviour

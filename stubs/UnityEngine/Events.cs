@@ -32,11 +32,11 @@ namespace UnityEngine.Events
         /// <summary>
         /// The listeners as they are when the event is invoked: those added meanwhile wait for the next one
         /// </summary>
-        protected List<Delegate> Calls()
+        protected List<Delegate> Calls(object _arg0 = null)
         {
             // the persistent calls run first, as Unity's do
             foreach (var call in m_persistentCalls.ToArray())
-                call.Invoke();
+                call.Invoke(_arg0);
             return new List<Delegate>(m_listeners);
         }
 
@@ -67,7 +67,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in Calls())
+            foreach (UnityAction<T0> call in Calls(arg0))
                 call(arg0);
         }
     }
@@ -106,11 +106,12 @@ namespace UnityEngine.Events
         internal Object m_target;
         internal System.Reflection.MethodInfo m_method;
         internal object m_argument;
+        internal bool m_dynamic;
 
-        internal void Invoke()
+        internal void Invoke(object _arg0)
         {
             if (m_target)
-                m_method.Invoke(m_target, m_method.GetParameters().Length == 0 ? null : new[] { m_argument });
+                m_method.Invoke(m_target, m_method.GetParameters().Length == 0 ? null : new[] { m_dynamic ? _arg0 : m_argument });
         }
     }
 }

@@ -3,13 +3,14 @@
 // plain JSON: {"type": full class name, "fields": {...}} for an asset, {"name", "active",
 // "components": [{"type", "enabled", "fields"}], "children": [...]} for a prefab. A field that
 // references another asset is written {"asset": "path under Resources"}. Any other file is a
-// TextAsset (text and bytes).
+// TextAsset (text and bytes), but a ".mat" file: a blank Material.
 // Inside a prefab, a field may reference the prefab's own objects: {"ref": "Child/Grandchild"}
 // ("" is the root) is that GameObject, or its component of the field's type, or the one named by
-// "component": "Full.Type.Name". A UnityEvent field (a Button's "onClick"...) may list persistent
+// "component": "Full.Type.Name" (in an array too). A UnityEvent field (a Button's "onClick"...) may list persistent
 // calls, run before the listeners when the event is invoked, as Unity's are:
-// [{"target": {"ref": ..., "component": ...} or {"asset": ...}, "method": "Name", "argument": value}]
-// (the method takes no parameter, or one: the argument converted to its type).
+// [{"target": {"ref": ..., "component": ...} or {"asset": ..., "component": ...}, "method": "Name", "argument": value}]
+// (the method takes no parameter, or one: the argument converted to its type, or with "dynamic": true
+// the value the event is invoked with).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -111,6 +112,10 @@ namespace UnityEngine
                     s_fixups = fixups;
                 }
             }
+            else if (extension == ".mat")
+            {
+                asset = new Material();
+            }
             else
             {
                 asset = new TextAsset(File.ReadAllBytes(file));
@@ -188,6 +193,20 @@ namespace UnityEngine
                     var json = property.Value.Clone();
                     s_fixups.Add(root => field.SetValue(_target, Resolve(root, json, field.FieldType)));
                 }
+                else if (field.FieldType.IsArray && property.Value.EnumerateArray().Any(v => v.ValueKind == JsonValueKind.Object && v.TryGetProperty("ref", out _)))
+                {
+                    // an array of the prefab's own objects
+                    var json = property.Value.Clone();
+                    var type = field.FieldType.GetElementType();
+                    s_fixups.Add(root =>
+                    {
+                        var array = Array.CreateInstance(type, json.GetArrayLength());
+                        int i = 0;
+                        foreach (var item in json.EnumerateArray())
+                            array.SetValue(Resolve(root, item, type), i++);
+                        field.SetValue(_target, array);
+                    });
+                }
                 else
                 {
                     field.SetValue(_target, Convert(property.Value, field.FieldType));
@@ -224,14 +243,16 @@ namespace UnityEngine
                 s_fixups.Add(root =>
                 {
                     var target = json.GetProperty("target");
-                    call.m_target = target.TryGetProperty("ref", out _) ? Resolve(root, target, typeof(Object)) : Load(target.GetProperty("asset").GetString());
+                    call.m_target = target.TryGetProperty("ref", out _) ? Resolve(root, target, typeof(Object))
+                        : Load(target.GetProperty("asset").GetString(), target.TryGetProperty("component", out _) ? TypeOf(target, "component") : typeof(Object));
                     JsonElement argument;
-                    bool hasArgument = json.TryGetProperty("argument", out argument);
+                    call.m_dynamic = json.TryGetProperty("dynamic", out argument);
+                    bool hasArgument = json.TryGetProperty("argument", out argument) || call.m_dynamic;
                     var name = json.GetProperty("method").GetString();
                     call.m_method = Messages.Find(call.m_target.GetType(), name, hasArgument ? 1 : 0);
                     if (call.m_method == null)
                         throw new InvalidOperationException("No method " + name + " on " + call.m_target.GetType().FullName);
-                    if (hasArgument)
+                    if (hasArgument && !call.m_dynamic)
                         call.m_argument = Convert(argument, call.m_method.GetParameters()[0].ParameterType);
                 });
             }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement. Scenes are loaded and unloaded by name or
-// build index without content (no scene is written): a single load destroys the objects not kept with
+// build index; a scene's content is the prefab Resources "Scenes/<name>" if one ships, else none: a single load destroys the objects not kept with
 // DontDestroyOnLoad; an asynchronous load or unload reports progress and ends over the next frames.
 // The build's scene names come from Host.BuildScenes; a scene not named there is "Scene<index>".
 using System.Collections.Generic;
@@ -50,6 +50,7 @@ namespace UnityEngine.SceneManagement
                 Object.DestroyImmediate(go);
             s_loaded.Clear();
             s_loaded.Add(SceneOf(sceneBuildIndex));
+            AddContent(s_loaded[0]);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -65,12 +66,26 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
-            return Host.Progress(() => s_loaded.RemoveAll(_scene => _scene.name == sceneName));
+            return Host.Progress(() => Unload(sceneName));
         }
 
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
         {
-            return Host.Progress(() => s_loaded.RemoveAll(_scene => _scene.buildIndex == sceneBuildIndex));
+            return Host.Progress(() => Unload(SceneOf(sceneBuildIndex).name));
+        }
+
+        private static void Unload(string _name)
+        {
+            s_loaded.RemoveAll(_scene => _scene.name == _name);
+            foreach (var go in Host.SceneObjects().Where(_go => _go.transform.parent == null && _go.name == _name))
+                Object.Destroy(go);
+        }
+
+        private static void AddContent(Scene _scene)
+        {
+            var content = Resources.Load<GameObject>("Scenes/" + _scene.name);
+            if (content != null)
+                Object.Instantiate(content).name = _scene.name;
         }
 
         private static AsyncOperation LoadSceneAsync(Scene _scene, LoadSceneMode _mode)
@@ -80,7 +95,10 @@ namespace UnityEngine.SceneManagement
                 if (_mode == LoadSceneMode.Single)
                     LoadScene(_scene.buildIndex);
                 else
+                {
                     s_loaded.Add(_scene);
+                    AddContent(_scene);
+                }
             });
         }
 

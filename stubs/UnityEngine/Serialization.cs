@@ -105,7 +105,7 @@ namespace UnityEngine
                 // a new event with the persistent calls, their targets remapped; listeners stay behind
                 var copy = (UnityEventBase)Activator.CreateInstance(type, true);
                 foreach (var call in unityEvent.m_persistentCalls)
-                    copy.m_persistentCalls.Add(new PersistentCall { m_target = (Object)CopyValue(call.m_target, _map), m_method = call.m_method, m_argument = CopyValue(call.m_argument, _map) });
+                    copy.m_persistentCalls.Add(new PersistentCall { m_target = (Object)CopyValue(call.m_target, _map), m_method = call.m_method, m_argument = CopyValue(call.m_argument, _map), m_dynamic = call.m_dynamic });
                 return copy;
             }
             if (IsSerializableClass(type))

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameLibrary.Core.Addons.Config;
 using GameLibrary.Core.App;
 using UnityEngine;
@@ -54,6 +55,9 @@ namespace Tests.Helpers
         protected static GameApp StartSavingApp(string _serializer)
         {
             var app = StartShippedApp();
+            // the game's screens want the game's user: these users see none
+            foreach (var ui in app.AddonConfigs.OfType<GameLibrary.Core.UI.Addons.Config.UIBackendAddonConfig>())
+                ui.InitialWindow = GameLibrary.Core.UI.Windows.Database.WindowId.None;
             app.SerializerName = _serializer;
             app.UserDataClassName = typeof(WalletUser).AssemblyQualifiedName;
             app.GameManagerClassName = typeof(RecordingGameManager).AssemblyQualifiedName;

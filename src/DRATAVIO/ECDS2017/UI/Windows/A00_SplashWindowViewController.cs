@@ -138,9 +138,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
 		private void OnUserLoaderReadyEventHandler()
 		{
-			// With NextWindow left as INVALID_WINDOW_ID, nothing navigates and the loading overlay
+			// With NextWindow left as None, nothing navigates and the loading overlay
 			// from OnPreShow stays up.
-			if (this.NextWindow != WindowId.INVALID_WINDOW_ID)
+			if (this.NextWindow != WindowId.None)
 			{
 				var app = Singleton<GameApp>.Instance;
 

@@ -239,7 +239,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 					return TranslationMgr.GetString("STR_CLASS_LIGHTWEIGHT");
 				if(_req is TotalOwnedSportCarCountRequirement)
 					return TranslationMgr.GetString("STR_CLASS_SPORT");
-				if(_req is TotalOwnedLightWeightCarCountRequirement)
+				if(_req is TotalOwnedElectricCarCountRequirement)
 					return TranslationMgr.GetString("STR_CLASS_ELECTRIC");
 				if(_req is TotalOwnedHyperCarCountRequirement)
 					return TranslationMgr.GetString("STR_CLASS_HYPERCAR");

@@ -61,7 +61,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B38_InGameZoneLocked
 			if (_req is TotalOwnedSportCarCountRequirement) {
 				return TranslationMgr.GetString ("STR_CLASS_SPORT");
 			}
-			if (_req is TotalOwnedLightWeightCarCountRequirement) {
+			if (_req is TotalOwnedElectricCarCountRequirement) {
 				return TranslationMgr.GetString ("STR_CLASS_ELECTRIC");
 			}
 			if (_req is TotalOwnedHyperCarCountRequirement) {

@@ -9,6 +9,7 @@ using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data;
+using CarUpgrade = DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.CarUpgrade;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 
 namespace DRATAVIO.ECDS2017.UI.Windows.Components.C02_Garage {

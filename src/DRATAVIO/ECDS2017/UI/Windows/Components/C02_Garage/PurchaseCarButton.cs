@@ -9,6 +9,7 @@ using TMPro;
 
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Tweaks.Data;
+using CarUnlock = DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.CarUnlock;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 
 namespace DRATAVIO.ECDS2017.UI.Windows.Components.C02_Garage {

@@ -59,7 +59,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
         {
             StatIcon.text           = GetStatIcon();
             CurrentLevelLabel.text  = GetValue();
-            IsFullFilledGO.SetActive(m_requirement.IsFullFilled(m_theWallet, m_carData));
+            IsFullFilledGO.SetActive(m_requirement.IsFullFilled(m_theWallet, m_carData, false));
         }
 
         #region Private Methods

@@ -245,7 +245,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                 ParentNoMaxLevel.SetActive(true);
                 ParentMaxLevel.SetActive(false);
 
-                m_upgradeData = m_tweaksData.GetUpgradeRequisitesForStatAndLevel(m_currentCarData.CarType, UpgradeType, _current_level);
+                m_upgradeData = m_tweaksData.GetUpgradeRequisitesForStatAndLevel(m_currentCarData.CarType, UpgradeType, _current_level + 1);
                 int _lockCounter = 0;
                 bool _is_upgradeable = true;
                 int _requireCounter = 0;
@@ -256,7 +256,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                         || requirement.RequirementType == CarUpgradeParameterType.NEEDED_CONTROL_LEVEL_AT
                         || requirement.RequirementType == CarUpgradeParameterType.NEEDED_POWER_LEVEL_AT)
                     {
-                        if (!requirement.IsFullFilled(m_theWallet, m_currentCarData))
+                        if (!requirement.IsFullFilled(m_theWallet, m_currentCarData, false))
                         {
                             _is_upgradeable = false;
                         }
@@ -264,7 +264,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                         GameObject _go = null;
                         if (_lockCounter == 0)
                         {
-                            if (ChildLocks.Length > 1 && ChildLocks[0] != null)
+                            if (ChildLocks.Length > 0 && ChildLocks[0] != null)
                             {
                                 _go = ChildLocks[0];
                             }
@@ -276,7 +276,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                         }
                         else if (_lockCounter == 1)
                         {
-                            if (ChildLocks.Length > 2 && ChildLocks[1] != null)
+                            if (ChildLocks.Length > 1 && ChildLocks[1] != null)
                             {
                                 _go = ChildLocks[1];
                             }
@@ -348,7 +348,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                 ParentLock.SetActive(!_is_upgradeable);
 
                 LockByStat1PlaceHolder.SetActive(_lockCounter > 0);
-                LockByStat1PlaceHolder.SetActive(_lockCounter > 0);
+                LockByStat2PlaceHolder.SetActive(_lockCounter > 1);
                 LockBySeparator.SetActive(_lockCounter > 0);
                 LockByEmptyStatsLabel.gameObject.SetActive(_lockCounter == 0);
 
