@@ -46,7 +46,7 @@ namespace Tests.Screens
         protected void BootToGarage()
         {
             m_app = StartShippedApp();
-            Assert.True(Host.RunUntil(() => m_app.IsReady && Windows.CurrentWindow != null && Current == WindowId.C01_WelcomeScreen && !Windows.IsLoadingWindowShown, 300), "no welcome screen");
+            Assert.True(Host.RunUntil(() => m_app.IsReady && Windows.CurrentWindow != null && Current == WindowId.C01_WelcomeScreen && !Windows.IsLoadingWindowShown, 300), "no welcome screen: " + (Windows.CurrentWindow == null ? "none" : Current.ToString()) + " loading " + Windows.IsLoadingWindowShown + " time " + Time.timeScale);
             Tap("TapToStart");
             Assert.Equal(WindowId.C02_Garage, Current);
         }
@@ -72,9 +72,14 @@ namespace Tests.Screens
             return Object.FindObjectsOfType<TMPro.TMP_Text>().First(t => t.isActiveAndEnabled && Path(t.transform).EndsWith(_path)).text;
         }
 
+        protected static Button Button(string _name)
+        {
+            return Object.FindObjectsOfType<Button>().First(b => b.name == _name && b.isActiveAndEnabled);
+        }
+
         protected static bool Shown(string _name)
         {
-            return Object.FindObjectsOfType<Transform>().Any(t => t.name == _name && t.gameObject.activeInHierarchy);
+            return Object.FindObjectsOfType<Transform>().Any(t => t.gameObject.activeInHierarchy && Path(t).EndsWith(_name));
         }
 
         private static string Path(Transform _transform)
