@@ -46,6 +46,11 @@ namespace Tests.Screens
             Assert.Equal("500", Soft);
             Assert.Equal("2/12", Text("C02_Garage/Count"));
             Assert.Equal(WindowId.C04_CarPurchaseConfirmation, Windows.CurrentPopup.WindowId);
+            Assert.False(Button("Celebrate").interactable);
+            Assert.True(Host.RunUntil(() => Shown("C04_CarPurchaseConfirmation/Return"), 100));
+            Frames();
+            Tap("Return");
+            Assert.Null(Windows.CurrentPopup);
             Restart();
             BootToGarage();
             Assert.True(Slot.GetCarData(CarType.SC02_SUPERLIGHT).Owned.StoredValue);
