@@ -126,3 +126,27 @@ namespace GameLibrary.Core.UI.Utils.Providers.TargetProvider
 namespace DRATAVIO.ECDS2017.SaveGame.Config
 {
 }
+
+namespace DRATAVIO.ECDS2017.Gameplay.SubstancesTweaks
+{
+}
+
+namespace UltimateNFS.Car.Behaviour
+{
+}
+
+namespace GameLibrary.IO.Files.Formats.Slots
+{
+}
+
+namespace DRATAVIO.ECDS2017.Utilities
+{
+}
+
+namespace DRATAVIO.ECDS2017.UI.Components
+{
+}
+
+namespace GameLibrary.Core.UI.Components
+{
+}

@@ -47,6 +47,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 
     public float speed;
     public int groundedWheels;
+    public bool repairNow;
 
     void Awake()
     {
@@ -77,6 +78,12 @@ public class RCC_Camera : MonoBehaviour
     public Camera cam;
     public Camera camFixed;
     public float wantedHeightAdjustment;
+    public int cameraMode;
+
+    public void ChangeCamera()
+    {
+        cameraMode = (cameraMode + 1) % 4;
+    }
 }
 
 public class RCC_Demo : MonoBehaviour

@@ -56,7 +56,7 @@ namespace Tests.Rules
         {
             StartGame();
             var car = Slot.GetCarData(CarType.SC01_MAXI5);
-            var level = Tweaks.GetUpgradeRequisitesForStatAndLevel(car.CarType, UpgradeType.POWER, car.SpeedUpdadeLevel.StoredValue);
+            var level = Tweaks.GetUpgradeRequisitesForStatAndLevel(car.CarType, UpgradeType.POWER, car.SpeedUpdadeLevel.StoredValue + 1);
             Assert.False(level.Consume(Wallet, car));
             Assert.Equal(WindowId.DialogPopup, PopupShown());
             Assert.Equal(1000, Amount("Soft"));
