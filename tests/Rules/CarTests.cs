@@ -26,17 +26,17 @@ namespace Tests.Rules
         public void BuyingACarSpendsItsCurrencyAndOwnsItOrRaisesShortOnCurrency()
         {
             StartGame();
-            var unlock = Tweaks.GetCarUnlockRequirement(CarType.SC02_SUPERLIGHT);
+            var unlock = Tweaks.GetCarUnlockRequirement(CarType.SC04_SUPERWASP);
             Assert.False(unlock.CanPurchase(PriceType.SOFT_CURRENCY));
-            Assert.False(unlock.Purchase(PriceType.SOFT_CURRENCY, "3000", "0"));
+            Assert.False(unlock.Purchase(PriceType.SOFT_CURRENCY, "9000", "0"));
             Assert.Equal(WindowId.B14_NotEnoughCurrency, PopupShown());
-            Assert.False(Slot.GetCarData(CarType.SC02_SUPERLIGHT).Owned.StoredValue);
+            Assert.False(Slot.GetCarData(CarType.SC04_SUPERWASP).Owned.StoredValue);
 
-            Wallet.EarnOfCurrency("Soft", 2500);
-            var log = Log(() => Assert.True(unlock.Purchase(PriceType.SOFT_CURRENCY, "3000", "0")));
+            Wallet.EarnOfCurrency("Soft", 8500);
+            var log = Log(() => Assert.True(unlock.Purchase(PriceType.SOFT_CURRENCY, "9000", "0")));
             Assert.Equal(500, Amount("Soft"));
             Assert.Equal(50, Amount("Hard"));
-            Assert.True(Slot.GetCarData(CarType.SC02_SUPERLIGHT).Owned.StoredValue);
+            Assert.True(Slot.GetCarData(CarType.SC04_SUPERWASP).Owned.StoredValue);
             Assert.Contains("[Amplitude] car_bought", log);
 
             Wallet.EarnCarBlueprint(CarType.SC03_GALLOPGT, 29);
@@ -57,12 +57,8 @@ namespace Tests.Rules
             StartGame();
             var car = Slot.GetCarData(CarType.SC01_MAXI5);
             var level = Tweaks.GetUpgradeRequisitesForStatAndLevel(car.CarType, UpgradeType.POWER, car.SpeedUpdadeLevel.StoredValue + 1);
-            Assert.False(level.Consume(Wallet, car));
-            Assert.Equal(WindowId.DialogPopup, PopupShown());
-            Assert.Equal(1000, Amount("Soft"));
 
             // as the upgrade button does
-            Wallet.EarnOfCurrency(ECDS2017Wallet.UPGRADE_POINT_POWER_CURRENCY_TOKEN, 1);
             Assert.True(level.Consume(Wallet, car));
             car.CurrentRank += level.RankIncrement;
             car.SpeedUpdadeLevel.StoredValue++;
@@ -70,7 +66,12 @@ namespace Tests.Rules
             Assert.Equal(new[] { 800, 0 }, new[] { Amount("Soft"), Amount(ECDS2017Wallet.UPGRADE_POINT_POWER_CURRENCY_TOKEN) });
             Assert.Equal(105, car.CurrentRank);
             Assert.Contains("[Amplitude] car_upgraded", log);
-            Assert.Contains("sc_price=200, upgrade_point_type=power, upgrade_point_quantity=1", log);
+            Assert.Contains("sc_price=200", log);
+
+            // the next level takes an upgrade point too
+            Assert.False(Tweaks.GetUpgradeRequisitesForStatAndLevel(car.CarType, UpgradeType.POWER, 2).Consume(Wallet, car));
+            Assert.Equal(WindowId.DialogPopup, PopupShown());
+            Assert.Equal(800, Amount("Soft"));
 
             // the car driven takes the levels' settings
             var body = new GameObject("SC01");

@@ -18,7 +18,6 @@ namespace Tests.Screens
         public void J17_Upgrades_power_with_Soft_and_an_upgrade_point()
         {
             ToCarConfig();
-            Wallet.EarnOfCurrency(ECDS2017Wallet.UPGRADE_POINT_POWER_CURRENCY_TOKEN, 1);
             Tap("PowerSoft");
             Assert.Equal(1, Slot.CurrentCarData.SpeedUpdadeLevel.StoredValue);
             Assert.Equal("800", Wallet.GetDisplayQuantityOfCurrency(ECDS2017Wallet.SOFT_CURRENCY_TOKEN));
@@ -28,16 +27,18 @@ namespace Tests.Screens
         }
 
         /// <summary>
-        /// The first upgrade costs the next level's requirements: without an upgrade point nothing is spent
+        /// The second upgrade takes an upgrade point: without one nothing is spent
         /// </summary>
         [Fact]
         public void An_upgrade_short_of_its_points_changes_nothing()
         {
             ToCarConfig();
-            Assert.Equal("0/1", Text("Power/Requisites/UpgradeRequirement(Clone)/Counter"));
             Tap("HandlingSoft");
-            Assert.Equal(0, Slot.CurrentCarData.HandlingUpgradeLevel.StoredValue);
-            Assert.Equal("1000", Wallet.GetDisplayQuantityOfCurrency(ECDS2017Wallet.SOFT_CURRENCY_TOKEN));
+            Assert.Equal(1, Slot.CurrentCarData.HandlingUpgradeLevel.StoredValue);
+            Assert.Equal("0/1", Text("Handling/Requisites/UpgradeRequirement(Clone)/Counter"));
+            Tap("HandlingSoft");
+            Assert.Equal(1, Slot.CurrentCarData.HandlingUpgradeLevel.StoredValue);
+            Assert.Equal("800", Wallet.GetDisplayQuantityOfCurrency(ECDS2017Wallet.SOFT_CURRENCY_TOKEN));
         }
 
         [Fact]

@@ -39,11 +39,10 @@ namespace Tests.Screens
         public void J16_Buys_a_car_with_Soft_then_celebrates_and_keeps_it()
         {
             BootToGarage();
-            Wallet.EarnOfCurrency(ECDS2017Wallet.SOFT_CURRENCY_TOKEN, 2500);
             Tap("Right");
             Tap("BuySoft");
             Assert.True(Slot.GetCarData(CarType.SC02_SUPERLIGHT).Owned.StoredValue);
-            Assert.Equal("500", Soft);
+            Assert.Equal("200", Soft);
             Assert.Equal("2/12", Text("C02_Garage/Count"));
             Assert.Equal(WindowId.C04_CarPurchaseConfirmation, Windows.CurrentPopup.WindowId);
             Assert.False(Button("Celebrate").interactable);
@@ -67,7 +66,7 @@ namespace Tests.Screens
             Assert.False(Shown("BuySoft"));
             Tap("Right");
             Assert.True(Shown("C02_Garage/Locked"));
-            Assert.Equal(new[] { "3000", "60", "0/20" }, new[] { Text("BuySoft/Price"), Text("BuyHard/Price"), Text("BuyBlueprints/Price") });
+            Assert.Equal(new[] { "800", "60", "0/20" }, new[] { Text("BuySoft/Price"), Text("BuyHard/Price"), Text("BuyBlueprints/Price") });
             Assert.False(Button("Next").interactable);
             Assert.False(Button("Celebrate").interactable);
         }
