@@ -21,7 +21,6 @@ namespace DRATAVIO.ECDS2017.Gameplay.MiniMap
 
         void Start()
 		{
-			carReference = Target.GetComponent<RCC_CarControllerV3>();
 			targetSize = Camera.orthographicSize;
 			scaledDeltaSize = maxDeltaSize * targetSize;
 		}
@@ -30,6 +29,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.MiniMap
 		{
 			if (Target != null)
 			{
+				// the car loader may set Target after this Start
+				carReference = Target.GetComponent<RCC_CarControllerV3>();
 				transform.position = Vector3.Slerp(transform.position, Target.position, Time.deltaTime);
 				m_targetRot = Quaternion.identity;
 				m_targetRot.eulerAngles = new Vector3(0,Target.rotation.eulerAngles.y, 0);
