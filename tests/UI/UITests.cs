@@ -31,7 +31,7 @@ namespace Tests.UI
             get { return m_ui.WindowManager; }
         }
 
-        private static WindowData Data(WindowType _type, WindowId _id, int _level = 0, bool _clearHistory = false, WindowId[] _connections = null,
+        internal static WindowData Data(WindowType _type, WindowId _id, int _level = 0, bool _clearHistory = false, WindowId[] _connections = null,
             WindowId[] _allowed = null, WindowId[] _forbidden = null, List<GUIAnimation> _animations = null)
         {
             var path = _type == WindowType.Navigation ? "UITest/Window" : _type == WindowType.Popup ? "UITest/Popup" : "UITest/Loading";

@@ -22,7 +22,7 @@ namespace Tests.World
             return car;
         }
 
-        private static T Trigger<T>(string _name, float _z, float _size = 4f, bool _active = true) where T : MonoBehaviour
+        internal static T Trigger<T>(string _name, float _z, float _size = 4f, bool _active = true) where T : MonoBehaviour
         {
             var go = new GameObject(_name);
             go.SetActive(false);
