@@ -171,13 +171,27 @@ namespace Tests.World
             go.SetActive(true);
             point.SetRewardItem(7, box, null);
             File.Delete(Path.Combine(Application.persistentDataPath, "Users.json"));
-            PlayerCar(20f);
+            var car = PlayerCar(20f);
+            var fx = car.gameObject.AddComponent<DRATAVIO.ECDS2017.DRATAVIO_CarRewardFX>();
+            fx.ItemFX = new[] { new GameObject("Stars").AddComponent<ParticleSystem>() };
+            var hud = new GameObject("HudFX").AddComponent<DRATAVIO.ECDS2017.DRATAVIO_CarRewardFX_UI>();
+            hud.ItemFX = hud.gameObject.AddComponent<ParticleSystem>();
+            hud.StartPosition = new GameObject("Start").transform;
+            hud.EndPosition = new GameObject("Wallet").transform;
+            hud.EndPosition.position = new Vector3(10f, 0f, 0f);
+            hud.ItemFX.SetParticles(new[] { new ParticleSystem.Particle { startSize = 1f } }, 1);
 
             var log = Frames.Log(() => Host.RunUntil(() => !point.Visuals.activeSelf, 100, 0.02f));
             Assert.Same(box, inventory.GetRewardFromInventoryAt(0));
             Assert.False(inventory.WorldHaveRewardForSpawnPoint(7));
             Assert.Contains("[Amplitude] item_collected", log);
             Assert.Contains("spawn_id=7", log);
+            Assert.True(fx.ItemFX[0].isPlaying);
+            Host.RunUntil(() => false, 100, 0.02f);
+            var particles = new ParticleSystem.Particle[1];
+            hud.ItemFX.GetParticles(particles);
+            Assert.InRange(particles[0].position.x, 1f, 10f);
+            Assert.InRange(particles[0].startSize, 0.01f, 0.99f);
             Assert.True(Frames.RunRealtime(() => File.Exists(Path.Combine(Application.persistentDataPath, "Users.json"))));
         }
 

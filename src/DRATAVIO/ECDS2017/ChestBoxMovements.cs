@@ -22,7 +22,10 @@ namespace DRATAVIO.ECDS2017
             if (!carLoader)
             {
                 carLoader = FindObjectOfType<CarLoader>();
+            }
 
+            // an assigned loader links the cameras too
+            {
                 if (carLoader)
                 {
                     //Link Object
