@@ -40,6 +40,8 @@ namespace Tests.World
             var tool = car.gameObject.AddComponent<AxesRepositionCarBehaviour>();
             tool.carController = car;
             tool.respawnPoints = new[] { new ReSpawnPoint(), new ReSpawnPoint() };
+            new GameObject("Camera").AddComponent<RCC_Camera>().playerCar = car;
+            var button = new GameObject("Respawn").AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<AxesRepositionButtonBehaviour>();
             var enabled = new List<bool>();
             ReSpawnEnabled onEnabled = enabled.Add;
             AxesRepositionCarBehaviour.OnResSpawnEnabled += onEnabled;
@@ -55,7 +57,8 @@ namespace Tests.World
                 body.velocity = Vector3.zero;
                 Host.Step(0.05f);
                 Assert.True(enabled[enabled.Count - 1]);
-                tool.ReSpawn();
+                Assert.True(button.GetComponent<UnityEngine.UI.Button>().interactable);
+                button.RepositionCar();
                 Assert.Equal(older, car.transform.position);
                 Assert.False(enabled[enabled.Count - 1]);
 
