@@ -3,7 +3,6 @@ using System.IO;
 using DRATAVIO.ECDS2017.Gameplay.MaterialTools;
 using Tests.Helpers;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 namespace Tests.World
@@ -16,6 +15,7 @@ namespace Tests.World
         [Fact]
         public void ALevelsSubstancesPreloadWithProgressThenReady()
         {
+            RunUntilReady(StartShippedApp());
             var shipped = Host.ResourcesPath;
             Host.ResourcesPath = Path.Combine(Application.persistentDataPath, "Resources");
             Directory.CreateDirectory(Path.Combine(Host.ResourcesPath, "Substances"));
@@ -25,10 +25,17 @@ namespace Tests.World
             File.WriteAllText(Path.Combine(Host.ResourcesPath, "Substances", "Sand.asset"), "{\"type\": \"UnityEngine.ProceduralMaterial\", \"fields\": {\"isCachedDataAvailable\": true}}");
             var progress = new List<float>();
             int ready = 0;
-            UnityAction<float> onProgress = progress.Add;
-            UnityAction onReady = () => ++ready;
-            SubstanceLoader.OnSubstanceProcessEvent.AddListener(onProgress);
-            SubstanceLoader.OnSubstanceReadyEvent.AddListener(onReady);
+            var window = new GameObject("Loading");
+            window.SetActive(false);
+            var relay = window.AddComponent<SubstanceLoaderProxy>();
+            relay.WarningParent = new GameObject("Warning");
+            relay.WarningLabel = relay.WarningParent.AddComponent<TMPro.TextMeshProUGUI>();
+            relay.OnSubstanceProcessEvent.AddListener(progress.Add);
+            relay.OnSubstanceReadyEvent.AddListener(() => ++ready);
+            var percent = window.AddComponent<DRATAVIOProgress>();
+            percent.progressText = window.AddComponent<TMPro.TextMeshProUGUI>();
+            relay.OnSubstanceProcessEvent.AddListener(percent.OnSubstanceProgressEventHandler);
+            window.SetActive(true);
             try
             {
                 var loader = new GameObject("Substances").AddComponent<SubstanceLoader>();
@@ -38,8 +45,12 @@ namespace Tests.World
                 loader.substanceLibraries = new[] { proxy };
 
                 Assert.True(loader.LoadSceneSubstances(2));
+                Assert.True(Host.RunUntil(() => relay.WarningParent.activeSelf, 100));
+                Assert.NotEqual("STR_SUBSTANCE_LOADING", relay.WarningLabel.text);
                 Assert.True(Host.RunUntil(() => ready == 1, 100));
                 Assert.Equal(new[] { 0f, 0.5f }, progress);
+                Assert.Equal("50%", percent.progressText.text);
+                Assert.False(relay.WarningParent.activeSelf);
                 Assert.True(Resources.Load<ProceduralMaterial>("Substances/Rock").isCachedDataAvailable);
 
                 Assert.False(loader.LoadSceneSubstances(3));
@@ -47,8 +58,7 @@ namespace Tests.World
             }
             finally
             {
-                SubstanceLoader.OnSubstanceProcessEvent.RemoveListener(onProgress);
-                SubstanceLoader.OnSubstanceReadyEvent.RemoveListener(onReady);
+                window.SetActive(false);
                 Host.ResourcesPath = shipped;
             }
         }
