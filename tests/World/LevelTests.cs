@@ -214,6 +214,7 @@ namespace Tests.World
             direct.SceneToHandle = level;
             var unload = TriggerTests.Trigger<GenericEntryPoint>("GenericEntryPoint", 50f);
             unload.unload = true;
+            unload.cooldown = 10f;
             unload.SceneToHandle = level;
             var car = PlayerCar(20f);
 
@@ -231,6 +232,9 @@ namespace Tests.World
             car.transform.position = new Vector3(0f, 0.5f, 24f);
             Host.RunUntil(() => car.transform.position.z > 40f, 100, 0.02f);
             Assert.False(level.IsSceneLoaded);
+            level.LoadNextLevel();
+            Assert.True(Host.RunUntil(() => car.transform.position.z > 60f, 200, 0.02f));
+            Assert.True(level.IsSceneLoaded);
         }
 
         [Fact]
