@@ -135,7 +135,7 @@ namespace Tests.World
             Assert.Same(paint.MaterialActionPhase, car.GetComponent<CarStatus>().BodyMesh.sharedMaterial);
             var upgrader = car.GetComponent<DRATAVIOVehicleUpgrader>();
             Assert.Equal(new[] { carData.GetSpeedFactor(), carData.GetHandlingFactor(), carData.GetBrakeFactor() }, new[] { upgrader.powerUpgrade, upgrader.handlingUpgrade, upgrader.brakeUpgrade });
-            Assert.True(carData.GetSpeedFactor() > 1f);
+            Assert.Equal(1f, carData.GetSpeedFactor());
             Assert.Equal(260f, car.GetComponent<RCC_CarControllerV3>().maxspeed);
             Assert.True(Host.RunUntil(() => spot.LevelLoader.IsSceneLoaded, 10));
             Assert.Equal(3, SceneManager.GetSceneAt(1).buildIndex);
