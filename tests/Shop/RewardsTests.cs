@@ -74,6 +74,7 @@ namespace Tests.Shop
             uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
             uint soft = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Soft"));
             var view = OpenRewards();
+            Assert.Equal("1", view.ShowFreeRoamButton.GetComponent<RewardQueueCounter>().NotificationLabel.text);
 
             Tap("Unlock");
             var unlocker = rewards.RewardUnlockerSlots.Single(u => u != null);

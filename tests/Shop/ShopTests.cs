@@ -78,5 +78,23 @@ namespace Tests.Shop
             Assert.Equal(WindowId.B09_CurrencyShop, Popup);
             Assert.True(View<B09_CurrencyShopWindowViewController>().GoldParentGO.activeSelf);
         }
+
+        [Fact]
+        public void J22_The_shop_top_bar_shows_the_wallet_as_it_changes()
+        {
+            StartGame();
+            OpenShop(false);
+            var hard = Object.FindObjectsOfType<TMPro.TMP_Text>().Single(t => t.name == "HardWallet");
+            var soft = Object.FindObjectsOfType<TMPro.TMP_Text>().Single(t => t.name == "SoftWallet");
+            Assert.Equal(Wallet.GetDisplayQuantityOfCurrency("Hard"), hard.text);
+            Assert.Equal(Wallet.GetDisplayQuantityOfCurrency("Soft"), soft.text);
+
+            Wallet.EarnOfCurrency("Soft", 1234);
+            Assert.Equal(Wallet.GetDisplayQuantityOfCurrency("Soft"), soft.text);
+            Wallet.EarnOfCurrency("Hard", 50);
+            Tap("Soft001");
+            Assert.Equal(Wallet.GetDisplayQuantityOfCurrency("Hard"), hard.text);
+            Assert.Equal(Wallet.GetDisplayQuantityOfCurrency("Soft"), soft.text);
+        }
     }
 }
