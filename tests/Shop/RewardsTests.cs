@@ -48,6 +48,8 @@ namespace Tests.Shop
             uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
             var view = OpenRewards();
             Assert.Equal(gacha.RequiredHardCurrency2Unlock.ToString(), view.GachaPriceLabel.text);
+            int cards = view.GachaRewardListParent.GetComponentsInChildren<RewardCarItemProxy>(true).Length;
+            Assert.True(cards > 0);
 
             Tap("GachaPurchaseButton");
             Assert.Equal((hard - gacha.RequiredHardCurrency2Unlock).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
@@ -56,6 +58,8 @@ namespace Tests.Shop
             Tap("Continue");
             Assert.False(view.RewardOpenerProxy.gameObject.activeSelf);
             Assert.DoesNotContain(gacha, rewards.GachaInventory);
+            // the next gacha's preview reuses the cards
+            Assert.Equal(cards, view.GachaRewardListParent.GetComponentsInChildren<RewardCarItemProxy>(true).Length);
         }
 
         [Fact]

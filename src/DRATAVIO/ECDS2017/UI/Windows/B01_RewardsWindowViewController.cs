@@ -236,6 +236,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
                     {
                         go                          = Instantiate(GachaRewardItemPrefab);
                         go.transform.SetParent(GachaRewardListParent.transform, false);
+                        GachaRewardChilds           = GachaRewardChilds.Concat(new[] { go }).ToArray();
                     }
 
                     var proxy = go.GetComponent<Components.B01_Rewards.RewardCarItemProxy>();
