@@ -27,6 +27,9 @@ namespace Tests.Shop
             var card = Resources.Load<GameObject>("UI/Rewards/RewardCarItem").GetComponent<RewardCarItemProxy>();
             card.AvailableCarClasses = ScriptableObject.CreateInstance<AvailableCarClasses>();
             StartGame(config);
+            // the boxes' timers run on the online time
+            var time = (GameLibrary.OnLine.Time.Addons.TimeManagerBackendAddon)m_app.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>(GameLibrary.OnLine.Time.Addons.TimeManagerBackendAddon.ADDON_TOKEN);
+            Assert.True(Tests.Helpers.Frames.RunRealtime(() => time.HasReceivedTime, 20f), "no online time");
             return (RewardAddonUserData)m_app.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
         }
 

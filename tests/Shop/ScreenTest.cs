@@ -35,7 +35,8 @@ namespace Tests.Shop
         protected void StartGame(params GameLibrary.Core.Addons.Config.AddonConfig[] _more)
         {
             m_app = StartShippedApp();
-            m_app.AddonConfigs = m_app.AddonConfigs.Concat(_more).ToArray();
+            // a test's config takes the place of the shipped one of its kind
+            m_app.AddonConfigs = m_app.AddonConfigs.Where(c => !_more.Any(m => m.GetType() == c.GetType())).Concat(_more).ToArray();
             // the garage (a test window) under the popups
             int index = System.Array.FindIndex(m_app.AddonConfigs, c => c is UIBackendAddonConfig);
             var config = Object.Instantiate((UIBackendAddonConfig)m_app.AddonConfigs[index]);
@@ -44,7 +45,7 @@ namespace Tests.Shop
             config.WindowsData.Single(w => w.WindowId == WindowId.C02_Garage).PrefabPath = "UITest/Window";
             m_app.AddonConfigs[index] = config;
             RunUntilReady(m_app);
-            Assert.True(Host.RunUntil(() => m_app.UserMgr != null && m_app.UserMgr.GetCurrentUser != null, 2000), "no game was made");
+            Assert.True(Tests.Helpers.Frames.RunRealtime(() => m_app.UserMgr != null && m_app.UserMgr.GetCurrentUser != null, 20f), "no game was made");
             Frames();
         }
 
