@@ -457,7 +457,10 @@ namespace GameLibrary.Core.App
             UnityEngine.Debug.Log("[GameApp] Addon " + config.AddonName + (_addon.IsInitialized ? " initialized" : " failed to initialize"));
         }
 
-        private void OnApplicationQuit()
+        /// <summary>
+        /// The app goes with the player: its windows have let go of the addons by now
+        /// </summary>
+        protected override void OnDestroy()
         {
             if (m_gameManager != null)
             {
@@ -472,6 +475,7 @@ namespace GameLibrary.Core.App
             }
 
             IsReady = false;
+            base.OnDestroy();
         }
 
         #endregion
