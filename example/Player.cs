@@ -1,5 +1,6 @@
 // The player's part in the start: lines read on standard input, one command at a time.
 //   tap NAME      clicks the active button, or pointer-click handler, named NAME
+//   slide NAME V  moves the active slider named NAME to the value V
 //   back          presses the device back key (Escape)
 //   wait SECONDS  lets the frames run that long before the next command
 //   screen        prints the windows and popups on the canvas, with their texts and buttons
@@ -45,11 +46,22 @@ namespace Start
             {
                 case "tap": Tap(argument); break;
                 case "back": Input.PressKey(KeyCode.Escape); break;
+                case "slide": Slide(argument); break;
                 case "wait": s_waitUntil = Time.unscaledTime + float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture); break;
                 case "screen": Screen(); break;
                 case "quit": Application.Quit(); break;
-                default: Console.WriteLine("? tap NAME | back | wait SECONDS | screen | quit"); break;
+                default: Console.WriteLine("? tap NAME | slide NAME VALUE | back | wait SECONDS | screen | quit"); break;
             }
+        }
+
+        private static void Slide(string _argument)
+        {
+            var parts = _argument.Split(' ');
+            var slider = UnityEngine.Object.FindObjectsOfType<Slider>().FirstOrDefault(s => s.name == parts[0] && s.IsInteractable());
+            if (slider == null)
+                Console.WriteLine("slide: nothing active named " + parts[0]);
+            else
+                slider.value = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private static void Tap(string _name)

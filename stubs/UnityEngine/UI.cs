@@ -426,7 +426,26 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float value { get; set; }
+        [System.Serializable]
+        public class SliderEvent : UnityEngine.Events.UnityEvent<float>
+        {
+        }
+
+        public SliderEvent onValueChanged;
+
+        private float m_value;
+
+        public float value
+        {
+            get { return m_value; }
+            set
+            {
+                if (m_value == value)
+                    return;
+                m_value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class Dropdown : Selectable
