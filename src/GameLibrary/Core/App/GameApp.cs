@@ -248,8 +248,7 @@ namespace GameLibrary.Core.App
         {
             var newData = (SaveGameAppData)Activator.CreateInstance(Type.GetType(AppDataClassName));
             SaveGameAppData data = null;
-            if (HasSavedData(APPDATA_CONTEXT))
-                yield return Read<SaveGameAppData>(APPDATA_CONTEXT, newData, _read => data = _read);
+            yield return Read<SaveGameAppData>(APPDATA_CONTEXT, newData, _read => data = _read);
             AppData = data ?? newData;
 
             foreach (var addon in m_addons)
@@ -334,6 +333,10 @@ namespace GameLibrary.Core.App
             {
                 _onRead(DataContainerFactory.Deserialize(reader, _context, _context, ref _data) ? _data : null);
                 ConsumeIterator(reader.Close());
+            }
+            catch (Debug.NoDataException)
+            {
+                _onRead(null);
             }
             catch (Exception e)
             {

@@ -17,6 +17,7 @@ namespace GameLibrary.Core.Data.Serialization.Chain
         public const string KEYS_SETTINGS = "Settings/SerializationKeys";
 
         private byte[] m_iv;
+        private byte[] m_key;
 
         public override bool UseInBase64Enconde { get { return false; } }
         public override bool UseInCompression { get { return false; } }
@@ -64,7 +65,7 @@ namespace GameLibrary.Core.Data.Serialization.Chain
             // the abstract algorithm classes create their default implementation
             var create = typeof(T).GetMethod("Create", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
             var algorithm = (T)create.Invoke(null, null);
-            algorithm.Key = ReadKey();
+            algorithm.Key = m_key ?? (m_key = ReadKey());
             return algorithm;
         }
 

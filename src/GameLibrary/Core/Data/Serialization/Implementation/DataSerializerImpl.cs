@@ -82,13 +82,7 @@ namespace GameLibrary.Core.Data.Serialization.Implementation
 
         public T CreateContext(string _name, Dictionary<string, object> _parameters = null)
         {
-            var parameters = new Dictionary<string, object>(m_parameters);
-            if (_parameters != null)
-            {
-                foreach (var parameter in _parameters)
-                    parameters[parameter.Key] = parameter.Value;
-            }
-            parameters[CONTEXT_TOKEN] = _name;
+            var parameters = ParametersOf(_name, _parameters);
 
             var context = IsChained(parameters) ? CreateChainedContext(parameters) : CreateContextImpl(Valid(parameters), m_contexts.Count);
             m_contexts[_name] = context;
@@ -109,13 +103,7 @@ namespace GameLibrary.Core.Data.Serialization.Implementation
 
         public bool DeleteContext(string _name, Dictionary<string, object> _parameters = null)
         {
-            var parameters = new Dictionary<string, object>(m_parameters);
-            if (_parameters != null)
-            {
-                foreach (var parameter in _parameters)
-                    parameters[parameter.Key] = parameter.Value;
-            }
-            parameters[CONTEXT_TOKEN] = _name;
+            var parameters = ParametersOf(_name, _parameters);
             m_contexts.Remove(_name);
             return DeleteContextImpl(Valid(parameters));
         }
@@ -194,6 +182,21 @@ namespace GameLibrary.Core.Data.Serialization.Implementation
                 File.Delete(temporary);
             };
             return context;
+        }
+
+        /// <summary>
+        /// The serializer's parameters, with a context's own over them and the context's name
+        /// </summary>
+        private Dictionary<string, object> ParametersOf(string _name, Dictionary<string, object> _parameters)
+        {
+            var parameters = new Dictionary<string, object>(m_parameters);
+            if (_parameters != null)
+            {
+                foreach (var parameter in _parameters)
+                    parameters[parameter.Key] = parameter.Value;
+            }
+            parameters[CONTEXT_TOKEN] = _name;
+            return parameters;
         }
 
         private Dictionary<string, object> Valid(Dictionary<string, object> _parameters)
