@@ -3,7 +3,8 @@
 // plain JSON: {"type": full class name, "fields": {...}} for an asset, {"name", "active",
 // "components": [{"type", "enabled", "fields"}], "children": [...]} for a prefab. A field that
 // references another asset is written {"asset": "path under Resources"}. Any other file is a
-// TextAsset (text and bytes), but a ".mat" file: a blank Material.
+// TextAsset (text and bytes), but a ".mat" file: a blank Material, and a ".anim" file: an AnimationClip
+// written as its fields ({"length": seconds, "events": [{"time", "functionName"}]}).
 // Inside a prefab, a field may reference the prefab's own objects: {"ref": "Child/Grandchild"}
 // ("" is the root) is that GameObject, or its component of the field's type, or the one named by
 // "component": "Full.Type.Name" (in an array too). A UnityEvent field (a Button's "onClick"...) may list persistent
@@ -111,6 +112,12 @@ namespace UnityEngine
                         fixup(asset as GameObject);
                     s_fixups = fixups;
                 }
+            }
+            else if (extension == ".anim")
+            {
+                asset = new AnimationClip();
+                using (var json = JsonDocument.Parse(File.ReadAllText(file)))
+                    SetMembers(asset, json.RootElement);
             }
             else if (extension == ".mat")
             {

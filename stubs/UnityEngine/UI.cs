@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's UI: RectTransform, Canvas, Camera, Screen, textures, the Animator
-// (a state without a clip ends at once: Play sends the clip's TweenStarted / TweenEnded events to
-// the object), Input driven by the host (keys, touches), the uGUI package (UnityEngine.UI) with
+// (a state plays its clip over the clip's length, sending the clip's events to the object's
+// behaviours; a state without a clip ends at once with TweenStarted / TweenEnded), Input driven by the host (keys, touches), the uGUI package (UnityEngine.UI) with
 // pointer events (UnityEngine.EventSystems) and TextMeshPro's text (TMPro).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -88,18 +89,26 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The stand-in draws nothing: shader values are not kept
+    /// An animation event: the message sent to the object's behaviours when the clip reaches its time
     /// </summary>
-    public class AnimationClip : Object
+    [System.Serializable]
+    public class AnimationEvent
     {
+        public float time;
+        public string functionName;
     }
 
     /// <summary>
-    /// Plays states by name. The stand-in has no clips: a state played at a non-zero speed ends at
-    /// once, sending the clip's start and end events (TweenStarted, TweenEnded) to the object
+    /// A clip as the animator plays it: its length and its events (the stand-in animates no property)
     /// </summary>
+    public class AnimationClip : Object
+    {
+        public float length;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
     /// <summary>
-    /// An animator controller: its states, the one it starts in, and the transitions a trigger takes
+    /// An animator controller: its states with their clips, the one it starts in, and the transitions a trigger takes
     /// </summary>
     public class RuntimeAnimatorController : ScriptableObject
     {
@@ -111,8 +120,23 @@ namespace UnityEngine
             public string To;
         }
 
+        [System.Serializable]
+        public class State
+        {
+            public string Name;
+            public AnimationClip Motion;
+        }
+
         public string DefaultState;
         public Transition[] Transitions;
+        public State[] States;
+    }
+
+    public enum AnimatorUpdateMode
+    {
+        Normal,
+        AnimatePhysics,
+        UnscaledTime
     }
 
     public struct AnimatorStateInfo
@@ -157,15 +181,54 @@ namespace UnityEngine
             return new AnimatorStateInfo(CurrentState);
         }
 
+        public AnimatorUpdateMode updateMode;
+
+        /// <summary>
+        /// Counts the states played: a clip stops sending its events once another state is played
+        /// </summary>
+        private int m_played;
+
+        /// <summary>
+        /// Plays the state's clip from its start, sending its events as the animator's time reaches them. A state
+        /// without a clip ends at once: its start and end events (TweenStarted, TweenEnded) are sent now
+        /// </summary>
         public void Play(string stateName)
         {
             CurrentState = stateName;
+            ++m_played;
             if (speed == 0f || !isActiveAndEnabled)
                 return;
+            var state = runtimeAnimatorController != null && runtimeAnimatorController.States != null
+                ? System.Array.Find(runtimeAnimatorController.States, s => s.Name == stateName) : null;
+            if (state != null && state.Motion != null)
+            {
+                Scheduler.StartDetached(PlayClip(state.Motion, m_played));
+                return;
+            }
             foreach (var mono in GetComponents<MonoBehaviour>())
                 Messages.Send(mono, "TweenStarted");
             foreach (var mono in GetComponents<MonoBehaviour>())
                 Messages.Send(mono, "TweenEnded");
+        }
+
+        private System.Collections.IEnumerator PlayClip(AnimationClip _clip, int _play)
+        {
+            float elapsed = 0f;
+            int next = 0;
+            var events = _clip.events.OrderBy(e => e.time).ToList();
+            while (this != null && _play == m_played && next < events.Count)
+            {
+                if (events[next].time <= elapsed)
+                {
+                    var name = events[next++].functionName;
+                    foreach (var mono in GetComponents<MonoBehaviour>())
+                        Messages.Send(mono, name);
+                    continue;
+                }
+                yield return null;
+                if (this != null && isActiveAndEnabled)
+                    elapsed += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            }
         }
 
         /// <summary>
@@ -174,6 +237,7 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             CurrentState = stateName;
+            ++m_played;
         }
 
         /// <summary>
@@ -182,6 +246,7 @@ namespace UnityEngine
         public void CrossFade(string stateName, float normalizedTransitionDuration)
         {
             CurrentState = stateName;
+            ++m_played;
         }
 
         public void Update(float deltaTime)

@@ -1,6 +1,7 @@
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using GameLibrary.Core.UI.Windows.Database;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Screens
@@ -61,6 +62,12 @@ namespace Tests.Screens
             Assert.True(Shown("B22_CustomizationConfirm/Apply"));
             Tap("Discard");
             Assert.Equal(CarColorType.GREY, Slot.CurrentCarData.SelectedCarColor);
+            // the back key asks too
+            Tap("CarColor(Clone)");
+            Input.PressKey(KeyCode.Escape);
+            Frames();
+            Assert.Equal(WindowId.B22_CustomizationConfirm, Windows.CurrentPopup.WindowId);
+            Tap("Discard");
             Tap("Next");
             Assert.Equal(WindowId.A03_ModeSelectionZones, Current);
         }

@@ -58,9 +58,10 @@ namespace Tests.Shop
         /// <summary>
         /// Runs frames until the window manager is idle
         /// </summary>
-        protected static void Frames()
+        protected void Frames()
         {
             Host.RunUntil(() => false, 5);
+            Assert.True(Host.RunUntil(() => Windows.IsReady, 200), "the window manager stays busy");
         }
 
         /// <summary>

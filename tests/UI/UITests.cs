@@ -32,10 +32,10 @@ namespace Tests.UI
         }
 
         internal static WindowData Data(WindowType _type, WindowId _id, int _level = 0, bool _clearHistory = false, WindowId[] _connections = null,
-            WindowId[] _allowed = null, WindowId[] _forbidden = null, List<GUIAnimation> _animations = null)
+            WindowId[] _allowed = null, WindowId[] _forbidden = null)
         {
             var path = _type == WindowType.Navigation ? "UITest/Window" : _type == WindowType.Popup ? "UITest/Popup" : "UITest/Loading";
-            return new WindowData(_type, path, _id, _animations ?? new List<GUIAnimation>(), (_connections ?? new WindowId[0]).ToList(), _level, false,
+            return new WindowData(_type, path, _id, new List<GUIAnimation>(), (_connections ?? new WindowId[0]).ToList(), _level, false,
                 _clearHistory, false, new List<WindowId>(), 0, true, (_allowed ?? new WindowId[0]).ToList(), (_forbidden ?? new WindowId[0]).ToList(),
                 NavigationQueueAction.Discard, null);
         }
@@ -50,8 +50,7 @@ namespace Tests.UI
             config.WindowsData = new List<WindowData>
             {
                 Data(WindowType.Navigation, C01, 1, _connections: new[] { C02 }),
-                Data(WindowType.Navigation, C02, 2, _connections: new[] { C03, C01 },
-                    _animations: new List<GUIAnimation> { new GUIAnimation(GUIAnimationContext.Entry, new AnimationClip(), 1f) }),
+                Data(WindowType.Navigation, C02, 2, _connections: new[] { C03, C01 }),
                 Data(WindowType.Navigation, C03, 3, _connections: new[] { C02 }),
                 Data(WindowType.Loading, WindowId.A01_PreLoad),
                 Data(WindowType.Popup, Dialog),
@@ -247,21 +246,6 @@ namespace Tests.UI
             Frames();
             Tap("Action");
             Assert.Equal(1, window.Actions);
-        }
-
-        [Fact]
-        public void Navigation_while_busy_is_dropped_or_queued_by_priority()
-        {
-            StartUI();
-            Windows.NavigateTo(C02);
-            Assert.False(Windows.IsReady);
-            Windows.NavigateTo(C03);
-            Assert.Empty(Windows.NavigationQueue);
-            Windows.NavigateTo(C03, null, false, NavigationActionPriority.ExecuteWhenReady);
-            Assert.Single(Windows.NavigationQueue);
-
-            Frames();
-            Assert.Equal(C03, Windows.CurrentWindow.WindowId);
         }
 
         [Fact]

@@ -219,7 +219,7 @@ namespace DRATAVIO.ECDS2017.Logic
             //Configure
             _theConfig.Item = _item;
             //Navigate
-            m_windowMgr.NavigateTo(WindowId.B16_PurchaseSuccess, _theConfig, false, NavigationActionPriority.ExecuteIfReady);
+            m_windowMgr.NavigateTo(WindowId.B16_PurchaseSuccess, _theConfig, false, NavigationActionPriority.ExecuteWhenReady);
         }
 
         private void OnInAppPurchasePendingEventHandler(InAppPurchaseItem _item) {
