@@ -151,23 +151,44 @@ namespace Tests.Rules
         }
 
         /// <summary>
-        /// The gacha's first tier gives Soft seven times in ten (the stand-in's Random takes no seed and
-        /// the game sets none: bounds far outside chance)
+        /// What a box item is: its currency, its upgrade or its blueprint's car
+        /// </summary>
+        private static string Kind(RewardItem _item)
+        {
+            var blueprint = _item as RewardItemCarBlueprint;
+            var points = _item as RewardItemUpgradePoint;
+            return blueprint != null ? blueprint.Type.ToString() : points != null ? points.Type.ToString() : _item.GetType().Name;
+        }
+
+        /// <summary>
+        /// The tables hold running totals: the gacha's first tier gives Soft seven times in ten, and every item of
+        /// every box and gacha list is drawn, the last ones too (the stand-in's Random takes no seed and the game
+        /// sets none: bounds far outside chance)
         /// </summary>
         [Fact]
-        public void GachaContentsFollowTheirOdds()
+        public void BoxAndGachaContentsFollowTheirOddsAndEveryItemIsDrawn()
         {
             StartGame();
             var spawner = App.AddonConfigs.OfType<RewardBackendAddonConfig>().Single().SpawnManager;
             int softFirst = 0;
+            var boxes = new System.Collections.Generic.HashSet<string>();
+            var gachas = new System.Collections.Generic.HashSet<string>();
             for (int i = 0; i < 1000; ++i)
             {
                 var offered = new RewardAddonUserData();
                 spawner.CheckAndCreateGacha(offered, System.DateTime.UtcNow);
-                if (((RewardItemMisteryBox)offered.GachaInventory.Single().Reward).Rewards[0] is RewardItemSoftCurrency)
+                var gacha = ((RewardItemMisteryBox)offered.GachaInventory.Single().Reward).Rewards;
+                if (gacha[0] is RewardItemSoftCurrency)
                     softFirst++;
+                gachas.UnionWith(gacha.Select(Kind));
+                spawner.CheckAndCreateReward(offered);
+                boxes.UnionWith(offered.WorldSpawnPointsWithRewards.SelectMany(_point => ((RewardItemMisteryBox)offered.GetWorldRewardForSpawnPoint(_point)).Rewards).Select(Kind));
             }
             Assert.InRange(softFirst, 600, 800);
+            var boxItems = Tweaks.RewardClusters.SelectMany(_cluster => _cluster.Groups).SelectMany(_group => _group.Boxes).SelectMany(_box => _box.TierReward).SelectMany(_tier => _tier.RewardItems);
+            Assert.Equal(boxItems.Select(_item => _item.Type).Distinct().Count(), boxes.Count);
+            Assert.Contains(UpgradeType.BRAKE.ToString(), boxes);
+            Assert.Equal(Tweaks.GachaBoxes.SelectMany(_gacha => _gacha.TierReward).SelectMany(_tier => _tier.RewardItems).Select(_item => _item.Type).Distinct().Count(), gachas.Count);
         }
     }
 }

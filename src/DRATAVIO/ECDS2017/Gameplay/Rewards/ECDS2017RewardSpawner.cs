@@ -450,17 +450,15 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
         private static FreeRoamRewardItem ChooseReward(FreeRoamTierReward _tier)
         {
             var randomNumber = UnityEngine.Random.Range(0, _tier.MaxItemProbability + 1);
-            var sum = 0;
 
-            return _tier.RewardItems.FirstOrDefault((_item) => randomNumber <= (sum += _item.Probability));
+            return _tier.RewardItems.FirstOrDefault((_item) => randomNumber <= _item.Probability);
         }
 
         private static GachaRewardItem ChooseReward(GachaTierReward _tier)
         {
             var randomNumber = UnityEngine.Random.Range(0, _tier.MaxItemProbability + 1);
-            var sum = 0;
 
-            return _tier.RewardItems.FirstOrDefault((_item) => randomNumber <= (sum += _item.Probability));
+            return _tier.RewardItems.FirstOrDefault((_item) => randomNumber <= _item.Probability);
         }
 
         private static int GetUnlockTime4Box(ECDS2017TweaksData _data, BoxFreeRoamType _boxId)
