@@ -141,35 +141,27 @@ namespace Tests.World
             Assert.Equal(3, SceneManager.GetSceneAt(1).buildIndex);
         }
     
-        private sealed class NoNewRewards : RewardSpawner
-        {
-            public override GameObject SelectPrefab(RewardItem _rewardItem) { return null; }
-            public override Sprite[] SelectSprite(RewardItem _rewardItem) { return null; }
-            public override int[] CheckAndCreateGacha(RewardAddonUserData _userAddonData, DateTime _currentTime) { return new int[0]; }
-            public override int[] CheckAndCreateReward(RewardAddonUserData _userAddonData) { return new int[0]; }
-        }
-
+        /// <summary>
+        /// A level's spawn point group over a point where the spawner placed a box: the box's shipped prefab comes in
+        /// </summary>
         [Fact]
         public void ACarDrivenIntoABoxCollectsItIntoTheSavedInventoryAndLogsIt()
         {
             var app = StartShippedApp();
-            var rewards = ScriptableObject.CreateInstance<RewardBackendAddonConfig>();
-            rewards.SpawnManager = ScriptableObject.CreateInstance<NoNewRewards>();
-            app.AddonConfigs = new List<AddonConfig>(app.AddonConfigs) { rewards }.ToArray();
             StartGame(app);
             var inventory = (RewardAddonUserData)app.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
-            var box = new RewardItemSoftCurrency { Quantity = 200 };
-            inventory.AddWorldRewardForSpawnPoint(7, box);
+            int id = inventory.WorldSpawnPointsWithRewards[0];
+            var box = inventory.GetWorldRewardForSpawnPoint(id);
 
-            var go = new GameObject("Box");
-            go.SetActive(false);
-            go.transform.position = new Vector3(0f, 1f, 10f);
-            go.AddComponent<SphereCollider>().isTrigger = true;
-            var point = go.AddComponent<ECDS2017RewardSpawnPoint>();
-            point.Visuals = new GameObject("Chest");
-            point.Visuals.transform.SetParent(go.transform);
-            go.SetActive(true);
-            point.SetRewardItem(7, box, null);
+            var level = new GameObject("SpawnPointGroup");
+            level.SetActive(false);
+            var spawnPoint = ScriptableObject.CreateInstance<SpawnPoint>();
+            spawnPoint.Id = id;
+            spawnPoint.Position = new Vector3(0f, 1f, 10f);
+            level.AddComponent<SpawnPointGroup>().SpawnPoints = new[] { spawnPoint };
+            level.SetActive(true);
+            var point = level.GetComponentInChildren<ECDS2017RewardSpawnPoint>();
+            Assert.Equal(id, point.Id);
             File.Delete(Path.Combine(Application.persistentDataPath, "Users.json"));
             var car = PlayerCar(20f);
             var fx = car.gameObject.AddComponent<DRATAVIO.ECDS2017.DRATAVIO_CarRewardFX>();
@@ -183,9 +175,9 @@ namespace Tests.World
 
             var log = Frames.Log(() => Host.RunUntil(() => !point.Visuals.activeSelf, 100, 0.02f));
             Assert.Same(box, inventory.GetRewardFromInventoryAt(0));
-            Assert.False(inventory.WorldHaveRewardForSpawnPoint(7));
+            Assert.False(inventory.WorldHaveRewardForSpawnPoint(id));
             Assert.Contains("[Amplitude] item_collected", log);
-            Assert.Contains("spawn_id=7", log);
+            Assert.Contains("spawn_id=" + id, log);
             Assert.True(fx.ItemFX[0].isPlaying);
             Host.RunUntil(() => false, 100, 0.02f);
             var particles = new ParticleSystem.Particle[1];
