@@ -1,5 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), the app store's billing service. Initialize hands
-// the listener a controller holding the configured products with the store's prices. The store
+// the listener a controller holding the configured products with the store's prices: the store's
+// product list, Products.json beside this file, names the products it sells and the price of each
+// in US dollars; a product not in it is unavailable. The store
 // answers every purchase unpaid (OnPurchaseFailed, PaymentDeclined); only code among the tests may
 // set StandInStore.AnswerPaid, and then a purchase reaches ProcessPurchase. Paid non-consumables are
 // owned, and the Apple extension's RestoreTransactions hands them to ProcessPurchase again.
@@ -128,9 +130,8 @@ namespace UnityEngine.Purchasing
     /// </summary>
     public sealed class StandInStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        /// <summary>The price the store lists per product id; a product not listed costs DefaultPrice</summary>
-        public static readonly Dictionary<string, decimal> Prices = new Dictionary<string, decimal>();
-        public static decimal DefaultPrice = 0.99m;
+        /// <summary>The price the store lists per product id: its product list</summary>
+        private static readonly Dictionary<string, decimal> s_prices = ReadPrices();
 
         /// <summary>Only code among the tests sets this: the store then answers purchases paid</summary>
         public static bool AnswerPaid;
@@ -145,21 +146,26 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection products { get; private set; }
 
+        private static Dictionary<string, decimal> ReadPrices()
+        {
+            using (var list = typeof(StandInStore).Assembly.GetManifestResourceStream("Products.json"))
+                return System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, decimal>>(list);
+        }
+
         private static Product NewProduct(ProductDefinition _definition)
         {
             decimal price;
-            if (!Prices.TryGetValue(_definition.id, out price))
-                price = DefaultPrice;
+            bool listed = s_prices.TryGetValue(_definition.id, out price);
             return new Product
             {
                 definition = _definition,
-                availableToPurchase = true,
+                availableToPurchase = listed,
                 metadata = new ProductMetadata
                 {
                     localizedTitle = _definition.id,
                     localizedDescription = _definition.id,
                     localizedPrice = price,
-                    localizedPriceString = "$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
+                    localizedPriceString = listed ? "$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : "",
                     isoCurrencyCode = "USD"
                 }
             };

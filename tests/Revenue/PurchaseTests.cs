@@ -51,7 +51,7 @@ namespace Tests.Revenue
 
         private static HardCurrencyInAppPurchaseItem HardPack(ProductType _type = ProductType.Consumable)
         {
-            var item = Item<HardCurrencyInAppPurchaseItem>("hard_100", _type);
+            var item = Item<HardCurrencyInAppPurchaseItem>("hard000", _type);
             item.Quantity = 100;
             return item;
         }
@@ -100,7 +100,7 @@ namespace Tests.Revenue
             Assert.Equal("$0.99", pack.PriceDisplay);
             store.BuyProductID(pack);
 
-            Assert.Equal(new[] { "fail hard_100 PaymentDeclined" }, m_events);
+            Assert.Equal(new[] { "fail hard000 PaymentDeclined" }, m_events);
             Assert.Equal("50", Hard());
             Assert.Equal(0u, Count(pack));
         }
@@ -114,10 +114,10 @@ namespace Tests.Revenue
 
             var log = Frames.Log(() => store.BuyProductID(pack));
 
-            Assert.Equal(new[] { "success hard_100" }, m_events);
+            Assert.Equal(new[] { "success hard000" }, m_events);
             Assert.Equal("150", Hard());
             Assert.Equal(1u, Count(pack));
-            Assert.Contains("[Amplitude] revenue_confirmed {product=hard_100}", log);
+            Assert.Contains("[Amplitude] revenue_confirmed {product=hard000}", log);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace Tests.Revenue
                 store.RestorePurchases();
                 Assert.Equal("150", Hard());
                 Assert.Equal(1u, Count(pack));
-                Assert.Equal(new[] { "success hard_100", "success hard_100" }, m_events);
+                Assert.Equal(new[] { "success hard000", "success hard000" }, m_events);
             }
             finally
             {
@@ -180,7 +180,7 @@ namespace Tests.Revenue
         public void ATimeLimitedOfferOpensOnANewGameAndExpiresOnceOwned()
         {
             StandInStore.AnswerPaid = true;
-            var offer = Item<TestStarterPack>("starter", ProductType.NonConsumable);
+            var offer = Item<TestStarterPack>("starter_pack", ProductType.NonConsumable);
             var store = StartStore(true, offer);
             var data = (RevenueInAppAddonUserData)GameApp.Instance.UserMgr.GetCurrentUser.GetAddonData(RevenueInAppBackendAddon.ADDON_TOKEN);
             Assert.True(Math.Abs((data.GetLimitedTimeOffer(offer) - DateTime.UtcNow.AddDays(3)).TotalMinutes) < 1);
@@ -188,7 +188,7 @@ namespace Tests.Revenue
             store.BuyProductID(offer);
             store.BuyProductID(offer);
 
-            Assert.Equal(new[] { "success starter", "expired starter" }, m_events);
+            Assert.Equal(new[] { "success starter_pack", "expired starter_pack" }, m_events);
             Assert.Equal("550", Hard());
             Assert.True(data.GetLimitedTimeOffer(offer) <= DateTime.UtcNow);
         }
