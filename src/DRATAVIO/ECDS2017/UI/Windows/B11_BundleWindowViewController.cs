@@ -70,7 +70,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             CarImage.sprite = AvailableCars.GetSprite4CarType(_product.Car4Blueprint);
             BlueprintCountLabel.text = _product.BlueprintQuantity.ToString();
             SoftCurrencyLabel.text = _product.SoftCurrencyAmount.ToString();
-            RealValueLabel.text = TranslationMgr.GetString("STR_BUNDLE_REAL_VALUE", string.Format("{0:f2}", ((float)_product.Price * 100f) / (100f - _product.Discount)));
+            RealValueLabel.text = TranslationMgr.GetString("STR_BUNDLE_REAL_VALUE", string.Format("{0:f2}", ((float)_product.StoreProduct.metadata.localizedPrice * 100f) / (100f - _product.Discount)));
 
             GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon _tweaks = Singleton<GameApp>.Instance.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>(GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon.ADDON_TOKEN) as GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon;
 
