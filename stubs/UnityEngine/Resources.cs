@@ -2,7 +2,8 @@
 // A ".asset" file is a ScriptableObject and a ".prefab" file a GameObject tree, each written as
 // plain JSON: {"type": full class name, "fields": {...}} for an asset, {"name", "active",
 // "components": [{"type", "enabled", "fields"}], "children": [...]} for a prefab. A field that
-// references another asset is written {"asset": "path under Resources"}. Any other file is a
+// references another asset is written {"asset": "path under Resources"} (two assets may reference
+// each other, as a ScriptableObject and a prefab often do). Any other file is a
 // TextAsset (text and bytes), but a ".mat" file: a blank Material, and a ".anim" file: an AnimationClip
 // written as its fields ({"length": seconds, "events": [{"time", "functionName"}]}).
 // Inside a prefab, a field may reference the prefab's own objects: {"ref": "Child/Grandchild"}
@@ -105,7 +106,7 @@ namespace UnityEngine
                     var fixups = s_fixups;
                     s_fixups = new List<Action<GameObject>>();
                     if (extension == ".asset")
-                        asset = ReadAsset(json.RootElement);
+                        asset = ReadAsset(json.RootElement, _path);
                     else
                         asset = ReadPrefab(json.RootElement, null);
                     foreach (var fixup in s_fixups)
@@ -131,7 +132,7 @@ namespace UnityEngine
             return asset;
         }
 
-        private static Object ReadAsset(JsonElement _json)
+        private static Object ReadAsset(JsonElement _json, string _path)
         {
             var type = TypeOf(_json);
             if (!typeof(ScriptableObject).IsAssignableFrom(type))
@@ -141,7 +142,8 @@ namespace UnityEngine
                 SetFields(engineAsset, _json);
                 return engineAsset;
             }
-            return ScriptableObject.Create(type, so => SetFields(so, _json));
+            // loaded before its fields are read: what they reference may reference it again (a product and its view)
+            return ScriptableObject.Create(type, so => { s_loaded[_path] = so; SetFields(so, _json); });
         }
 
         private static GameObject ReadPrefab(JsonElement _json, GameObject _parent)

@@ -48,7 +48,7 @@ namespace Tests.Shop
         }
 
         [Fact]
-        public void J28_A_shortfall_recommends_packs_and_leads_to_the_store_tab()
+        public void J28_A_shortfall_recommends_packs_that_buy_and_leads_to_the_store_tab()
         {
             StartGame();
             // a coin shortfall: two recommended packs, the store opens on the coin tab
@@ -56,6 +56,15 @@ namespace Tests.Shop
             Frames();
             Assert.Equal(WindowId.B14_NotEnoughCurrency, Popup);
             Assert.Equal(2, Object.FindObjectsOfType<PurchasePackItem>().Count(p => p.isActiveAndEnabled));
+            // a pack's button buys that pack: its coins cost more gold than held, the gold packs are real money
+            Tap("BuySoft003");
+            Assert.Equal(WindowId.B14_NotEnoughCurrency, Popup);
+            Assert.Equal("$4.99", Object.FindObjectsOfType<TMPro.TMP_Text>().Single(t => t.name == "Price" && t.transform.parent.name == "BuyHard001").text);
+            Tap("BuyHard001");
+            Assert.Equal(WindowId.B17_PurchaseFail, Popup);
+            Tap("Ok");
+            Assert.False(Wallet.HasOfCurrencyAtLeast("Soft", 500000, true));
+            Frames();
             Tap("GoStoreButton");
             Assert.Equal(WindowId.B09_CurrencyShop, Popup);
             Assert.True(View<B09_CurrencyShopWindowViewController>().SoftParentGO.activeSelf);
