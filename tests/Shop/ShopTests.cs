@@ -20,7 +20,7 @@ namespace Tests.Shop
         }
 
         [Fact]
-        public void J27_A_shop_product_fails_unpaid_and_is_granted_paid()
+        public void J27_A_shop_product_fails_unpaid_and_is_granted_paid_and_a_video_pack_after_its_video()
         {
             StartGame();
             uint hard = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Hard"));
@@ -45,6 +45,11 @@ namespace Tests.Shop
             // the success popup shows the pack without its purchase button
             var pack = Object.FindObjectsOfType<PurchasePackItem>().Single();
             Assert.False(pack.PurchaseButton.activeSelf);
+            Tap("Ok");
+
+            // the video pack grants its gold once the ad's video is over
+            Tap("GoldVideo");
+            Assert.Equal((hard + 550 + 14000).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
         }
 
         [Fact]
