@@ -62,6 +62,7 @@ namespace UnityEngine
             Scheduler.Resume(Scheduler.Phase.Update);
             SendToAll("LateUpdate");
             SendToAll("OnGUI");
+            GUI.EndFrame();
             Scheduler.Resume(Scheduler.Phase.EndOfFrame);
 
             ProcessDestroys();

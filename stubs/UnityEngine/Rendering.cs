@@ -239,11 +239,14 @@ namespace UnityEngine
         private static readonly List<string> s_clicks = new List<string>();
 
         /// <summary>
-        /// The player clicks the IMGUI button of that text: its next Button call answers true
+        /// The player clicks the IMGUI button of that text: its Button call in the next frame answers true;
+        /// a click on a button not drawn in that frame is dropped
         /// </summary>
         public static void Click(string _text) { s_clicks.Add(_text); }
 
         public static bool Button(Rect position, string text) { return s_clicks.Remove(text); }
+
+        internal static void EndFrame() { s_clicks.Clear(); }
 
         public static void Label(Rect position, string text) { }
     }

@@ -451,10 +451,21 @@ namespace UnityEngine.UI
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
+        /// <summary>
+        /// As the event system does, an exception thrown by a handler is logged and the frame goes on
+        /// </summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable())
+            if (!IsInteractable())
+                return;
+            try
+            {
                 onClick.Invoke();
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogException(e is System.Reflection.TargetInvocationException ? e.InnerException : e);
+            }
         }
     }
 
