@@ -35,7 +35,8 @@ namespace Tests.Utils
             File.WriteAllText(Path.Combine(source, "a.txt"), "alpha");
             File.WriteAllBytes(Path.Combine(source, "sub", "b.bin"), new byte[20 * 1024]);
 
-            ZipHelper.CompressOutPut(source, Path.Combine(root, "out.zip"), null, 6);
+            // a folder named with its trailing separator gives the same entry names
+            ZipHelper.CompressOutPut(source + "/", Path.Combine(root, "out.zip"), null, 6);
             Unzip(Path.Combine(root, "out.zip"), Path.Combine(root, "back"));
 
             Assert.True(m_ready);

@@ -30,9 +30,9 @@ namespace GameLibrary.Core.Utils
             zipStream.Password = password;
 
             // Number of leading characters to strip from each full path to get its entry name.
-            // Example: inPath "C:\data" has length 7 and no trailing backslash, giving 8, so
+            // Example: inPath "C:\data" has length 7 and no trailing separator, giving 8, so
             // "C:\data\a\b.txt" becomes "a\b.txt".
-            int folderOffset = inPath.Length + (inPath.EndsWith("\\") ? 0 : 1);
+            int folderOffset = inPath.Length + (inPath.EndsWith("\\") || inPath.EndsWith("/") ? 0 : 1);
 
             CompressFolder(inPath, zipStream, folderOffset);
 
