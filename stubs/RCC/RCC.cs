@@ -1,7 +1,9 @@
 // Stand-in for the game's customised copy of the Realistic Car Controller asset (compiled into the game
 // assembly: its fields take the game's CarTypeForAsistance). No vehicle physics: each fixed step the
-// controller reads its speed (km/h) from its Rigidbody, counts its grounded wheels and turns its inputs
-// into torque and steer on its wheel colliders; the camera and demo keep what the scripts set.
+// controller reads its speed (km/h) from its Rigidbody, counts its grounded wheels, turns its inputs
+// into torque and steer on its wheel colliders and does a repair asked for (no damage is modelled);
+// the camera follows the car it is given (_playerCar) and changes its mode; the demo keeps what the
+// scripts set. A car's start, its repair and a camera's new mode are logged.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -54,8 +56,19 @@ public class RCC_CarControllerV3 : MonoBehaviour
         allWheelColliders = GetComponentsInChildren<RCC_WheelCollider>();
     }
 
+    void Start()
+    {
+        Debug.Log("[RCC] " + name + " starts at " + transform.position + ": top speed " + maxspeed + " km/h, engine torque "
+            + engineTorque + ", brake torque " + brakeTorque);
+    }
+
     void FixedUpdate()
     {
+        if (repairNow)
+        {
+            repairNow = false;
+            Debug.Log("[RCC] " + name + " repaired");
+        }
         speed = GetComponent<Rigidbody>().velocity.magnitude * 3.6f;
         groundedWheels = allWheelColliders.Count(w => w.wheelCollider.isGrounded);
         bool frontDriven = carTypeForAssistances != CarTypeForAsistance.RearWheelDrive;
@@ -80,9 +93,16 @@ public class RCC_Camera : MonoBehaviour
     public float wantedHeightAdjustment;
     public int cameraMode;
 
+    void LateUpdate()
+    {
+        if (_playerCar != null && (playerCar == null || playerCar.transform != _playerCar))
+            playerCar = _playerCar.GetComponent<RCC_CarControllerV3>();
+    }
+
     public void ChangeCamera()
     {
         cameraMode = (cameraMode + 1) % 4;
+        Debug.Log("[RCC] camera mode " + cameraMode);
     }
 }
 

@@ -1,8 +1,14 @@
 using System.Linq;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
+using DRATAVIO.ECDS2017.Gameplay.MiniMap;
+using DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool;
 using DRATAVIO.ECDS2017.UI.Windows;
 using GameLibrary.Core.UI.Windows.Database;
+using GameLibrary.Gameplay.Rewards.Addons;
+using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
+using GameLibrary.Gameplay.Rewards.SaveGame.Data;
+using UnityEngine.EventSystems;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,6 +28,11 @@ namespace Tests.Screens
         private void Drive()
         {
             ToZones();
+            TapDrive();
+        }
+
+        private void TapDrive()
+        {
             Tap("Drive");
             Assert.True(Host.RunUntil(() => !Windows.IsLoadingWindowShown, 100), "the action phase does not load");
             Assert.Equal(WindowId.C06_ActionPhase, Current);
@@ -65,6 +76,52 @@ namespace Tests.Screens
             Assert.Equal(WindowId.C02_Garage, Current);
             Assert.Null(Windows.CurrentPopup);
             Assert.DoesNotContain(Enumerable.Range(0, SceneManager.sceneCount), i => SceneManager.GetSceneAt(i).buildIndex == 2);
+        }
+
+        /// <summary>
+        /// The shipped action scene: one car, the saved one as upgraded, at the chosen zone's spot, followed by the
+        /// camera, the minimap (zooming out with its speed) and the HUD; the HUD counts the pending boxes, changes
+        /// the camera, repairs the car and puts a stopped car back at the older of its last two points, then waits
+        /// for the cool down
+        /// </summary>
+        [Fact]
+        public void J20_The_action_scene_spawns_the_saved_car_at_the_zones_spot_and_the_HUD_acts_on_it()
+        {
+            ToZones();
+            Slot.CurrentCarData.SpeedUpdadeLevel.StoredValue = 3;
+            var inventory = (RewardAddonUserData)m_app.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
+            var box = new RewardItemSoftCurrency { Quantity = 200 };
+            inventory.AddWorldRewardForSpawnPoint(7, box);
+            inventory.AddReward2InventoryFromWorld(7, box);
+            TapDrive();
+
+            var car = Object.FindObjectsOfType<RCC_CarControllerV3>().Single();
+            Assert.Equal(new Vector3(100f, 0.5f, 50f), car.transform.position);
+            Assert.Equal(260f, car.maxspeed);
+            var camera = Object.FindObjectOfType<RCC_Camera>();
+            Assert.Same(car.transform, camera._playerCar);
+            var minimap = Object.FindObjectOfType<FollowMinimapTarget>();
+            Assert.Same(car.transform, minimap.Target);
+            Assert.Same(car, Object.FindObjectOfType<RCC_DashboardInputs>().carController);
+            Assert.Equal("1", Text("RewardBadge/Count"));
+            Tap("ChangeCamera");
+            Assert.Equal(1, camera.cameraMode);
+            Button("Repair").OnPointerClick(new PointerEventData());
+            Assert.True(car.repairNow);
+
+            var body = car.GetComponent<Rigidbody>();
+            body.velocity = new Vector3(0f, 0f, car.maxspeed / 3.6f);
+            Host.RunUntil(() => false, 32, 0.05f);
+            Assert.Equal(5.5f, minimap.Camera.orthographicSize, 2);
+            Assert.InRange(minimap.transform.position.z, 51f, car.transform.position.z);
+            body.velocity = Vector3.zero;
+            Host.Step(0.05f);
+            var older = car.GetComponent<AxesRepositionCarBehaviour>().respawnPoints[1].spawnPoint;
+            Assert.InRange(older.z, 51f, car.transform.position.z - 1f);
+            Tap("Respawn");
+            Assert.Equal(older, car.transform.position);
+            Assert.False(Button("Respawn").interactable);
+            Assert.True(Host.RunUntil(() => Button("Respawn").interactable, 100, 0.05f));
         }
 
         /// <summary>

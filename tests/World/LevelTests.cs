@@ -19,7 +19,6 @@ using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
 using DRATAVIO.ECDS2017.Gameplay.Common;
-using DRATAVIO.ECDS2017.Gameplay.MiniMap;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using GameLibrary.Core.App;
 using GameLibrary.Core.App.Utils;
@@ -78,65 +77,20 @@ namespace Tests.World
         }
 
         /// <summary>
-        /// The action car prefab: a player car with its status and upgrader, kept under an inactive holder
+        /// The shipped action scene's loader, its chosen spot given a level: the car spawns there and the level loads
         /// </summary>
-        private static GameObject ActionCarPrefab()
-        {
-            var holder = new GameObject("Prefabs");
-            holder.SetActive(false);
-            var car = CarTests.PlayerCar(Vector3.zero);
-            car.transform.SetParent(holder.transform, false);
-            car.gameObject.AddComponent<DRATAVIOVehicleUpgrader>().carController = car;
-            var status = car.gameObject.AddComponent<CarStatus>();
-            status.BodyMesh = car.gameObject.AddComponent<MeshRenderer>();
-            status.DetailMesh = new GameObject("Detail").AddComponent<MeshRenderer>();
-            status.DetailMesh.transform.SetParent(car.transform, false);
-            return car.gameObject;
-        }
-
         [Fact]
-        public void TheCarLoaderSpawnsTheSelectedUpgradedCarAtTheChosenSpotAndLoadsItsLevel()
+        public void TheCarLoaderSpawnsTheCarAtTheChosenSpotAndLoadsItsLevel()
         {
             var slot = StartGame(StartShippedApp());
-            var carData = slot.CurrentCarData;
-            carData.SpeedUpdadeLevel.StoredValue = 3;
-            var paint = ScriptableObject.CreateInstance<CarColor>();
-            paint.Id = carData.SelectedCarColor;
-            paint.MaterialActionPhase = new Material();
-            var info = ScriptableObject.CreateInstance<CarInfo>();
-            info.CarType = carData.CarType;
-            info.ActionPrefab = ActionCarPrefab();
-            AudioTests.AudioManager();
-
-            var airport = ScriptableObject.CreateInstance<SpawnLocation>();
-            slot.SelectedSpawnLocation = airport;
-            var spot = new GameObject("AirportSpawn").AddComponent<SpawnLocationBehaviour>();
-            spot.transform.position = new Vector3(50f, 0f, 20f);
-            spot.SpawnLocation = airport;
+            var scene = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Scene2"));
+            var spot = scene.GetComponentsInChildren<SpawnLocationBehaviour>()[1];
+            slot.SelectedSpawnLocation = spot.SpawnLocation;
             spot.LevelLoader = spot.gameObject.AddComponent<WaitForNextLevel>();
             spot.LevelLoader.LevelIndex = 3;
-
-            var loader = new GameObject("CarLoader").AddComponent<CarLoader>();
-            loader.AvailableCars = ScriptableObject.CreateInstance<AvailableCars>();
-            loader.AvailableCars.Cars = new[] { info };
-            loader.CarColors = ScriptableObject.CreateInstance<AvailableCarColors>();
-            loader.CarColors.Colors = new[] { paint };
-            loader.SpawnLocations = new[] { spot };
-            loader.RCCCameraTarget = new GameObject("Camera").AddComponent<RCC_Camera>();
-            loader.MiniMapFollowTarget = new GameObject("MiniMap").AddComponent<FollowMinimapTarget>();
-            loader.MiniMapFollowTarget.Camera = loader.MiniMapFollowTarget.gameObject.AddComponent<Camera>();
-            loader.MiniMapFollowTarget.TargetBlip = new GameObject("Blip").transform;
             Host.Step(0.02f);
 
-            var car = loader.CarTransform;
-            Assert.Same(loader.transform, car.parent);
-            Assert.Equal(new Vector3(50f, 0.5f, 20f), car.position);
-            Assert.Same(car, loader.MiniMapFollowTarget.Target);
-            Assert.Same(paint.MaterialActionPhase, car.GetComponent<CarStatus>().BodyMesh.sharedMaterial);
-            var upgrader = car.GetComponent<DRATAVIOVehicleUpgrader>();
-            Assert.Equal(new[] { carData.GetSpeedFactor(), carData.GetHandlingFactor(), carData.GetBrakeFactor() }, new[] { upgrader.powerUpgrade, upgrader.handlingUpgrade, upgrader.brakeUpgrade });
-            Assert.Equal(1f, carData.GetSpeedFactor());
-            Assert.Equal(260f, car.GetComponent<RCC_CarControllerV3>().maxspeed);
+            Assert.Equal(spot.transform.position + new Vector3(0f, 0.5f, 0f), scene.GetComponentInChildren<CarLoader>().CarTransform.position);
             Assert.True(Host.RunUntil(() => spot.LevelLoader.IsSceneLoaded, 10));
             Assert.Equal(3, SceneManager.GetSceneAt(1).buildIndex);
         }

@@ -96,6 +96,13 @@ namespace DRATAVIO.ECDS2017.UI.Windows
         {
 		    base.DynamicConfigure();
 			this.UpdateRewardCounter();
+
+            // Shown with the loading's configuration: its level loader tells when the action scene is loaded
+            A01_PreLoadWindowViewConfiguration loading = this.Configuration as A01_PreLoadWindowViewConfiguration;
+            if (loading != null)
+            {
+                loading.NextLevelLoader.OnLoadFinishedEvent.AddListener(this.OnActionPhaseSceneLoaded);
+            }
 		}
 
         protected override void OnShow()
@@ -115,6 +122,12 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             {
                 this.m_theRewardAddonConfig.OnStartUnlockEvent.RemoveListener(this.OnStartUnlockEventHandler);
                 this.m_theRewardAddonConfig.OnPickUpEvent.RemoveListener(this.OnPickUpEventHandler);
+            }
+
+            A01_PreLoadWindowViewConfiguration loading = this.Configuration as A01_PreLoadWindowViewConfiguration;
+            if (loading != null)
+            {
+                loading.NextLevelLoader.OnLoadFinishedEvent.RemoveListener(this.OnActionPhaseSceneLoaded);
             }
 
             base.OnHide();

@@ -516,8 +516,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
                 {
                     LoadingWindow.Show(false, null, _configuration);
                 }
-
-                if (_configuration != null)
+                else if (_configuration != null)
                 {
                     LoadingWindow.ReconfigureView(_configuration);
                 }
