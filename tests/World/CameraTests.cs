@@ -18,29 +18,21 @@ namespace Tests.World
             return point;
         }
 
-        private static GarageCameraManager Garage(Transform _car)
+        /// <summary>
+        /// The garage's cameras as its level ships them, around the stand
+        /// </summary>
+        private static GarageCameraManager Garage(out Transform _stand)
         {
-            var manager = new GameObject("GarageCameras").AddComponent<GarageCameraManager>();
-            manager.SelectionPosition = Point("Selection", new Vector3(5f, 2f, 5f));
-            manager.cameraParent = Point("CameraParent", new Vector3(5f, 2f, 5f));
-            manager.garageCamera = manager.cameraParent.gameObject.AddComponent<Camera>();
-            manager.garageCameraIdleMovement = manager.cameraParent.gameObject.AddComponent<GarageCameraIdle>();
-            manager.orbitCamera = new GameObject("Orbit").AddComponent<DRATAVIO_OrbitCamera>();
-            manager.orbitCamera.demoObject = _car;
-            var cinematic = new GameObject("Cinematic");
-            cinematic.SetActive(false);
-            manager.animatedPurchaseCamera = cinematic.AddComponent<DratavioCinematicCameraBehaviour>();
-            manager.animatedPurchaseCamera.animationMachine = cinematic.AddComponent<Animator>();
-            manager.animatedPurchaseCamera.target = _car;
-            cinematic.SetActive(true);
-            return manager;
+            var level = Object.Instantiate(Resources.Load<GameObject>("Scenes/Scene1"));
+            _stand = level.GetComponentInChildren<DRATAVIO.ECDS2017.UI.Garage.GarageStandCarSelector>().transform;
+            return level.GetComponentInChildren<GarageCameraManager>();
         }
 
         [Fact]
         public void TheGarageOrbitCameraTurnsAroundTheCarWithADragAndKeepsTurningAfterRelease()
         {
-            var car = Point("Car", Vector3.zero);
-            var garage = Garage(car);
+            Transform car;
+            var garage = Garage(out car);
             Host.Step(0.05f);
             garage.ChangeToOrbitCamera();
             Assert.False(garage.garageCameraIdleMovement.enabled);
@@ -65,8 +57,9 @@ namespace Tests.World
         [Fact]
         public void ThePurchaseCameraPlaysAndLooksAtTheCarsFrontFromTenUnits()
         {
-            var car = Point("Car", new Vector3(0f, 0f, 3f));
-            var garage = Garage(car);
+            Transform car;
+            var garage = Garage(out car);
+            car.position = new Vector3(0f, 0f, 3f);
             Host.Step(0.05f);
             garage.ChangeToAnimatedPurchaseCamera();
             Assert.True(garage.animatedPurchaseCamera.animationMachine.GetBool("play"));
