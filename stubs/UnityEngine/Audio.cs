@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: audio. No sound is made: a source plays its clip for the clip's
-// length of player time (a looping one until stopped), one-shots are counted, and mixers keep their
-// exposed parameters.
+// length of player time (a looping one until stopped; each play is logged), one-shots are counted, and
+// mixers keep their exposed parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,6 +41,8 @@ namespace UnityEngine
         {
             m_paused = false;
             m_endTime = clip != null ? Time.time + clip.length / Mathf.Max(Mathf.Abs(pitch), 0.01f) : -1f;
+            if (clip != null)
+                Debug.Log("[Audio] " + name + " plays " + clip.name);
         }
 
         public void PlayOneShot(AudioClip _clip, float volumeScale)

@@ -1,8 +1,6 @@
-using System.Linq;
 using DRATAVIO.ECDS2017.Audio.ManagerAudio;
 using Tests.Helpers;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 
 namespace Tests.World
@@ -13,31 +11,11 @@ namespace Tests.World
     public class AudioTests : PlayerTest
     {
         /// <summary>
-        /// The scene's audio manager with its mixer and its controllers, each with two players
+        /// The shipped app's audio manager, with its mixer and its controllers
         /// </summary>
         internal static ManagerAudio AudioManager()
         {
-            var go = new GameObject("ManagerAudio");
-            go.SetActive(false);
-            var manager = go.AddComponent<ManagerAudio>();
-            manager.masterAudioMixer = new AudioMixer();
-            manager.music_AudioControllerManager = Controller<Music_AudioController>(go);
-            manager.ambient_AudioControllerManager = Controller<Ambient_AudioController>(go);
-            manager.crashable_AudioControllerManager = Controller<Crashables_AudioController>(go);
-            go.SetActive(true);
-            return manager;
-        }
-
-        private static T Controller<T>(GameObject _go) where T : DRATAVIOAudioController
-        {
-            var controller = _go.AddComponent<T>();
-            controller.AudioPlayers = new[] { new AudioPlayer { audiosource = _go.AddComponent<AudioSource>() }, new AudioPlayer { audiosource = _go.AddComponent<AudioSource>() } };
-            return controller;
-        }
-
-        private static AudioClip Clip(string _name, float _length)
-        {
-            return new AudioClip { name = _name, length = _length };
+            return StartShippedApp().GetComponentInChildren<ManagerAudio>();
         }
 
         private static float Mixer(ManagerAudio _manager, string _parameter)
@@ -50,8 +28,8 @@ namespace Tests.World
         [Fact]
         public void MuteSilencesEveryGroupAndUnmuteRestoresTheSavedVolumes()
         {
-            RunUntilReady(StartShippedApp());
             var manager = AudioManager();
+            RunUntilReady(GameLibrary.Core.App.GameApp.Instance);
             manager.MuteAll();
             Assert.All(new[] { "Vol_FX_UI", "Vol_FX_AMBIENT", "Vol_FX_GAMEPLAY", "Vol_MUSIC", "Vol_FX_CAR" }, p => Assert.Equal(-100f, Mixer(manager, p)));
 
@@ -61,36 +39,34 @@ namespace Tests.World
             Assert.Equal(Mathf.Lerp(-20f, 7f, 0.7f), Mixer(manager, "Vol_FX_CAR"), 3);
         }
 
+        /// <summary>
+        /// The action scene starts the city's music, at the saved volume, and its ambient; a track follows the last
+        /// one; a zone's event changes the music
+        /// </summary>
         [Fact]
-        public void EachZonePlaysItsOwnMusicAndAmbientOneTrackAfterAnother()
+        public void TheActionScenePlaysTheCitysMusicAndAmbientOneTrackAfterAnotherAndAZoneChangesIt()
         {
             var manager = AudioManager();
-            var music = manager.music_AudioControllerManager;
-            music.musicZoneArray = new[]
-            {
-                new Music_Data { music_Zone = MUSIC_ZONE.City, clips = new[] { Clip("city", 6f) } },
-                new Music_Data { music_Zone = MUSIC_ZONE.Offroad, clips = new[] { Clip("offroad", 6f) } }
-            };
-            var ambient = manager.ambient_AudioControllerManager;
-            ambient.ambientZoneArray = new[] { new Ambient_Data { ambient_Zone = AMBIENT_ZONE.City, clips = new[] { Clip("traffic", 6f) } } };
-
-            var zone = new GameObject("CityZone");
-            zone.AddComponent<Music_AudioEvent>().music = MUSIC_ZONE.City;
-            zone.GetComponent<Music_AudioEvent>().PlayMusic();
-            ambient.PlayAmbientCity();
+            RunUntilReady(GameLibrary.Core.App.GameApp.Instance);
+            Object.Instantiate(Resources.Load<GameObject>("Scenes/Scene2"));
             Host.Step(0.1f);
-            Assert.Equal("city", music.AudioPlayers[0].audiosource.clip.name);
-            Assert.True(music.AudioPlayers[0].audiosource.isPlaying);
-            Assert.Equal("traffic", ambient.AudioPlayers[0].audiosource.clip.name);
+            var music = manager.music_AudioControllerManager.AudioPlayers[0].audiosource;
+            Assert.Equal("City", music.clip.name);
+            Assert.True(music.isPlaying);
+            Assert.Equal(Mathf.Lerp(-20f, 7f, 0.6f), Mixer(manager, "Vol_MUSIC"), 3);
+            var ambient = manager.ambient_AudioControllerManager.AudioPlayers[0].audiosource;
+            Assert.Equal("City", ambient.clip.name);
+            Assert.True(ambient.isPlaying);
 
-            Host.RunUntil(() => false, 70, 0.1f);
-            Assert.False(music.AudioPlayers[0].audiosource.isPlaying);
-            Host.RunUntil(() => false, 40, 0.1f);
-            Assert.True(music.AudioPlayers[0].audiosource.isPlaying);
+            Host.RunUntil(() => false, 400, 0.1f);
+            Assert.True(music.isPlaying);
 
-            music.PlayMusicOffRoad();
+            var zone = new GameObject("OffroadZone").AddComponent<Music_AudioEvent>();
+            zone.music = MUSIC_ZONE.Offroad;
+            zone.PlayMusic();
             Host.Step(0.1f);
-            Assert.Equal(new[] { "offroad" }, music.AudioPlayers.Where(p => p.audiosource.isPlaying).Select(p => p.audiosource.clip.name));
+            Assert.Equal("Offroad", music.clip.name);
+            Assert.True(music.isPlaying);
         }
 
         [Fact]
