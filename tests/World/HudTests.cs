@@ -91,8 +91,6 @@ namespace Tests.World
             paints.materialList = new[] { new Material { name = "Red" }, new Material { name = "Blue" } };
             var fps = go.AddComponent<FpsCheck>();
             fps.label = go.AddComponent<Text>();
-            var progress = go.AddComponent<DRATAVIOProgress>();
-            progress.progressText = new GameObject("Progress").AddComponent<TextMeshProUGUI>();
             var scenes = go.AddComponent<DRATAVIO_DropDownSceneSelection>();
             scenes.mainUIscript = go.AddComponent<RCC_Demo>();
             scenes.option = new GameObject("Scenes").AddComponent<Dropdown>();
@@ -111,10 +109,6 @@ namespace Tests.World
             paints.ChangeMaterial(3);
             Assert.Equal("Blue", paints.meshes[0].sharedMaterial.name);
             Assert.Equal("40.00", fps.label.text);
-            progress.OnSubstanceProgressEventHandler(0.42f);
-            Assert.Equal("42%", progress.progressText.text);
-            progress.OnSubstanceReadyEventHandler();
-            Assert.Equal("100%", progress.progressText.text);
 
             scenes.buttonPressed();
             Host.Step(0.02f);

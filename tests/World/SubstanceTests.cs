@@ -15,7 +15,20 @@ namespace Tests.World
         [Fact]
         public void ALevelsSubstancesPreloadWithProgressThenReady()
         {
-            RunUntilReady(StartShippedApp());
+            var app = StartShippedApp();
+            RunUntilReady(app);
+            // the app's own loading window, at boot, has shown and is hidden
+            var loading = ((GameLibrary.Core.UI.Addons.UIBackendAddon)app.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>(GameLibrary.Core.UI.Addons.UIBackendAddon.ADDON_TOKEN)).WindowManager.LoadingWindow;
+            Assert.True(Frames.RunRealtime(() => loading.IsActive, 20f));
+            Assert.True(Frames.RunRealtime(() => !loading.IsActive, 20f));
+            // the loading view's label, as each progress is told
+            var shown = new List<string>();
+            int ready = 0;
+            var window = Object.Instantiate(Resources.Load<GameObject>("UI/Windows/A01_PreLoad"));
+            var relay = window.GetComponentInChildren<SubstanceLoaderProxy>();
+            var percent = window.GetComponentInChildren<DRATAVIOProgress>();
+            relay.OnSubstanceProcessEvent.AddListener(_progress => shown.Add(percent.progressText.text));
+            relay.OnSubstanceReadyEvent.AddListener(() => ++ready);
             var shipped = Host.ResourcesPath;
             Host.ResourcesPath = Path.Combine(Application.persistentDataPath, "Resources");
             Directory.CreateDirectory(Path.Combine(Host.ResourcesPath, "Substances"));
@@ -23,22 +36,9 @@ namespace Tests.World
                 "{\"type\": \"DRATAVIO.ECDS2017.Gameplay.MaterialTools.SubstanceLibrary\", \"fields\": {\"substancesToLoad\": [{\"asset\": \"Substances/Rock\"}, {\"asset\": \"Substances/Sand\"}]}}");
             File.WriteAllText(Path.Combine(Host.ResourcesPath, "Substances", "Rock.asset"), "{\"type\": \"UnityEngine.ProceduralMaterial\", \"fields\": {\"processingFrames\": 3}}");
             File.WriteAllText(Path.Combine(Host.ResourcesPath, "Substances", "Sand.asset"), "{\"type\": \"UnityEngine.ProceduralMaterial\", \"fields\": {\"isCachedDataAvailable\": true}}");
-            var progress = new List<float>();
-            int ready = 0;
-            var window = new GameObject("Loading");
-            window.SetActive(false);
-            var relay = window.AddComponent<SubstanceLoaderProxy>();
-            relay.WarningParent = new GameObject("Warning");
-            relay.WarningLabel = relay.WarningParent.AddComponent<TMPro.TextMeshProUGUI>();
-            relay.OnSubstanceProcessEvent.AddListener(progress.Add);
-            relay.OnSubstanceReadyEvent.AddListener(() => ++ready);
-            var percent = window.AddComponent<DRATAVIOProgress>();
-            percent.progressText = window.AddComponent<TMPro.TextMeshProUGUI>();
-            relay.OnSubstanceProcessEvent.AddListener(percent.OnSubstanceProgressEventHandler);
-            window.SetActive(true);
             try
             {
-                var loader = new GameObject("Substances").AddComponent<SubstanceLoader>();
+                var loader = window.GetComponentInChildren<SubstanceLoader>();
                 var proxy = ScriptableObject.CreateInstance<SubstanceLibraryProxy>();
                 proxy.sceneIdx = 2;
                 proxy.substanceLibraryName = "Substances/City";
@@ -48,8 +48,8 @@ namespace Tests.World
                 Assert.True(Host.RunUntil(() => relay.WarningParent.activeSelf, 100));
                 Assert.NotEqual("STR_SUBSTANCE_LOADING", relay.WarningLabel.text);
                 Assert.True(Host.RunUntil(() => ready == 1, 100));
-                Assert.Equal(new[] { 0f, 0.5f }, progress);
-                Assert.Equal("50%", percent.progressText.text);
+                Assert.Equal(new[] { "00%", "50%" }, shown);
+                Assert.Equal("100%", percent.progressText.text);
                 Assert.False(relay.WarningParent.activeSelf);
                 Assert.True(Resources.Load<ProceduralMaterial>("Substances/Rock").isCachedDataAvailable);
 
