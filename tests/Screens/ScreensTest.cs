@@ -46,7 +46,7 @@ namespace Tests.Screens
         protected void BootToGarage()
         {
             m_app = StartShippedApp();
-            Assert.True(Tests.Helpers.Frames.RunRealtime(() => m_app.IsReady && Windows.CurrentWindow != null && Current == WindowId.C01_WelcomeScreen && !Windows.IsLoadingWindowShown, 20f), "no welcome screen: " + (Windows.CurrentWindow == null ? "none" : Current.ToString()) + " loading " + Windows.IsLoadingWindowShown + " time " + Time.timeScale);
+            Assert.True(Tests.Helpers.Frames.RunRealtime(() => m_app.IsReady && Windows.CurrentWindow != null && Current == WindowId.C01_WelcomeScreen && !Windows.IsLoadingWindowShown && Windows.IsReady, 20f), "no welcome screen: " + (Windows.CurrentWindow == null ? "none" : Current.ToString()) + " loading " + Windows.IsLoadingWindowShown + " time " + Time.timeScale);
             Tap("TapToStart");
             Assert.Equal(WindowId.C02_Garage, Current);
         }

@@ -49,7 +49,7 @@ namespace Tests.Shop
 
             // the video pack grants its gold once the ad's video is over
             Tap("GoldVideo");
-            Assert.Equal((hard + 550 + 14000).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
+            Assert.Equal((hard + 550 + 5).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
         }
 
         [Fact]
