@@ -43,6 +43,18 @@ namespace Tests.Shop
         }
 
         [Fact]
+        public void J13_B01_on_a_new_game_lists_every_empty_slot()
+        {
+            var rewards = StartRewards();
+            var view = OpenRewards();
+
+            Assert.Equal(new RewardItem[4], rewards.RewardInventorySlots);
+            Assert.Equal(new RewardUnlocker[3], rewards.RewardUnlockerSlots);
+            Assert.Equal(4, view.FreeRoamRewardItemList.ItemsParentPanel.GetComponentsInChildren<GameLibrary.Gameplay.Rewards.UI.Windows.Components.RewardItemProxy>().Length);
+            Assert.Equal(3, view.FreeRoamRewardUnlockerList.ItemsParentPanel.GetComponentsInChildren<GameLibrary.Gameplay.Rewards.UI.Windows.Components.RewardUnlockerProxy>().Length);
+        }
+
+        [Fact]
         public void J25_A_gacha_bought_in_B01_is_opened_and_claimed()
         {
             var rewards = StartRewards();

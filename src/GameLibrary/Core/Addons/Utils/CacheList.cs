@@ -6,7 +6,8 @@ namespace GameLibrary.Core.Addons.Utils
 {
     /// <summary>
     /// A list of items an addon provides (from local data or from a service), kept once populated.
-    /// Subclasses say how the items are fetched and compared; listeners get them through OnPopulateListEvent.
+    /// Subclasses say how the items are fetched and compared (an empty item, null, is never a repeat);
+    /// listeners get them through OnPopulateListEvent.
     /// </summary>
     public abstract class CacheList<T>
     {
@@ -82,7 +83,7 @@ namespace GameLibrary.Core.Addons.Utils
             m_items.Clear();
             foreach (var item in _items ?? new T[0])
             {
-                if (!m_items.Exists(old => IsDuplicatedImpl(item, old)))
+                if (item == null || !m_items.Exists(old => IsDuplicatedImpl(item, old)))
                 {
                     m_items.Add(item);
                 }
