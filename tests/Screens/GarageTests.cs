@@ -1,3 +1,4 @@
+using System.Linq;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.SaveGame.Data;
 using DRATAVIO.ECDS2017.UI.Garage;
@@ -58,6 +59,30 @@ namespace Tests.Screens
         /// <summary>
         /// An owned car goes on; a locked one shows its lock and its prices in Soft, Hard and blueprints
         /// </summary>
+        [Fact]
+        public void J07_A_profile_added_and_selected_in_the_garage_starts_as_a_new_game_and_its_shortfall_opens_B14()
+        {
+            BootToGarage();
+            var users = m_app.UserMgr;
+            var first = users.GetUserIds().Single();
+            users.AddNewUser(true);
+            var second = users.GetUserIds().Single(_id => !_id.Equals(first));
+            users.SetCurrentUser(first);
+            users.SetCurrentUser(second);
+            Frames();
+
+            var car = Slot.GetCarData(CarType.SC01_MAXI5);
+            Assert.True(car.Owned.StoredValue);
+            Assert.Equal(CarColorType.RED, car.SelectedCarColor);
+            // the game follows the current profile's wallet alone
+            Assert.False(users.GetUser(first).PayWithCurrency(ECDS2017Wallet.HARD_CURRENCY_TOKEN, 1000));
+            Frames();
+            Assert.Null(Windows.CurrentPopup);
+            Assert.False(users.GetCurrentUser.PayWithCurrency(ECDS2017Wallet.HARD_CURRENCY_TOKEN, 1000));
+            Frames();
+            Assert.Equal(WindowId.B14_NotEnoughCurrency, Windows.CurrentPopup.WindowId);
+        }
+
         [Fact]
         public void The_garage_shows_owned_and_locked_cars()
         {

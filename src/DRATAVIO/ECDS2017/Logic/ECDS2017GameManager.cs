@@ -184,6 +184,9 @@ namespace DRATAVIO.ECDS2017.Logic
         }
 
         private void OnGameNewEventHandler() {
+            if (m_theWallet != null) {
+                m_theWallet.OnShortOnCurrencyEvent.RemoveListener(OnShortOnCurrencyEventHandler);
+            }
             m_theWallet = GameApp.Instance.UserMgr.GetCurrentUser.Wallet as ECDS2017Wallet;
 
             if (m_theWallet != null) {

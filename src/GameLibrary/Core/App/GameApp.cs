@@ -188,12 +188,8 @@ namespace GameLibrary.Core.App
 
             if (m_userManager == null)
                 m_userManager = CreateUserManager();
-            m_userManager.AddNewUser(false);
-            m_userManager.GetCurrentUser.PostLoad();
-
-            RequestSaveGame();
+            m_userManager.AddNewUser(true);
             UnityEngine.Debug.Log("[GameApp] A new game was made");
-            OnGameNewEvent.Invoke();
         }
 
         public void RequestSaveGame(Action<bool> _onSaved = null)

@@ -48,23 +48,32 @@ namespace GameLibrary.Core.SaveGame
         }
 
         /// <summary>
-        /// Creates a user, who becomes the current one
+        /// Creates a user, who becomes the current one, made ready to play (PostLoad); the game hears of
+        /// the new game by OnGameNewEvent
         /// </summary>
         public void AddNewUser(bool _save)
         {
             var id = ShortGuid.NewGuid().ToString();
             m_users.Add(id, (UserData)Activator.CreateInstance(UserType));
             m_currentUserId = id;
+            GetCurrentUser.PostLoad();
 
             if (_save)
                 GameApp.Instance.RequestSaveGame();
+            GameApp.Instance.OnGameNewEvent.Invoke();
         }
 
+        /// <summary>
+        /// Makes a known user the current one; the game hears of the switch as of a loaded game
+        /// </summary>
         public UserData SetCurrentUser(ShortGuid _userId)
         {
             var id = _userId.ToString();
             if (m_users.ContainsKey(id))
+            {
                 m_currentUserId = id;
+                GameApp.Instance.OnGameLoadedEvent.Invoke(true);
+            }
             return GetCurrentUser;
         }
 
