@@ -58,7 +58,7 @@ namespace Tests.Screens
             Assert.Null(Windows.CurrentPopup);
             Assert.Equal(1f, Time.timeScale);
             Tap("Map");
-            Assert.Equal("STR_CITY", Text("B06_ActionPhaseMap/Area"));
+            Assert.Equal("City", Text("B06_ActionPhaseMap/Area"));
             Tap("Continue");
             Tap("Pause");
             Tap("Garage");
@@ -78,7 +78,7 @@ namespace Tests.Screens
             zone.Location = Resources.Load<SpawnLocation>("Data/Zones/CITY_EXPANSION_001");
             Windows.NavigateTo(WindowId.B38_InGameZoneLocked, zone);
             Frames();
-            Assert.Equal("STR_CITY_EXPANSION_001", Text("B38_InGameZoneLocked/ZoneName"));
+            Assert.Equal("City expansion 1", Text("B38_InGameZoneLocked/ZoneName"));
             Assert.Equal("1/2", Text("InGameUnlockRequirement(Clone)/Value"));
             zone.ClosePopup();
             Frames();
