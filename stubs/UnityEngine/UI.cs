@@ -58,6 +58,14 @@ namespace UnityEngine
 
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
+        public RenderTexture targetTexture { get; set; }
+
+        /// <summary>
+        /// The stand-in draws nothing: the target keeps its blank pixels
+        /// </summary>
+        public void Render()
+        {
+        }
     }
 
     public static class Screen
@@ -82,6 +90,31 @@ namespace UnityEngine
             width = _width;
             height = _height;
         }
+
+        /// <summary>
+        /// Reads the active render texture's pixels, blank ones here
+        /// </summary>
+        public void ReadPixels(Rect _source, int _destX, int _destY)
+        {
+        }
+
+        public void Apply()
+        {
+        }
+    }
+
+    /// <summary>
+    /// A texture a camera renders into (blank: the stand-in draws nothing); the active one is what ReadPixels reads
+    /// </summary>
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int _width, int _height, int _depth)
+        {
+            width = _width;
+            height = _height;
+        }
+
+        public static RenderTexture active { get; set; }
     }
 
     public class Sprite : Object
