@@ -238,10 +238,17 @@ namespace UnityEngine
                 Scheduler.StartDetached(PlayClip(state.Motion, m_played));
                 return;
             }
+            SendEvent("TweenStarted");
+            SendEvent("TweenEnded");
+        }
+
+        /// <summary>
+        /// An animation event: its message goes to each of the object's behaviours
+        /// </summary>
+        private void SendEvent(string _functionName)
+        {
             foreach (var mono in GetComponents<MonoBehaviour>())
-                Messages.Send(mono, "TweenStarted");
-            foreach (var mono in GetComponents<MonoBehaviour>())
-                Messages.Send(mono, "TweenEnded");
+                Messages.Send(mono, _functionName);
         }
 
         private System.Collections.IEnumerator PlayClip(AnimationClip _clip, int _play)
@@ -253,9 +260,7 @@ namespace UnityEngine
             {
                 if (events[next].time <= elapsed)
                 {
-                    var name = events[next++].functionName;
-                    foreach (var mono in GetComponents<MonoBehaviour>())
-                        Messages.Send(mono, name);
+                    SendEvent(events[next++].functionName);
                     continue;
                 }
                 yield return null;
