@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Resources.Load of what the game ships in src/Resources/.
 // A ".asset" file is a ScriptableObject and a ".prefab" file a GameObject tree, each written as
-// plain JSON: {"type": full class name, "fields": {...}} for an asset, {"name", "active",
+// plain JSON: {"type": full class name, "fields": {...}} for an asset, {"name", "active", "tag", "layer" (its name),
 // "components": [{"type", "enabled", "fields"}], "children": [...]} for a prefab. A field that
 // references another asset is written {"asset": "path under Resources"} (two assets may reference
 // each other, as a ScriptableObject and a prefab often do). Any other file is a
@@ -155,7 +155,7 @@ namespace UnityEngine
             if (_json.TryGetProperty("tag", out value))
                 go.tag = value.GetString();
             if (_json.TryGetProperty("layer", out value))
-                go.layer = value.GetInt32();
+                go.layer = LayerMask.NameToLayer(value.GetString());
             if (_parent != null)
                 go.transform.SetParent(_parent.transform, false);
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using DRATAVIO.ECDS2017.Gameplay.ActionPhase;
 using DRATAVIO.ECDS2017.Gameplay.Common;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.MiniMap;
@@ -125,23 +126,35 @@ namespace Tests.Screens
         }
 
         /// <summary>
-        /// On the road, a tunnel to a locked zone shows what unlocks it; a road for off-road cars says so
+        /// On the road, the shipped car (on the Player layer) driving into a level's tunnel to a locked zone shows
+        /// what unlocks it until it drives out; a road for off-road cars says so to a sports car
         /// </summary>
         [Fact]
         public void The_road_warnings_show_the_locked_zone_and_the_wrong_vehicle()
         {
             Drive();
-            var zone = ScriptableObject.CreateInstance<B38_InGameZoneLockedWindowConfiguration>();
-            zone.Location = Resources.Load<SpawnLocation>("Data/Zones/CITY_EXPANSION_001");
-            Windows.NavigateTo(WindowId.B38_InGameZoneLocked, zone);
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var tunnel = new GameObject("Tunnel").AddComponent<InGameTunelBlockadePosition>();
+            tunnel.transform.position = new Vector3(100f, 1f, 60f);
+            tunnel.Location = Resources.Load<SpawnLocation>("Data/Zones/CITY_EXPANSION_001");
+            tunnel.PositionToSpawnBlocker = tunnel.transform;
+            tunnel.TunelBlockerPrefab = Tests.World.TriggerTests.Trigger<InGameTunnelBlocker>("Blocker", 0f).gameObject;
+            tunnel.TunelBlockerPrefab.transform.SetParent(prefabs.transform);
+            Tests.World.TriggerTests.Trigger<WrongVehicleWarning>("WrongVehicleWarning", 0f).transform.position = new Vector3(100f, 1f, 90f);
+            var body = Object.FindObjectOfType<RCC_CarControllerV3>().GetComponent<Rigidbody>();
+            body.velocity = new Vector3(0f, 0f, 20f);
+
+            Assert.True(Host.RunUntil(() => Windows.CurrentPopup != null, 50, 0.02f));
+            body.velocity = Vector3.zero;
             Frames();
             Assert.Equal("City expansion 1", Text("B38_InGameZoneLocked/ZoneName"));
             Assert.Equal("1/2", Text("InGameUnlockRequirement(Clone)/Value"));
-            zone.ClosePopup();
-            Frames();
-            Windows.NavigateTo(WindowId.B39_InGameInvalidVehicle, ScriptableObject.CreateInstance<B39_InGameInvalidVehicleWindowConfiguration>());
-            Frames();
+            body.velocity = new Vector3(0f, 0f, 20f);
+            Assert.True(Host.RunUntil(() => Windows.CurrentPopup == null, 50, 0.02f));
+            Assert.True(Host.RunUntil(() => Windows.CurrentPopup != null, 100, 0.02f));
             Assert.Equal(WindowId.B39_InGameInvalidVehicle, Windows.CurrentPopup.WindowId);
+            Assert.True(Host.RunUntil(() => Windows.CurrentPopup == null, 100, 0.02f));
         }
     }
 }
