@@ -50,8 +50,21 @@ namespace Tests.Shop
 
             Assert.Equal(new RewardItem[4], rewards.RewardInventorySlots);
             Assert.Equal(new RewardUnlocker[3], rewards.RewardUnlockerSlots);
-            Assert.Equal(4, view.FreeRoamRewardItemList.ItemsParentPanel.GetComponentsInChildren<GameLibrary.Gameplay.Rewards.UI.Windows.Components.RewardItemProxy>().Length);
-            Assert.Equal(3, view.FreeRoamRewardUnlockerList.ItemsParentPanel.GetComponentsInChildren<GameLibrary.Gameplay.Rewards.UI.Windows.Components.RewardUnlockerProxy>().Length);
+            var items = view.FreeRoamRewardItemList.ItemsParentPanel.GetComponentsInChildren<ECDS2017RewardItemProxy>();
+            var unlockers = view.FreeRoamRewardUnlockerList.ItemsParentPanel.GetComponentsInChildren<ECDS2017RewardUnlockerProxy>();
+            Assert.Equal(4, items.Length);
+            Assert.Equal(3, unlockers.Length);
+            // an empty slot shows its empty label alone
+            Assert.All(items, i => Assert.Equal(new[] { "Empty slot" }, Shown(i)));
+            Assert.All(unlockers, u => Assert.Equal(new[] { "Drive to find crates" }, Shown(u)));
+        }
+
+        /// <summary>
+        /// The texts a slot shows
+        /// </summary>
+        private static string[] Shown(Component _slot)
+        {
+            return _slot.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToArray();
         }
 
         [Fact]
@@ -94,14 +107,18 @@ namespace Tests.Shop
             uint soft = uint.Parse(Wallet.GetDisplayQuantityOfCurrency("Soft"));
             var view = OpenRewards();
             Assert.Equal("1", view.ShowFreeRoamButton.GetComponent<RewardQueueCounter>().NotificationLabel.text);
+            Assert.Equal(new[] { "Open now", "Unlock" }, Shown(view.FreeRoamRewardItemList.ItemsParentPanel.GetComponentsInChildren<ECDS2017RewardItemProxy>().Single(i => i.Item == box)));
 
             Tap("Unlock");
             var unlocker = rewards.RewardUnlockerSlots.Single(u => u != null);
             Assert.Same(box, unlocker.Reward);
             Assert.False(unlocker.CanBeClaim);
             uint price = unlocker.RequiredHardCurrency2Unlock;
+            var slot = view.FreeRoamRewardUnlockerList.ItemsParentPanel.GetComponentsInChildren<ECDS2017RewardUnlockerProxy>().Single(u => u.Item == unlocker);
+            Assert.Equal(new[] { slot.CountDownTimerLabel.text, "Open now", price.ToString() }, Shown(slot));
             Tap("PayHardCurrencyButton");
             Assert.True(unlocker.CanBeClaim);
+            Assert.Equal(new[] { "Ready", "Claim rewards" }, Shown(slot));
             Assert.Equal((hard - price).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
 
             Tap("ClaimReadyButton");
