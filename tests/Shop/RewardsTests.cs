@@ -18,7 +18,7 @@ namespace Tests.Shop
     public sealed class RewardsTests : ScreenTest
     {
         /// <summary>
-        /// The game with the rewards addon (not yet in the shipped start) and the car data the reward cards show
+        /// The game with the rewards addon on a spawner of its own (no world boxes) and the car data the reward cards show
         /// </summary>
         private RewardAddonUserData StartRewards()
         {
