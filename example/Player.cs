@@ -3,7 +3,7 @@
 //   slide NAME V  moves the active slider named NAME to the value V
 //   back          presses the device back key (Escape)
 //   wait SECONDS  lets the frames run that long before the next command
-//   screen        prints the windows and popups on the canvas, with their texts and buttons
+//   screen        prints the windows and popups on the canvas, with their texts, buttons and raw images' texture sizes
 //   quit          quits
 using System;
 using System.Collections.Concurrent;
@@ -88,6 +88,8 @@ namespace Start
                     Console.WriteLine(view.parent.name + ": " + view.name);
                     foreach (var text in view.GetComponentsInChildren<Graphic>().Where(g => g is Text || g is TMPro.TMP_Text))
                         Console.WriteLine("  " + text.name + " \"" + (text is Text ? ((Text)text).text : ((TMPro.TMP_Text)text).text) + "\"");
+                    foreach (var image in view.GetComponentsInChildren<RawImage>().Where(i => i.texture != null))
+                        Console.WriteLine("  " + image.name + " <" + image.texture.width + "x" + image.texture.height + ">");
                     foreach (var button in view.GetComponentsInChildren<Button>())
                         Console.WriteLine("  [" + button.name + "]" + (button.IsInteractable() ? "" : " (disabled)"));
                 }

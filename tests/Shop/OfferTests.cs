@@ -40,7 +40,7 @@ namespace Tests.Shop
             Open(WindowId.B11_Bundle);
             Assert.Equal(WindowId.B11_Bundle, Popup);
             Assert.Equal(point.TimeLabel.text, View<B11_BundleWindowViewController>().TimerLabel.text);
-            Tap("BuyButton");
+            Assert.Contains("[Amplitude] revenue_start {purchase_id=starter_pack, attribution=bundle}", Tests.Helpers.Frames.Log(() => Tap("BuyButton")));
             Assert.Equal(WindowId.B17_PurchaseFail, Popup);
             Tap("Ok");
 

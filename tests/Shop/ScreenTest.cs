@@ -44,6 +44,8 @@ namespace Tests.Shop
             config.LoadingWindow = WindowId.None;
             config.WindowsData.Single(w => w.WindowId == WindowId.C02_Garage).PrefabPath = "UITest/Window";
             m_app.AddonConfigs[index] = config;
+            // and the garage scene's camera, which the popups' background renders from
+            new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             RunUntilReady(m_app);
             Assert.True(Tests.Helpers.Frames.RunRealtime(() => m_app.UserMgr != null && m_app.UserMgr.GetCurrentUser != null, 20f), "no game was made");
             Frames();

@@ -1,3 +1,4 @@
+using System.Linq;
 using GameLibrary.Core.Addons.Interfaces;
 using GameLibrary.Core.UI.Addons;
 using GameLibrary.Core.UI.Input.Controller;
@@ -5,6 +6,7 @@ using GameLibrary.Core.UI.Windows.Controller;
 using GameLibrary.Core.UI.Windows.Database;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.UI
@@ -20,6 +22,8 @@ namespace Tests.UI
             BootToGarage();
             var input = ((UIBackendAddon)m_app.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN)).InputManager;
             Button("Settings").OnPointerClick(new PointerEventData());
+            // a frame takes the screen for the popup's background, the next shows the popup
+            Host.Step(0.05f);
             Host.Step(0.05f);
             Assert.Equal(InputManager.State.InputLocked, input.CurrentState);
             Button("RateUs").OnPointerClick(new PointerEventData());
@@ -41,6 +45,22 @@ namespace Tests.UI
             Frames();
             Assert.Null(Windows.CurrentPopup);
             Assert.Equal(WindowId.C02_Garage, Current);
+        }
+
+        /// <summary>
+        /// A popup opens over the screen rendered behind it, its background; the effect's camera goes and the canvas is back on the main camera
+        /// </summary>
+        [Fact]
+        public void J09_A_popup_shows_the_screen_behind_it_as_its_background()
+        {
+            BootToGarage();
+            int cameras = Object.FindObjectsOfType<Camera>().Length;
+            Tap("Settings");
+            var background = Windows.CurrentPopup.ViewController.GetComponentsInChildren<RawImage>().Single();
+            Assert.Equal(Screen.width, background.texture.width);
+            Assert.Equal(Screen.height, background.texture.height);
+            Assert.Equal(cameras, Object.FindObjectsOfType<Camera>().Length);
+            Assert.Same(Camera.main, Windows.Canvas.worldCamera);
         }
     }
 }
