@@ -1,5 +1,5 @@
 using DRATAVIO.ECDS2017.Audio.ManagerAudio;
-using Tests.Helpers;
+using Tests.Screens;
 using UnityEngine;
 using Xunit;
 
@@ -8,7 +8,7 @@ namespace Tests.World
     /// <summary>
     /// J37: the audio manager's volumes and mute, music and ambient per zone
     /// </summary>
-    public class AudioTests : PlayerTest
+    public class AudioTests : ScreensTest
     {
         /// <summary>
         /// The shipped app's audio manager, with its mixer and its controllers
@@ -39,24 +39,34 @@ namespace Tests.World
             Assert.Equal(Mathf.Lerp(-20f, 7f, 0.7f), Mixer(manager, "Vol_FX_CAR"), 3);
         }
 
+        private static void AssertPlays(AudioSource _source, string _clip)
+        {
+            Assert.Equal(_clip, _source.clip.name);
+            Assert.True(_source.isPlaying);
+        }
+
         /// <summary>
-        /// The action scene starts the city's music, at the saved volume, and its ambient; a track follows the last
-        /// one; a zone's event changes the music
+        /// The garage level plays the menu's music and ambient at boot; the action scene starts the city's music, at
+        /// the saved volume, and its ambient; a track follows the last one; a zone's event changes the music; back
+        /// in the garage from the pause, the menu's music and ambient play again
         /// </summary>
         [Fact]
-        public void TheActionScenePlaysTheCitysMusicAndAmbientOneTrackAfterAnotherAndAZoneChangesIt()
+        public void TheGaragePlaysTheMenusMusicAndTheActionSceneTheCitysOneTrackAfterAnotherAndAZoneChangesIt()
         {
-            var manager = AudioManager();
-            RunUntilReady(GameLibrary.Core.App.GameApp.Instance);
-            Object.Instantiate(Resources.Load<GameObject>("Scenes/Scene2"));
-            Host.Step(0.1f);
+            BootToGarage();
+            var manager = m_app.GetComponentInChildren<ManagerAudio>();
             var music = manager.music_AudioControllerManager.AudioPlayers[0].audiosource;
-            Assert.Equal("City", music.clip.name);
-            Assert.True(music.isPlaying);
-            Assert.Equal(Mathf.Lerp(-20f, 7f, 0.6f), Mixer(manager, "Vol_MUSIC"), 3);
             var ambient = manager.ambient_AudioControllerManager.AudioPlayers[0].audiosource;
-            Assert.Equal("City", ambient.clip.name);
-            Assert.True(ambient.isPlaying);
+            AssertPlays(music, "Menu");
+            AssertPlays(ambient, "Menu");
+
+            Tap("Next");
+            Tap("Next");
+            Tap("Drive");
+            Assert.True(Host.RunUntil(() => !Windows.IsLoadingWindowShown, 100), "the action phase does not load");
+            AssertPlays(music, "City");
+            Assert.Equal(Mathf.Lerp(-20f, 7f, 0.6f), Mixer(manager, "Vol_MUSIC"), 3);
+            AssertPlays(ambient, "City");
 
             Host.RunUntil(() => false, 400, 0.1f);
             Assert.True(music.isPlaying);
@@ -65,8 +75,12 @@ namespace Tests.World
             zone.music = MUSIC_ZONE.Offroad;
             zone.PlayMusic();
             Host.Step(0.1f);
-            Assert.Equal("Offroad", music.clip.name);
-            Assert.True(music.isPlaying);
+            AssertPlays(music, "Offroad");
+
+            Tap("Pause");
+            Tap("Garage");
+            AssertPlays(music, "Menu");
+            AssertPlays(ambient, "Menu");
         }
 
         [Fact]
