@@ -12,7 +12,7 @@ namespace Tests.World
     /// What the car sets off by driving into a trigger: levels load and unload (J31), props break or
     /// are knocked away and put back (J36)
     /// </summary>
-    public class TriggerTests : PlayerTest
+    public class TriggerTests : Tests.Screens.ScreensTest
     {
         private static RCC_CarControllerV3 DrivingCar(float _speed)
         {
@@ -53,7 +53,9 @@ namespace Tests.World
         [Fact]
         public void ABreakablePropBreaksOnceWithParticlesByTheImpactSpeedAndItsCrashSound()
         {
-            var audio = AudioTests.AudioManager();
+            // the shipped audio manager, once the boot's loading window (which pauses the game) is over
+            BootToGarage();
+            var audio = m_app.GetComponentInChildren<ManagerAudio>();
             var crash = new AudioClip { name = "lamp" };
             audio.crashable_AudioControllerManager.soundsArray = new[] { new Crashables_SOUND { sound_Type = CRASHABLE_SOUND_TYPE.StreetLamp, clip = crash } };
             var lamp = Trigger<DRATAVIO_BreakableObjectBehaviour>("Lamp", 10f, 4f, false);
