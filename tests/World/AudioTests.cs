@@ -10,14 +10,6 @@ namespace Tests.World
     /// </summary>
     public class AudioTests : ScreensTest
     {
-        /// <summary>
-        /// The shipped app's audio manager, with its mixer and its controllers
-        /// </summary>
-        internal static ManagerAudio AudioManager()
-        {
-            return StartShippedApp().GetComponentInChildren<ManagerAudio>();
-        }
-
         private static float Mixer(ManagerAudio _manager, string _parameter)
         {
             float value;
@@ -28,8 +20,10 @@ namespace Tests.World
         [Fact]
         public void MuteSilencesEveryGroupAndUnmuteRestoresTheSavedVolumes()
         {
-            var manager = AudioManager();
-            RunUntilReady(GameLibrary.Core.App.GameApp.Instance);
+            // the shipped app's audio manager, with its mixer and its controllers
+            var app = StartShippedApp();
+            RunUntilReady(app);
+            var manager = app.GetComponentInChildren<ManagerAudio>();
             manager.MuteAll();
             Assert.All(new[] { "Vol_FX_UI", "Vol_FX_AMBIENT", "Vol_FX_GAMEPLAY", "Vol_MUSIC", "Vol_FX_CAR" }, p => Assert.Equal(-100f, Mixer(manager, p)));
 
