@@ -3,6 +3,7 @@ using DRATAVIO.ECDS2017.Analytics;
 using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Rewards.Implementation;
 using DRATAVIO.ECDS2017.SaveGame.Data;
+using GameLibrary.Gameplay.Rewards;
 using GameLibrary.Gameplay.Rewards.Addons;
 using GameLibrary.Gameplay.Rewards.Addons.Config;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
@@ -122,6 +123,63 @@ namespace Tests.Rules
             Assert.True(unlocker.PayWithHardCurrency());
             Assert.Equal(49, Amount("Hard"));
             Assert.True(Rewards.ClaimRewardFromUnlocker(unlocker));
+        }
+
+        /// <summary>
+        /// Without the tweaks a video skips all the time left
+        /// </summary>
+        [Fact]
+        public void WithoutTweaksAVideoSkipsAllTheTimeLeft()
+        {
+            var app = CreateApp(Resources.Load<GameLibrary.Core.Addons.Config.AddonConfig>("Addons/JsonStream"), Resources.Load<GameLibrary.Core.Addons.Config.AddonConfig>("Addons/Heyzap"), Resources.Load<GameLibrary.Core.Addons.Config.AddonConfig>("Addons/HeyzapRevenueAds"));
+            RunUntilReady(app);
+            app.RequestNewGame();
+            var unlocker = new RewardUnlocker();
+            unlocker.SetRewardAndStartUnlock(new RewardItemRangeSoftCurrency { UnLockedWith = RewardItem.UnlockType.VIDEO_SKIP_TIME, RequiredTime2UnlockInSeconds = 600 }, System.DateTime.UtcNow);
+
+            Assert.True(unlocker.WatchVideo(false));
+            Host.RunUntil(() => false, 3);
+            Assert.True(unlocker.CanBeClaim);
+        }
+
+        /// <summary>
+        /// A range reward gives its quantity times a multiplier from the min to the max, both drawn
+        /// </summary>
+        [Fact]
+        public void ARangeRewardDrawsItsMultiplierUpToTheMax()
+        {
+            StartGame();
+            var item = new RewardItemRangeSoftCurrency { Quantity = 50, MinMultiplier = 1, MaxMultiplier = 2 };
+            var gains = new System.Collections.Generic.HashSet<int>();
+            for (int i = 0; i < 40; ++i)
+            {
+                int soft = Amount("Soft");
+                Assert.True(item.Claim(false));
+                gains.Add(Amount("Soft") - soft);
+            }
+            Assert.Equal(new[] { 50, 100 }, gains.OrderBy(_gain => _gain));
+        }
+
+        /// <summary>
+        /// A level's spawn point group may register while the rewards addon still initializes: it gets its boxes
+        /// </summary>
+        [Fact]
+        public void ASpawnPointGroupRegisteredBeforeTheAddonInitializesGetsItsBoxes()
+        {
+            SpawnPointGroup group = null;
+            StartGame(_configs =>
+            {
+                Host.RunUntil(() => false, 1);
+                Assert.False(Addon.IsInitialized);
+                group = new GameObject("SpawnPointGroup").AddComponent<SpawnPointGroup>();
+                group.SpawnPoints = Enumerable.Range(0, 30).Select(_id =>
+                {
+                    var point = ScriptableObject.CreateInstance<SpawnPoint>();
+                    point.Id = _id;
+                    return point;
+                }).ToArray();
+            });
+            Assert.Equal(Rewards.WorldSpawnPointsWithRewards.Length, group.GetComponentsInChildren<RewardSpawnPoint>().Length);
         }
 
         [Fact]

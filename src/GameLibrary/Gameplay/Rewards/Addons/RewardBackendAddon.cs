@@ -36,7 +36,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons
 		
 		#region MEMBERS
 		// Game
-		private List<SpawnPointGroup> m_spawnPointGroups;		
+		private List<SpawnPointGroup> m_spawnPointGroups = new List<SpawnPointGroup>(10);	// groups may register before the initialization
 		#endregion // MEMBERS
 
 		#region PROPERTIES
@@ -74,9 +74,6 @@ namespace GameLibrary.Gameplay.Rewards.Addons
 				_theApp.OnGameNewEvent.AddListener(OnGameNewEventHandler);
 				_theApp.OnGameLoadedEvent.AddListener(OnGameLoadedEventHandler);
 			}
-			
-			// Create spawn point group
-			m_spawnPointGroups = new List<SpawnPointGroup>(10);
 			
 			// Init okay
 			IsInitialized = true;
@@ -315,7 +312,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons
 			// GEt spawn points and create rewards
 			foreach (SpawnPointGroup group in m_spawnPointGroups)
 			{
-				foreach(var sp in group.SpawnPoints.Where(_item => spawnPointIds.Contains(_item.Id)))
+				foreach(var sp in group.SpawnPoints.Where(_item => _item != null && spawnPointIds.Contains(_item.Id)))
 				{
 					SpawnReward(sp, group, addonConfig.SpawnManager);
 				}

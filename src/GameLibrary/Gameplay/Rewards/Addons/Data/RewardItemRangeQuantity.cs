@@ -19,7 +19,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons.Data
 
         protected uint ComputeQuantity(bool _doubleQuantity)
         {
-            return (_doubleQuantity ? Quantity * 2 : Quantity) * (uint)UnityEngine.Random.Range(MinMultiplier, MaxMultiplier);
+            return (_doubleQuantity ? Quantity * 2 : Quantity) * (uint)UnityEngine.Random.Range((int)MinMultiplier, (int)MaxMultiplier + 1);  //  Max included
         }
     }
 }

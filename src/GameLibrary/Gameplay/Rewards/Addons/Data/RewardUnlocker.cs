@@ -180,7 +180,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons.Data
                         }
                         else if ((Reward.UnLockedWith & RewardItem.UnlockType.VIDEO_SKIP_TIME) != 0)
                         {
-                            var skipTime = new TimeSpan(0, 0, m_tweaksData.GetVideoAdsSkipSeconds((int)m_pendindTime.TotalSeconds));
+                            var skipTime = m_tweaksData != null ? new TimeSpan(0, 0, m_tweaksData.GetVideoAdsSkipSeconds((int)m_pendindTime.TotalSeconds)) : m_pendindTime;    //  Without tweaks the video skips all the time left
                             m_willUnlockAtTime = m_willUnlockAtTime.Subtract(skipTime);
                             m_pendindTime = m_pendindTime.Subtract(skipTime);
                             
