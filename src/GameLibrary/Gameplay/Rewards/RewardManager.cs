@@ -54,6 +54,9 @@ namespace GameLibrary.Gameplay.Rewards
 			TimeManagerBackendAddon previousTimeMgr = m_timeMgr;
 			m_timeMgr = _timeMgr;
 			if (m_timeMgr != null) {
+				if (previousTimeMgr != null) {
+					(previousTimeMgr.AddonConfig as TimeManagerBackendAddonConfig).OnTimeReceivedEvent.RemoveListener(OnTimeReceivedEventHandler);
+				}
 				// Setup time.
 				(m_timeMgr.AddonConfig as TimeManagerBackendAddonConfig).OnTimeReceivedEvent.AddListener(OnTimeReceivedEventHandler);
 				

@@ -44,6 +44,7 @@ namespace GameLibrary.OnLine.Time
 						}
 					}
 				}
+				req.Dispose();
 			}
 			else
 			{

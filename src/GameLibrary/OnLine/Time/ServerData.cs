@@ -25,7 +25,8 @@ namespace GameLibrary.OnLine.Time
 			if (_ip == null || _ip.Length < 4)
 			{
 				var addesses = Dns.GetHostEntry(_url).AddressList;
-				_ip = addesses[0].GetAddressBytes();
+				// the NTP socket is IPv4: take the first IPv4 address
+				_ip = (System.Array.Find(addesses, _address => _address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) ?? addesses[0]).GetAddressBytes();
 			}
 
 			IpEndPoint = new IPEndPoint(new IPAddress(_ip), 123);

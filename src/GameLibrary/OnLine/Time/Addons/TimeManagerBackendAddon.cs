@@ -207,12 +207,12 @@ namespace GameLibrary.OnLine.Time.Addons
 			if(Singleton<GameApp>.IsInstanceValid)
 			{
 				var cfg = AddonConfig as TimeManagerBackendAddonConfig;
-				if (cfg.AutoSyncTime)
+				if (cfg.AutoSyncTime && m_autoSyncTimeCoroutine != null)
 				{
 					m_theApp.StopCoroutine(m_autoSyncTimeCoroutine);
 				}
 
-				if (cfg.AutoTickTime)
+				if (cfg.AutoTickTime && m_autoTickTimeCoroutine != null)
 				{
 					m_theApp.StopCoroutine(m_autoTickTimeCoroutine);
 				}
@@ -231,7 +231,10 @@ namespace GameLibrary.OnLine.Time.Addons
 			m_autoSyncTimeCoroutine = null;
 			m_autoTickTimeCoroutine = null;
 			m_getServerTimeCoroutine = null;
-			m_timeServerList.Clear();
+			if (m_timeServerList != null)
+			{
+				m_timeServerList.Clear();
+			}
 			HasReceivedTime = false;
 		}
 

@@ -44,6 +44,7 @@ namespace GameLibrary.OnLine.Analytics.Amplitude.Integration
 
 				if (string.IsNullOrEmpty(_apiKey))
 				{
+					m_isInitializing = false;
 					return;
 				}
 

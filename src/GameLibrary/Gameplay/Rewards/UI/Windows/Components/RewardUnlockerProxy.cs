@@ -167,6 +167,7 @@ namespace GameLibrary.Gameplay.Rewards.UI.Windows.Components
                 }
 
                 CountDownTimerLabel.text = "READY!";
+                CountDownTimerLabel.gameObject.SetActive(true);
             }
             else
             {
