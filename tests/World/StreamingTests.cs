@@ -14,14 +14,19 @@ namespace Tests.World
     /// </summary>
     public class StreamingTests : PlayerTest
     {
-        [Fact]
-        public void ViewerWalkingAwayDespawnsIntoThePoolAndBackSpawnsTheSameInstance()
+        private static GameLibrary.Core.App.GameApp StreamingApp()
         {
             var config = ScriptableObject.CreateInstance<WorldStreamerBackendAddonConfig>();
             config.StreamPosition = ScriptableObject.CreateInstance<RunTimeStreamPosition>();
             config.UpdateDelayInSeconds = 0.1f;
-            RunUntilReady(CreateApp(config));
+            return CreateApp(config);
+        }
 
+        /// <summary>
+        /// A world with one area holding one tree, 50 m ahead
+        /// </summary>
+        private static ItemStreamer TreeWorld()
+        {
             var prefab = new GameObject("TreePrefab");
             prefab.SetActive(false);
             var tree = ScriptableObject.CreateInstance<StreamedObject>();
@@ -41,6 +46,15 @@ namespace Tests.World
             var item = spot.AddComponent<ItemStreamer>();
             item.StreamedObject = tree;
             world.SetActive(true);
+            return item;
+        }
+
+        [Fact]
+        public void ViewerWalkingAwayDespawnsIntoThePoolAndBackSpawnsTheSameInstance()
+        {
+            RunUntilReady(StreamingApp());
+            var item = TreeWorld();
+            var spot = item.gameObject;
 
             var viewer = new GameObject("Viewer").AddComponent<RunTimeStreamerViewer>();
             Assert.True(Host.RunUntil(() => item.IsLoaded, 60));
@@ -57,6 +71,21 @@ namespace Tests.World
             Assert.True(Host.RunUntil(() => item.IsLoaded, 60));
             Assert.Same(instance, Child(spot));
             Assert.Equal(1, PoolManager.Pools["Tree"].prefabPools.Single().totalCount);
+        }
+
+        [Fact]
+        public void AWorldAndViewerSetWhileTheAddonInitializesAreStreamedAndReleased()
+        {
+            var app = StreamingApp();
+            Host.Step(0.1f);
+            var item = TreeWorld();
+            new GameObject("Viewer").AddComponent<RunTimeStreamerViewer>();
+            RunUntilReady(app);
+
+            Assert.True(Host.RunUntil(() => item.IsLoaded, 60));
+            Assert.True(Child(item.gameObject).gameObject.activeSelf);
+            item.transform.parent.parent.gameObject.SetActive(false);
+            Assert.False(PoolManager.Pools.ContainsKey("Tree"));
         }
 
         private static Transform Child(GameObject _parent)

@@ -65,7 +65,7 @@ namespace GameLibrary.World.Streamer.Addons
 		protected override IEnumerator InitializeImpl(GameApp _theApp)
 		{
 			// Until this frame has passed, IsInitialized stays false, so StartWorldUpdate calls
-			// made by early registrations return without starting.
+			// made by early registrations return without starting; the update starts below.
 			yield return null; // let other stuff init first
             
             		// set pool ref counters
@@ -75,17 +75,25 @@ namespace GameLibrary.World.Streamer.Addons
             		m_poolParent = new GameObject("Object Pools");
             		m_poolParent.transform.SetParent(_theApp.transform);
 
+			// pool the worlds that registered early
+			if (m_worlds != null)
+				foreach (var world in m_worlds)
+					RegisterPoolForWorld(world);
+
 			// reset
 			m_updateCoroutine = null;
 
 			IsInitialized = true;
+
+			StartWorldUpdate();
 		}
 
 		protected override void DeinitializedImpl()
 		{
-			// Clearing the viewer makes StreamPosition.Position report a far-off point, so any
-			// further update unloads everything.
+			// Clearing the viewer makes StreamPosition.Position report a far-off point; the update
+			// stops until the addon is initialized again and a viewer is set.
 			SetStreamerViewer(null);
+			StopWorldUpdate();
 
 			if (m_poolParent != null)
 			{
@@ -296,6 +304,9 @@ namespace GameLibrary.World.Streamer.Addons
         	/// </summary>
         	private void UnRegisterPollForWorld(WorldStreamer _world)
         	{
+			if (m_poolRefCounts == null)
+				return;
+
             		foreach (StreamedObject streamable in _world.AvailableObjects)
             		{
                 		if (streamable != null)
