@@ -132,6 +132,16 @@ namespace UnityEngine
             get { return m_parent == null ? this : m_parent.root; }
         }
 
+        public int childCount
+        {
+            get { return m_children.Count; }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return m_children[index];
+        }
+
         public void SetParent(Transform parent)
         {
             SetParent(parent, true);

@@ -29,12 +29,14 @@ namespace Tests.Platform
             var animator = AnimatorOf(go, "ReplayKitButton");
             var controller = go.AddComponent<FullController>();
             var share = new GameObject("Share").AddComponent<ShareOnlyController>();
+            var shareButton = new GameObject("Button");
+            shareButton.transform.SetParent(share.transform);
 
             controller.ToggleRecording();
             Host.Step(0.1f);
             Assert.True(Binding.IsRecording);
             Assert.Equal("ShowRecording", animator.CurrentState);
-            Assert.False(share.gameObject.activeSelf);
+            Assert.False(shareButton.activeInHierarchy);
 
             controller.ToggleRecording();
             Host.Step(0.1f);
@@ -43,16 +45,15 @@ namespace Tests.Platform
             controller.ToggleRecording();
             Assert.False(Binding.IsRecording);
 
-            share.gameObject.SetActive(true);
             Host.Step(0.1f);
-            Assert.True(share.gameObject.activeSelf);
+            Assert.True(shareButton.activeInHierarchy);
             share.ShareVideo();
             Assert.Equal(string.Empty, Binding.LastError);
 
             Binding.Discard();
             Host.Step(0.1f);
             Assert.Equal("ShareIsHide", animator.CurrentState);
-            Assert.False(share.gameObject.activeSelf);
+            Assert.False(shareButton.activeInHierarchy);
         }
 
         [Fact]

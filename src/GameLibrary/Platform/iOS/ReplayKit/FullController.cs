@@ -26,8 +26,9 @@ namespace GameLibrary.Platform.iOS.ReplayKit
             if (IsInTransition)
                 return;
 
-            // Enables/Disables button.
-            gameObject.SetActive(Binding.IsAvailable);
+            // Enables/Disables button: its children, so that this check goes on.
+            for (int i = 0; i < transform.childCount; ++i)
+                transform.GetChild(i).gameObject.SetActive(Binding.IsAvailable);
 
             // Control Animation
             if (IsState("ShareIsHide") && Binding.IsRecording)

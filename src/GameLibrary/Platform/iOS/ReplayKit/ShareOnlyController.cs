@@ -7,7 +7,9 @@ namespace GameLibrary.Platform.iOS.ReplayKit
     {
         private void LateUpdate()
         {
-            gameObject.SetActive(Binding.IsAvailable && Binding.HaveRecordingAvailable);
+            // The children show the control, so that this object stays active and keeps checking.
+            for (int i = 0; i < transform.childCount; ++i)
+                transform.GetChild(i).gameObject.SetActive(Binding.IsAvailable && Binding.HaveRecordingAvailable);
         }
 
         public void ShareVideo()
