@@ -261,11 +261,9 @@ namespace GameLibrary.Revenue.Ads.Addons
 
         private void DeinitializedImpl_InterestitialAd ()
         {
-            if ( m_wakeupCoroutine == null ) { return; }
-
-            // If GameApp is already gone, the listeners and the coroutine cannot be reached, so
-            // nothing is done.
-            if ( !GameApp.IsInstanceValid ) { return; }
+            // If GameApp is already gone, the listeners and the coroutine went with it, so only
+            // the handle is dropped.
+            if ( !GameApp.IsInstanceValid ) { m_wakeupCoroutine = null; return; }
 
             var or = GameApp.Instance;
             {
@@ -274,7 +272,7 @@ namespace GameLibrary.Revenue.Ads.Addons
 
                 // The coroutine runs on GameApp, so it has to be stopped there, using the same
                 // IEnumerator instance.
-                or.StopCoroutine ( m_wakeupCoroutine );
+                if ( m_wakeupCoroutine != null ) { or.StopCoroutine ( m_wakeupCoroutine ); }
             }
 
             m_requestFetchInterstitialAd = false;

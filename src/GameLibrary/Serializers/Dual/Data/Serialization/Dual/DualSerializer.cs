@@ -653,8 +653,9 @@ namespace GameLibrary.Serializers.Dual.Data.Serialization.Dual
                         Core.Data.Serialization.DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
                     return serializer;
                 }
-                catch (System.Exception)
+                catch (System.Exception e)
                 {
+                    UnityEngine.Debug.LogError("[DualSerializer] The " + serializerName + " copy is not written: " + e.Message);
                     return null;
                 }
             }
