@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using DRATAVIO.ECDS2017.Gameplay.Common;
+using DRATAVIO.ECDS2017.Gameplay.Common.Enums;
 using DRATAVIO.ECDS2017.Gameplay.Rewards;
+using DRATAVIO.ECDS2017.Gameplay.Tweaks;
+using GachaBox = DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.Gachas.GachaBox;
 using DRATAVIO.ECDS2017.UI.Windows;
 using DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards;
 using GameLibrary.Core.UI.Windows.Database;
@@ -10,6 +13,7 @@ using GameLibrary.Gameplay.Rewards.Addons.Config;
 using GameLibrary.Gameplay.Rewards.Addons.Data;
 using GameLibrary.Gameplay.Rewards.Addons.Data.Implementation;
 using GameLibrary.Gameplay.Rewards.SaveGame.Data;
+using GameLibrary.Gameplay.Tweaks.Addons;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +83,10 @@ namespace Tests.Shop
             int cards = view.GachaRewardListParent.GetComponentsInChildren<RewardCarItemProxy>(true).Length;
             Assert.True(cards > 0);
 
+            // a special gacha previewing one reward is offered next
+            var premium = Gachas.Single();
+            Gachas.Insert(0, new GachaBox { Id = BoxGachaType.SPECIAL_GACHA_001, VisualId = premium.VisualId, TierReward = premium.TierReward, Types = premium.Types.Take(1).ToList() });
+
             Tap("GachaPurchaseButton");
             Assert.Equal((hard - gacha.RequiredHardCurrency2Unlock).ToString(), Wallet.GetDisplayQuantityOfCurrency("Hard"));
             Assert.True(view.RewardOpenerProxy.gameObject.activeSelf);
@@ -86,8 +94,35 @@ namespace Tests.Shop
             Tap("Continue");
             Assert.False(view.RewardOpenerProxy.gameObject.activeSelf);
             Assert.DoesNotContain(gacha, rewards.GachaInventory);
-            // the next gacha's preview reuses the cards
+            // the next gacha's preview reuses the cards and hides those it does not need
             Assert.Equal(cards, view.GachaRewardListParent.GetComponentsInChildren<RewardCarItemProxy>(true).Length);
+            Assert.Single(view.GachaRewardListParent.GetComponentsInChildren<RewardCarItemProxy>());
+        }
+
+        [Fact]
+        public void J25_B01_opens_once_no_gacha_is_on_offer()
+        {
+            var rewards = StartRewards();
+            Wallet.EarnOfCurrency("Hard", rewards.GachaInventory.Single().RequiredHardCurrency2Unlock);
+            OpenRewards();
+            // the last gacha on offer is bought
+            Gachas.Clear();
+            Tap("GachaPurchaseButton");
+            Tap("TapToOpenGO");
+            Tap("Continue");
+            Assert.Empty(rewards.GachaInventory);
+            Tap("Close");
+
+            var view = OpenRewards();
+            Assert.False(view.GachaPurchaseButton.interactable);
+        }
+
+        /// <summary>
+        /// The gachas the tweaks offer
+        /// </summary>
+        private List<GachaBox> Gachas
+        {
+            get { return ((ECDS2017TweaksData)m_app.GetAddon<TweaksBackendAddon>(TweaksBackendAddon.ADDON_TOKEN).Data).GachaBoxes; }
         }
 
         [Fact]

@@ -109,8 +109,12 @@ namespace DRATAVIO.ECDS2017.UI.Windows
                 theRewardConfig.OnStartUnlockEvent.AddListener(OnStartUnlockEventHandler);
                 theRewardConfig.OnGachaExpiredEvent.AddListener(OnGachaExpiredEventHandler);
 
-                GachaBox.SetSprites(theRewardConfig.SpawnManager.SelectSprite(GetCurrentGachaBox(null).Reward));
-                GachaBox.StartSmallOpenAnimation();
+                var theGachaBox = GetCurrentGachaBox(null);
+                if (theGachaBox != null)
+                {
+                    GachaBox.SetSprites(theRewardConfig.SpawnManager.SelectSprite(theGachaBox.Reward));
+                    GachaBox.StartSmallOpenAnimation();
+                }
 
                 OnGachaExpiredEventHandler();
             }
@@ -169,7 +173,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             if (_addonUserData == null)
                 _addonUserData = (RewardAddonUserData)GameApp.Instance.UserMgr.GetCurrentUser.GetAddonData(RewardBackendAddon.ADDON_TOKEN);
 
-            return _addonUserData.GachaInventory.First();
+            return _addonUserData.GachaInventory.FirstOrDefault();
         }
 
         private void PurchaseGacha(ECDS2017Wallet _wallet, RewardAddonUserData _addonUserData, uint _amount, GachaUnlocker _unlocker, string _currencyType)
@@ -245,6 +249,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
                     ++i;
                 }
+
+                for (; i < GachaRewardChilds.Length; ++i)
+                    GachaRewardChilds[i].SetActive(false);
             }
             else
             {
