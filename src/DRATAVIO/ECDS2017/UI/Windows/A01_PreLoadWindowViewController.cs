@@ -88,6 +88,11 @@ namespace DRATAVIO.ECDS2017.UI.Windows
         private bool m_updateTips;
 
         /// <summary>
+        /// The running tip loop, stopped before another starts.
+        /// </summary>
+        private Coroutine m_tipsRoutine;
+
+        /// <summary>
         /// Fills m_tips with the eight loading tip strings in the current language, replacing any
         /// earlier list, and sets the loading and beta labels.
         /// </summary>
@@ -141,7 +146,11 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
             // Start tips animation
             this.m_updateTips = true;
-            Singleton<GameApp>.Instance.StartCoroutine(this.UpdateTips());
+            if (this.m_tipsRoutine != null)
+            {
+                Singleton<GameApp>.Instance.StopCoroutine(this.m_tipsRoutine);
+            }
+            this.m_tipsRoutine = Singleton<GameApp>.Instance.StartCoroutine(this.UpdateTips());
         }
 
 		/// <summary>

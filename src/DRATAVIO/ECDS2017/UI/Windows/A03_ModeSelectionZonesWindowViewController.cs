@@ -3,8 +3,8 @@
  * single selection in SpawnList, and it enables the drive button only while exactly one zone is
  * selected. StaticConfigure fetches the current slot. DynamicConfigure replays the current
  * selection count and switches the garage camera to its zone view. OnPreShow subscribes to
- * selection changes and asks the ad addon for an interstitial. Each new choice is written to the
- * slot, passed to the start analytics and saved.
+ * selection changes and asks the ad addon for an interstitial. The chosen zone is passed to the
+ * start analytics, and each new choice is written to the slot and saved.
  */
 using DRATAVIO.ECDS2017.Gameplay;
 
@@ -196,13 +196,14 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 				SpawnLocationProxy item = this.SpawnList.GetSelectedProxy;
 				if(item != null)
 				{
+					this.GameStartAnalytics.ZoneId = item.Item.ZoneId;
+
 					// Saving happens only when the choice changes, so reselecting the zone already
 					// stored, as DynamicConfigure's replay does, enables Next without another
 					// save.
 					if(m_theSlot.SelectedSpawnLocation != item.Item)
 					{
 						m_theSlot.SelectedSpawnLocation = item.Item;
-						this.GameStartAnalytics.ZoneId = item.Item.ZoneId;
 						m_theSlot.SelectZoneByType(item.Item.ZoneId);
 						Singleton<GameApp>.Instance.RequestSaveGame(null);
 					}

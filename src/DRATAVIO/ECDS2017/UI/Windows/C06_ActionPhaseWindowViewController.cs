@@ -173,7 +173,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             {
                 this.m_carController = this.m_RCCCamera._playerCar.GetComponent<RCC_CarControllerV3>();
             }
-            this.m_carController.repairNow = true;
+            if (this.m_carController != null)
+                this.m_carController.repairNow = true;
         }
 
         private void OnPickUpEventHandler()

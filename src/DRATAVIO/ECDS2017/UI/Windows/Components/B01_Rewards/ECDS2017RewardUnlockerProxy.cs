@@ -140,7 +140,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards
                     if (skipSeconds > 0)
                     {
                         TimeSpan t = new TimeSpan(0, 0, skipSeconds);
-                        if (t.Hours > 0)
+                        if (t.TotalHours >= 1)
                         {
                             VideoSkipButtonLabel.text =
                                 string.Format(
