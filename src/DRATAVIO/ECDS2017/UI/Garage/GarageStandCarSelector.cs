@@ -73,7 +73,9 @@ namespace DRATAVIO.ECDS2017.UI.Garage {
 
 		#region Public Methods
 		public void ChangePaint(CarColor _color) {
-			m_selectedCar.GetComponent<CarStatus>().SetColor(_color);
+			if (m_selectedCar != null) {
+				m_selectedCar.GetComponent<CarStatus>().SetColor(_color);
+			}
 		}
 		#endregion
 
@@ -88,6 +90,9 @@ namespace DRATAVIO.ECDS2017.UI.Garage {
 			if (GameApp.IsInstanceValid == true) {
 				GameApp app = GameApp.Instance;
 				UserData user = app.UserMgr.GetCurrentUser;
+				if (m_theSlot != null) {
+					m_theSlot.OnSelectionChangeEvent.RemoveListener(OnSelectionChangeEventHandler);
+				}
 				m_theSlot = user.GetCurrentSlot<ECDS2017Slot>();
 				m_theSlot.OnSelectionChangeEvent.AddListener(OnSelectionChangeEventHandler);
 
@@ -118,6 +123,7 @@ namespace DRATAVIO.ECDS2017.UI.Garage {
 				carInfo = DebugCarList.Cars.FirstOrDefault(_item => _item.CarType == _carType);
 				// Another hard fix for invalid cars
 				if (carInfo == null) {
+					Destroy(m_selectedCar);
 					InvalidCarSelected.SetActive(true);
 					return;
 				}

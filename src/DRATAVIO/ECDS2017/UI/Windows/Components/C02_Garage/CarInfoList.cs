@@ -66,7 +66,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C02_Garage {
 		public void SelectPrevious() {
 			CarType[] types = m_cache.GetItems.Select(_item => _item.CarType).ToArray();
 			int idx = Array.IndexOf(types, m_selectedCarType) - 1;
-			SelectCar((idx == -1) ? types[types.Length - 1] : types[idx]);
+			SelectCar((idx < 0) ? types[types.Length - 1] : types[idx]);
 		}
 
 		public void SelectCar(CarType _type) {

@@ -218,6 +218,16 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
         {
             Clear();
 
+            foreach (GameObject go in RequisitesChilds)
+            {
+                go.SetActive(false);
+            }
+
+            foreach (GameObject go in ChildLocks)
+            {
+                go.SetActive(false);
+            }
+
             int _current_level = 0;
             switch (UpgradeType)
             {
@@ -343,7 +353,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                 _lsitem = _rewardLevelGO.GetComponent<RewardStatListItem>();
                 _lsitem.SetRank(m_upgradeData.RankIncrement);
 
-                ParentMaxLevel.SetActive(false);
+                ParentUnlock.SetActive(_is_upgradeable);
 
                 ParentLock.SetActive(!_is_upgradeable);
 
