@@ -71,6 +71,7 @@ namespace DRATAVIO.ECDS2017
 
             ItemFX.Play();
 
+            StopCoroutine("MoveSmoothly");
             StartCoroutine("MoveSmoothly");
         }
 

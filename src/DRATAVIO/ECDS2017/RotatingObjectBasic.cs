@@ -25,7 +25,7 @@ namespace DRATAVIO.ECDS2017
 
         public void Rotate()
         {
-            if (isVisibleCheck.isVisible)
+            if (!isVisibleCheck || isVisibleCheck.isVisible)
             {
                 timeCounter += Time.deltaTime;
 

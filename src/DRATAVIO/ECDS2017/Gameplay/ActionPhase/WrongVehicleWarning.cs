@@ -45,6 +45,12 @@ namespace DRATAVIO.ECDS2017.Gameplay.ActionPhase
             }
         }
 
+        private void OnDestroy()
+        {
+            // the level unloads while the car is inside: the next level's warnings show again
+            m_configuration = null;
+        }
+
         private void OnTriggerExit(Collider _other)
         {
 			if (m_configuration != null && IsPlayer(_other))

@@ -96,6 +96,12 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
                             }
                         }
 
+                        // no car sprite: slot 1 stays empty, as in the other boxes
+                        if (spriteList.Count == 1)
+                        {
+                            spriteList.Add(null);
+                        }
+
                         spriteList.AddRange(BlueBoxTopSprite);
                     }
                     break;
