@@ -64,7 +64,7 @@ public class DRATAVIOInputGetTrafficAILow : MonoBehaviour
     /// </summary>
     public float velocityDelta;
 
-    bool blinking;
+    HashSet<GameObject> blinking = new HashSet<GameObject>();
 
     /// <summary>
     /// Together with deltaTime, measures the time between AI updates rather than between frames.
@@ -338,13 +338,13 @@ public class DRATAVIOInputGetTrafficAILow : MonoBehaviour
         {
             if (isTurning)
             {
-                // Each call starts a new coroutine. The blinking flag is shared by both sides, so
-                // turning off either signal ends every running blink loop at its next tick.
+                // Each call starts a new coroutine. Each side's light blinks until that side's
+                // signal is turned off, which ends its blink loop at the next tick.
                 StartCoroutine(LightBlinking(turnLeftLight, 0.2f));
             }
             else
             {
-                blinking = false;
+                blinking.Remove(turnLeftLight);
                 turnLeftLight.SetActive(false);
             }
         }
@@ -363,7 +363,7 @@ public class DRATAVIOInputGetTrafficAILow : MonoBehaviour
             }
             else
             {
-                blinking = false;
+                blinking.Remove(turnRightLight);
                 turnRightLight.SetActive(false);
             }
         }
@@ -373,11 +373,11 @@ public class DRATAVIOInputGetTrafficAILow : MonoBehaviour
 
     IEnumerator LightBlinking(GameObject blinkingLight, float blinkingTiming)
     {
-        blinking = true;
+        blinking.Add(blinkingLight);
 
         // Toggles the light every blinkingTiming seconds. With 0.2 this gives a full on–off cycle
         // of 0.4 seconds.
-        while (blinking)
+        while (blinking.Contains(blinkingLight))
         {
             if (blinkingLight.activeSelf)
             {

@@ -37,6 +37,7 @@ public class DRATAVIO_OrbitCamera : MonoBehaviour
     void Start()
     {
         smoothedPossZ = TPSDistance;
+        possZ = TPSDistance;
     }
 
     void Update()

@@ -20,12 +20,14 @@ namespace UnityEngine
             name = source.name;
             m_colors = new Dictionary<string, Color>(source.m_colors);
             m_floats = new Dictionary<string, float>(source.m_floats);
+            m_textures = new Dictionary<string, Texture>(source.m_textures);
         }
 
         public void SetColor(string name, Color value) { m_colors[name] = value; }
         public Color GetColor(string name) { Color c; return m_colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetFloat(string name, float value) { m_floats[name] = value; }
         public void SetTexture(string name, Texture value) { m_textures[name] = value; }
+        public Texture GetTexture(string name) { Texture t; return m_textures.TryGetValue(name, out t) ? t : null; }
         public float GetFloat(string name) { float f; return m_floats.TryGetValue(name, out f) ? f : 0f; }
     }
 

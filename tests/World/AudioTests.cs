@@ -77,6 +77,33 @@ namespace Tests.World
             AssertPlays(ambient, "Menu");
         }
 
+        /// <summary>
+        /// Music and ambient stopped, or their controllers disabled, play their zone again when it is asked for
+        /// </summary>
+        [Fact]
+        public void StoppedOrDisabledMusicAndAmbientPlayTheirZoneAgainWhenAskedFor()
+        {
+            var app = StartShippedApp();
+            RunUntilReady(app);
+            var manager = app.GetComponentInChildren<ManagerAudio>();
+            var music = manager.music_AudioControllerManager;
+            var ambient = manager.ambient_AudioControllerManager;
+            music.PlayMusicMenu();
+            ambient.PlayAmbientMenu();
+            music.StopMusic();
+            ambient.StopAmbient();
+            music.PlayMusicMenu();
+            ambient.PlayAmbientMenu();
+            AssertPlays(music.AudioPlayers[0].audiosource, "Menu");
+            AssertPlays(ambient.AudioPlayers[0].audiosource, "Menu");
+
+            music.enabled = ambient.enabled = false;
+            music.enabled = ambient.enabled = true;
+            var log = Tests.Helpers.Frames.Log(() => { music.PlayMusicMenu(); ambient.PlayAmbientMenu(); });
+            Assert.Contains("[Audio] Music plays Menu", log);
+            Assert.Contains("[Audio] Ambient plays Menu", log);
+        }
+
         [Fact]
         public void TheCarAudioManagerSetsUpPlayingSourcesIn3DOr2DWithTheirHighPassFilter()
         {

@@ -43,7 +43,7 @@ namespace Tests.World
             Input.Touches.Clear();
             float yaw = garage.orbitCamera.transform.eulerAngles.y;
             Assert.InRange(yaw, 1f, 90f);
-            Assert.Equal(2f, Vector3.Distance(garage.orbitCamera.transform.position, car.position), 3);
+            Assert.Equal(garage.orbitCamera.TPSDistance, Vector3.Distance(garage.orbitCamera.transform.position, car.position), 3);
 
             Host.RunUntil(() => false, 10, 0.05f);
             Assert.True(garage.orbitCamera.transform.eulerAngles.y > yaw);

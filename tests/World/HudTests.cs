@@ -1,3 +1,4 @@
+using System.Linq;
 using DRATAVIO.ECDS2017;
 using DRATAVIO.ECDS2017.Gameplay;
 using DRATAVIO.ECDS2017.Gameplay.Common;
@@ -40,6 +41,28 @@ namespace Tests.World
             car.transform.position = new Vector3(20f, 0f, 0f);
             Host.RunUntil(() => false, 60, 0.05f);
             Assert.Equal(0f, status.BodyMesh.sharedMaterial.GetFloat("_ShadowIntensity"), 3);
+        }
+
+        [Fact]
+        public void TwoCarsPaintedAlikeKeepTheirOwnShading()
+        {
+            var red = ScriptableObject.CreateInstance<CarColor>();
+            red.Id = DRATAVIO.ECDS2017.Gameplay.Common.Enums.CarColorType.RED;
+            red.MaterialGarage = new Material();
+            var colors = ScriptableObject.CreateInstance<AvailableCarColors>();
+            colors.Colors = new[] { red };
+            var cars = new[] { 1, 2 }.Select(_size =>
+            {
+                var info = ScriptableObject.CreateInstance<CarInfo>();
+                info.AOTexture = new Texture2D(_size, _size);
+                var status = new GameObject("Car").AddComponent<CarStatus>();
+                status.BodyMesh = status.DetailMesh = status.gameObject.AddComponent<MeshRenderer>();
+                status.Configure(info, new DRATAVIO.ECDS2017.SaveGame.Data.CarData { SelectedCarColor = red.Id }, colors);
+                return status;
+            }).ToArray();
+
+            Assert.Same(cars[0].CarInfo.AOTexture, cars[0].BodyMesh.sharedMaterial.GetTexture("_AO"));
+            Assert.Null(red.MaterialGarage.GetTexture("_AO"));
         }
 
         [Fact]

@@ -149,19 +149,22 @@ namespace Tests.World
             level.LevelIndex = 4;
             var withWindow = TriggerTests.Trigger<GenericEntryPoint>("GenericEntryPoint", 10f);
             withWindow.SceneToHandle = level;
+            withWindow.detectedLayer = 1 << LayerMask.NameToLayer("Player");
             withWindow.LoadingConfiguration = ScriptableObject.CreateInstance<A01_PreLoadWindowViewConfiguration>();
             var ignoring = TriggerTests.Trigger<GenericEntryPoint>("GenericEntryPoint", 20f);
             ignoring.UseLoadingWindow = false;
             ignoring.SceneToHandle = level;
-            ignoring.detectedLayer = 1 << LayerMask.NameToLayer("Player");
+            ignoring.detectedLayer = 1 << LayerMask.NameToLayer("Traffic Cars");
             var direct = TriggerTests.Trigger<GenericEntryPoint>("GenericEntryPoint", 30f);
             direct.UseLoadingWindow = false;
             direct.onlyOneTime = true;
             direct.SceneToHandle = level;
+            direct.detectedLayer = withWindow.detectedLayer;
             var unload = TriggerTests.Trigger<GenericEntryPoint>("GenericEntryPoint", 50f);
             unload.unload = true;
             unload.cooldown = 10f;
             unload.SceneToHandle = level;
+            unload.detectedLayer = withWindow.detectedLayer;
             var car = PlayerCar(20f);
 
             Assert.True(Host.RunUntil(() => ui.WindowManager.IsLoadingWindowShown, 50, 0.02f));

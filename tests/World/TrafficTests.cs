@@ -46,6 +46,7 @@ namespace Tests.World
             m_input.SteerLimit = 30f;
             m_input.turnLeftLight = new GameObject("Indicator");
             m_input.turnLeftLight.transform.SetParent(car.transform);
+            m_input.turnRightLight = new GameObject("RightIndicator");
             m_wheels = new[] { "FL", "FR", "RL", "RR" }.Select(n =>
             {
                 var wheel = new GameObject(n);
@@ -127,9 +128,10 @@ namespace Tests.World
             }
             Assert.Equal(2, seen.Count);
 
+            // the right signal starting as the left one ends leaves the left light off
             m_ai.TurnLeft(false);
-            Host.RunUntil(() => false, 10, 0.05f);
-            Assert.False(light.activeSelf);
+            m_ai.TurnRight(true);
+            Assert.False(Host.RunUntil(() => light.activeSelf, 10, 0.05f));
         }
 
         [Fact]

@@ -46,7 +46,7 @@ namespace DRATAVIO.ECDS2017.SceneTools
             }
             
             // Check the layers
-			if (detectedLayer.value == (detectedLayer.value | (1 << Other.gameObject.layer)))
+			if (detectedLayer.value != (detectedLayer.value | (1 << Other.gameObject.layer)))
 			{
 				return;
 			}

@@ -98,6 +98,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
         public void StopAmbient()
         {
             soundEnabled = false;
+            currentAmbientZone = AMBIENT_ZONE.none;
             StopAllTracks();
         }
 
@@ -107,6 +108,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
         private void ResetAmbientPlayer()
         {
             StopAllCoroutines();
+            currentAmbientZone = AMBIENT_ZONE.none;
             timeToWait = 0.0f;
             timeLeft = 0.0f;
             timeStep = 5.0f;

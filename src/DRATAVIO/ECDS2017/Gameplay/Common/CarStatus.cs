@@ -60,7 +60,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Common
 
         public void SetColor(CarColor _color)
         {
-            BodyMesh.sharedMaterial = isDummy ? _color.MaterialGarage : _color.MaterialActionPhase;
+            BodyMesh.sharedMaterial = new Material(isDummy ? _color.MaterialGarage : _color.MaterialActionPhase);
             BodyMesh.sharedMaterial.SetTexture("_AO",CarInfo.AOTexture);
             if (InteriorBodyMesh && !isDummy)
             {
