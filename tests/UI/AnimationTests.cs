@@ -47,6 +47,20 @@ namespace Tests.UI
             Assert.Equal(WindowId.C02_Garage, Current);
         }
 
+        [Fact]
+        public void A_back_queued_while_a_popup_animates_leaves_a_popup_that_cannot_be_dismissed()
+        {
+            BootToGarage();
+            Windows.NavigateTo(WindowId.B30_CloudConflict);
+            Host.Step(0.05f);
+            Host.Step(0.05f);
+            Windows.Back(false, NavigationActionPriority.ExecuteWhenReady);
+            Assert.Single(Windows.NavigationQueue);
+
+            Frames();
+            Assert.Equal(WindowId.B30_CloudConflict, Windows.CurrentPopup.WindowId);
+        }
+
         /// <summary>
         /// A popup opens over the screen rendered behind it, its background; the effect's camera goes and the canvas is back on the main camera
         /// </summary>

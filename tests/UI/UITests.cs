@@ -123,7 +123,7 @@ namespace Tests.UI
         }
 
         [Fact]
-        public void Closing_a_covered_popup_reports_that_popup()
+        public void Closing_a_covered_popup_reports_that_popup_and_opening_one_moves_it_to_the_top()
         {
             StartUI();
             var reports = new List<WindowId[]>();
@@ -137,6 +137,12 @@ namespace Tests.UI
             Frames();
             Assert.Equal(new[] { Dialog, WindowId.B07_Configuration }, reports.Single());
             Assert.Equal(WindowId.B07_Configuration, Windows.CurrentPopup.WindowId);
+
+            Windows.NavigateTo(Dialog);
+            Frames();
+            Windows.NavigateTo(WindowId.B07_Configuration);
+            Frames();
+            Assert.Equal(new[] { WindowId.B07_Configuration, Dialog }, Windows.PopupStack.Select(p => p.WindowId));
         }
 
         [Fact]
@@ -280,22 +286,62 @@ namespace Tests.UI
             Assert.Equal(new[] { C01 }, Windows.WindowHistory);
         }
 
-        [Fact]
-        public void J13_A_proxy_list_fills_from_its_cache_list()
+        private TestList CreateList(int _preCreate)
         {
-            StartUI();
-            TestList.Source = new[] { "alpha", "beta", "alpha", "gamma" };
             var go = new GameObject("List", typeof(RectTransform));
             go.SetActive(false);
             var list = go.AddComponent<TestList>();
             list.ItemsParentPanel = (RectTransform)go.transform;
             list.ProxyUI_Prefab = Resources.Load<GameObject>("UITest/Item");
             list.NoItemsText = new GameObject("NoItems");
+            list.PreCreateCount = _preCreate;
             go.SetActive(true);
             Frames();
+            return list;
+        }
+
+        [Fact]
+        public void J13_A_proxy_list_fills_from_its_cache_list()
+        {
+            StartUI();
+            TestList.Source = new[] { "alpha", "beta", "alpha", "gamma" };
+            var list = CreateList(0);
 
             Assert.Equal(new[] { "alpha", "beta", "gamma" }, list.Items.Select(i => i.Item));
             Assert.False(list.NoItemsText.activeSelf);
+        }
+
+        [Fact]
+        public void A_refreshed_proxy_list_shows_its_new_items_alone()
+        {
+            StartUI();
+            TestList.Source = new[] { "alpha", "beta", "gamma" };
+            var list = CreateList(3);
+            foreach (var source in new[] { new[] { "alpha" }, new string[0], new[] { "delta", "epsilon", "zeta" } })
+            {
+                TestList.Source = source;
+                list.Refresh();
+                Assert.Equal(source, list.Items.Where(i => i.gameObject.activeSelf).Select(i => i.Item));
+                Assert.Equal(source.Length == 0, list.NoItemsText.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void An_auto_scrolled_list_turns_back_at_both_ends()
+        {
+            var go = new GameObject("Scroll", typeof(RectTransform));
+            var scroll = go.AddComponent<ScrollRect>();
+            scroll.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
+            scroll.content.position = new Vector3(0.05f, 0f, 0f);
+            go.AddComponent<GameLibrary.Core.UI.Windows.Utils.AutoScrollList>();
+            var seen = new List<float>();
+            for (int i = 0; i < 30; ++i)
+            {
+                Host.Step(0.02f);
+                seen.Add(scroll.content.position.x);
+            }
+            Assert.InRange(seen.Min(), -0.011f, 0.001f);
+            Assert.InRange(seen.Max(), 0.049f, 0.061f);
         }
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Pairs a navigation action with the window and configuration it targets. Equality is built on
+ * Pairs a navigation action with the window and configuration it targets (a Back keeps whether it
+ * was forced, so a queued one is replayed as it was asked). Equality is built on
  * WindowAndConfiguration's own value equality, and ToString gives a readable text form. The pair
  * may be null: ToString handles that, but GetHashCode does not.
  */
@@ -10,11 +11,13 @@ namespace GameLibrary.Core.UI.Windows.Controller
     {
         public NavigationAction    NavigationAction      { get; private set; }
         public WindowAndConfiguration WindowAndConfiguration { get; private set; }
+        public bool                Force                 { get; private set; }
 
-        public WindowAndNavigationAction(NavigationAction _navigationAction, WindowAndConfiguration _windowAndConfiguration)
+        public WindowAndNavigationAction(NavigationAction _navigationAction, WindowAndConfiguration _windowAndConfiguration, bool _force = false)
         {
             NavigationAction      = _navigationAction;
             WindowAndConfiguration = _windowAndConfiguration;
+            Force                 = _force;
         }
 
         public override bool Equals(object _obj)

@@ -163,6 +163,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
         private void AddToPopupStack(PopupWindow _popup)
         {
+            PopupStack.Remove(_popup);   //a covered popup shown again moves to the top, not in twice
             PopupStack.Insert(0, _popup);
         }
 
@@ -676,7 +677,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
                         return;
                     case NavigationActionPriority.ExecuteWhenReady:
                         {
-                            EnqueueNavigationAction(new WindowAndNavigationAction(NavigationAction.Back,null));
+                            EnqueueNavigationAction(new WindowAndNavigationAction(NavigationAction.Back,null,_force));
                             return;
                         }
                     default:
@@ -834,7 +835,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
         
             if (NavigationQueue.Count != 0)
             {
-                var temp = new WindowAndNavigationAction(NavigationQueue[0].NavigationAction, NavigationQueue[0].WindowAndConfiguration);
+                var temp = new WindowAndNavigationAction(NavigationQueue[0].NavigationAction, NavigationQueue[0].WindowAndConfiguration, NavigationQueue[0].Force);
                 NavigationQueue.RemoveAt(0);
                 ProcessNavigationAction(temp);
             }
@@ -850,7 +851,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
                     NavigateTo(_windowAndNavigationAction.WindowAndConfiguration.Window.WindowId, _windowAndNavigationAction.WindowAndConfiguration.Configuration,false,NavigationActionPriority.ExecuteIfReady);
                     break;
                 case NavigationAction.Back:
-                    Back(true, NavigationActionPriority.ExecuteIfReady);
+                    Back(_windowAndNavigationAction.Force, NavigationActionPriority.ExecuteIfReady);
                     break;
                 case NavigationAction.ClosePopup:
                     ClosePopup(_windowAndNavigationAction.WindowAndConfiguration.Window.WindowId, NavigationActionPriority.ExecuteIfReady);

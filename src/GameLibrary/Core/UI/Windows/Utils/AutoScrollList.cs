@@ -11,11 +11,13 @@ namespace GameLibrary.Core.UI.Windows.Utils
 
         private ScrollRect m_scrollRect;
         private float m_movementFactor;
+        private float m_startX;
 
         private void Awake()
         {
             m_scrollRect = GetComponent<ScrollRect>();
             m_movementFactor = -AutoMovementFactor;
+            m_startX = m_scrollRect.content.position.x;
         }
 
         private void LateUpdate()
@@ -28,7 +30,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
                 {
                     m_movementFactor = AutoMovementFactor;
                 }
-                else if(m_movementFactor < 0f && pos.x <= 0f)
+                else if(m_movementFactor > 0f && pos.x >= m_startX)
                 {
                     m_movementFactor = -AutoMovementFactor;
                 }

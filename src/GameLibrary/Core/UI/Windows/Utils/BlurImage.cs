@@ -64,6 +64,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
                     // IMPORTANT: Configure canvas to makes the absolute screen shot!!
                     ConfigureCanvasScreenShoot(theUIAddon, effectCamera);
 
+                    Destroy(m_renderedEffect);
                     m_renderedEffect = Core.Utils.ScreenUtils.ScreenToTexture(effectCamera, m_effectDownsampleFactor);
 
                     SetRenderedEffect();

@@ -297,7 +297,6 @@ namespace GameLibrary.Core.UI.Windows.Utils
             if (_data.Count == 0)
             {
                 ShowNoItems();
-                return;
             }
 
             OnHandleItems(_data.GetList);
@@ -311,6 +310,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
                 if (i < m_items.Count)
                 {
                     m_items[i].SetData(this, _items[i]);
+                    m_items[i].gameObject.SetActive(true);
                 }
                 else
                 {
@@ -342,7 +342,7 @@ namespace GameLibrary.Core.UI.Windows.Utils
                 }
             }
 
-            ShowNoItems();
+            ShowNoItems(_items.Length == 0);
 
             // We do this in this way, because we want to avoid re create the arrays:
             // the list has already create some proxy objects, so if we do Clear the list,
