@@ -152,6 +152,15 @@ namespace Tests.SaveGame
         }
 
         [Fact]
+        public void ACryptedValueEqualsItsValueAndNoOtherWrapper()
+        {
+            var owned = new List<GameLibrary.Core.Utils.CryptedData<bool>> { new GameLibrary.Core.Utils.CryptedData<bool>(true), new GameLibrary.Core.Utils.CryptedData<bool>(true) };
+            Assert.True(owned[0].Equals(true));
+            Assert.Equal(1, owned.IndexOf(owned[1]));
+            Assert.False(owned[0].Equals(null));
+        }
+
+        [Fact]
         public void PayingWithCurrencyTellsWhenThereIsNotEnough()
         {
             var user = new WalletUser();

@@ -99,8 +99,8 @@ namespace GameLibrary.Core.Utils
 
         public override bool Equals(object obj)
         {
-            // obj must be a boxed T; any other type fails the cast.
-            return StoredValue.Equals((T)obj);
+            // A boxed T compares with the stored value; any other object equals only this wrapper itself.
+            return obj is T ? StoredValue.Equals((T)obj) : ReferenceEquals(this, obj);
         }
 
         /// <summary>

@@ -34,11 +34,16 @@ namespace GameLibrary.Core.Utils
             // "C:\data\a\b.txt" becomes "a\b.txt".
             int folderOffset = inPath.Length + (inPath.EndsWith("\\") || inPath.EndsWith("/") ? 0 : 1);
 
-            CompressFolder(inPath, zipStream, folderOffset);
-
-            // Makes Close also close the FileStream opened by File.Create.
-            zipStream.IsStreamOwner = true;
-            zipStream.Close();
+            try
+            {
+                CompressFolder(inPath, zipStream, folderOffset);
+            }
+            finally
+            {
+                // Makes Close also close the FileStream opened by File.Create.
+                zipStream.IsStreamOwner = true;
+                zipStream.Close();
+            }
         }
 
         public static IEnumerator Decompress(string inPath, string outPath, string password, IZipNotify notify)

@@ -61,8 +61,9 @@ namespace GameLibrary.Core.UI.Windows.ViewController
             {
                 DynamicConfigure();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                UnityEngine.Debug.LogException(e);
             }
 
             DoTranslateImpl();

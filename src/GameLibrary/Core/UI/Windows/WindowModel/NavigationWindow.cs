@@ -53,7 +53,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                     UIBackendAddon theAddon = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
                     if (theAddon != null)
                     {
-                        return (CantGoBack == false) && m_connectedWindows.Any(navigationWindow => navigationWindow.WindowId == theAddon.WindowManager.WindowHistory[1]);
+                        return (CantGoBack == false) && theAddon.WindowManager.WindowHistory.Count > 1 && m_connectedWindows.Any(navigationWindow => navigationWindow.WindowId == theAddon.WindowManager.WindowHistory[1]);
                     }
                 }
 
@@ -103,7 +103,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
         {
             int myIndexInHistory = _history.FindLastIndex(window => window.WindowId == WindowId);
 
-            for (int i = myIndexInHistory; i < _history.Count; i++)
+            for (int i = Math.Max(myIndexInHistory, 0); i < _history.Count; i++)
             {
                 WindowId backWindow = _history[i].WindowId;
                 if (GetBackWindows().Any(navigationWindow => navigationWindow.WindowId == backWindow))
@@ -116,7 +116,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
 
             possibleBackWindows = possibleBackWindows.OrderByDescending(w => w.Level).ToList();
 
-            return possibleBackWindows[0].WindowId;
+            return possibleBackWindows.Count != 0 ? possibleBackWindows[0].WindowId : WindowId.None;
         }
 
         private List<NavigationWindow> GetBackWindows()

@@ -408,8 +408,11 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
             if (this.ViewController != null)
             {
                 var viewInstance = this.ViewController.gameObject;
-                this.windowAnimator = viewInstance.GetComponent<WindowAnimator>() ??
-                                      viewInstance.AddComponent<WindowAnimator>();
+                this.windowAnimator = viewInstance.GetComponent<WindowAnimator>();
+                if (this.windowAnimator == null)
+                {
+                    this.windowAnimator = viewInstance.AddComponent<WindowAnimator>();
+                }
             }
         }
 
@@ -454,7 +457,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                     return null;
                 }
 
-                return Animations.FirstOrDefault(a => a.AnimationContext == _context);
+                return Animations.FirstOrDefault(a => a.AnimationContext == _context && a.Animation != null);
             }
 
             return null;
@@ -475,8 +478,6 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                     {
                         return true;
                     }
-
-                    return false;
                 }
             }
 
