@@ -464,7 +464,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
             }
             else
             {
-                //Execute preload one by one
+                //Execute unload one by one
                 m_owner.StartCoroutine(PostUnLoadDaemon());
             }
         }
