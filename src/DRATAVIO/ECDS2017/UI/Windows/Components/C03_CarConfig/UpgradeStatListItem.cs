@@ -104,16 +104,6 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
         {
             base.OnEnable();
 
-            foreach (GameObject go in RequisitesChilds)
-            {
-                go.SetActive(false);
-            }
-
-            foreach (GameObject go in ChildLocks)
-            {
-                go.SetActive(false);
-            }
-
             GameApp _gameApp = GameApp.Instance;
 
             TweaksBackendAddon _backendAddon = (TweaksBackendAddon)_gameApp.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN);
