@@ -294,10 +294,6 @@ namespace GameLibrary.Core.UI.Windows.Utils
         protected void OnHandleItems(CacheList<T>.OnPopulateListEventData _data)
         {
             if (_data == null) return;
-            if (_data.Count == 0)
-            {
-                ShowNoItems();
-            }
 
             OnHandleItems(_data.GetList);
         }
