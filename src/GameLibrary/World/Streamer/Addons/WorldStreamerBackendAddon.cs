@@ -176,7 +176,7 @@ namespace GameLibrary.World.Streamer.Addons
 				_world.UnRegisterTearDown();
 
 				// pull out its prefabs
-                		UnRegisterPollForWorld(_world);
+                		UnRegisterPoolForWorld(_world);
 
 				// remove world
 				newList.Remove(_world);
@@ -302,7 +302,7 @@ namespace GameLibrary.World.Streamer.Addons
         	/// through PoolManager and its entry is dropped, so a later registration creates the
         	/// pool again.
         	/// </summary>
-        	private void UnRegisterPollForWorld(WorldStreamer _world)
+        	private void UnRegisterPoolForWorld(WorldStreamer _world)
         	{
 			if (m_poolRefCounts == null)
 				return;
