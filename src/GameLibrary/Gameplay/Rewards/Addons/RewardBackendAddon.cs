@@ -242,7 +242,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons
 		#endregion // ACTIONS
 		
 		#region BACKEND ADDON CALLBACKS
-		internal void NotifyCachaConsumed()
+		internal void NotifyGachaConsumed()
 		{
 			CheckAndSpawnRewards();
 		}

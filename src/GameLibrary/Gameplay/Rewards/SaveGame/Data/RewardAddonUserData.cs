@@ -174,7 +174,7 @@ namespace GameLibrary.Gameplay.Rewards.SaveGame.Data
 			{
 				m_gachaInventory.RemoveAt(_index);
 				RewardBackendAddon addon = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(RewardBackendAddon.ADDON_TOKEN) as RewardBackendAddon;
-				addon.NotifyCachaConsumed();
+				addon.NotifyGachaConsumed();
 				Singleton<GameApp>.Instance.RequestSaveGame();
 				return true;
 			}
