@@ -33,7 +33,7 @@ namespace GameLibrary.Platform.iOS.ReplayKit
             // Control Animation
             if (IsState("ShareIsHide") && Binding.IsRecording)
             {
-                StartRecodingAnimation();
+                StartRecordingAnimation();
             }
 
             if (IsState("ShowRecording") || IsState("ShareIsHide"))
@@ -67,7 +67,7 @@ namespace GameLibrary.Platform.iOS.ReplayKit
                 Binding.StartRecording(UseMicrophone);
                 if (IsState("ShowRecording"))
                 {
-                    StartRecodingAnimation();
+                    StartRecordingAnimation();
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace GameLibrary.Platform.iOS.ReplayKit
          *  Animation Methods 
          */
 
-        private void StartRecodingAnimation()
+        private void StartRecordingAnimation()
         {
             if (IsState("ShareIsHide"))
                 m_animator.SetTrigger("StartRecording");
