@@ -335,7 +335,7 @@ namespace GameLibrary.Gameplay.Rewards.Addons
 				if (go != null)
 				{
 					// Instance the reward prefab
-					GameObject goSpawnPoint = Object.Instantiate(go) as GameObject;
+					GameObject goSpawnPoint = Object.Instantiate(go);
 					if (goSpawnPoint != null)
 					{
 						// Init game object
