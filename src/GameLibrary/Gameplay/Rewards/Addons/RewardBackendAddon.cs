@@ -292,10 +292,8 @@ namespace GameLibrary.Gameplay.Rewards.Addons
 		/// <returns>The user data.</returns>
 		private RewardAddonUserData GetUserData()
 		{
-			var data = Singleton.Instance.UserMgr
+			return Singleton.Instance.UserMgr
 				.GetCurrentUser.GetAddonData(ADDON_TOKEN) as RewardAddonUserData;
-			
-			return data;
 		}
 		
 		/// <summary>

@@ -80,10 +80,8 @@ namespace GameLibrary.World.Streamer.Implementation
 		{
 			if (GameApp.IsInstanceValid)
 			{
-				var addon = GameApp.Instance.GetAddon<IBackendAddon>(
+				return GameApp.Instance.GetAddon<IBackendAddon>(
 					WorldStreamerBackendAddon.ADDON_TOKEN) as WorldStreamerBackendAddon;
-				
-				return addon;
 			}
 
 			return null;

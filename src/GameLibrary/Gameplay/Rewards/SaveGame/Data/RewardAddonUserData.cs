@@ -123,8 +123,7 @@ namespace GameLibrary.Gameplay.Rewards.SaveGame.Data
         {
             if (WorldHaveRewardForSpawnPoint(_spawnPointId))
             {
-                RewardItem reward = m_inWorldRewardItems[_spawnPointId];
-                return reward;
+                return m_inWorldRewardItems[_spawnPointId];
             }
             return null;
         }
