@@ -796,9 +796,9 @@ namespace GameLibrary.Core.UI.Windows.Controller
                 if (historyIntersect.Count == 0)
                 {
                     //if played popups in last nagivation windows get last played nagigation window without inmediate windows played
-                    var windowsToGo  = CurrentWindow.GetBackWindowsId()[0];
-                    BackEvent(BackResult.NavigationBack, CurrentWindow.WindowId, windowsToGo);
-                    SetWindow(windowsToGo, HistoryAction.ClearAndAdd);
+                    var windowToGo  = CurrentWindow.GetBackWindowsId()[0];
+                    BackEvent(BackResult.NavigationBack, CurrentWindow.WindowId, windowToGo);
+                    SetWindow(windowToGo, HistoryAction.ClearAndAdd);
                 }
                 else if (historyIntersect[0]==WindowHistory[1])
                 {
@@ -835,9 +835,9 @@ namespace GameLibrary.Core.UI.Windows.Controller
         
             if (NavigationQueue.Count != 0)
             {
-                var temp = new WindowAndNavigationAction(NavigationQueue[0].NavigationAction, NavigationQueue[0].WindowAndConfiguration, NavigationQueue[0].Force);
+                var nextAction = new WindowAndNavigationAction(NavigationQueue[0].NavigationAction, NavigationQueue[0].WindowAndConfiguration, NavigationQueue[0].Force);
                 NavigationQueue.RemoveAt(0);
-                ProcessNavigationAction(temp);
+                ProcessNavigationAction(nextAction);
             }
 
             OnStateChangedEvent.Invoke(IsReady);   ///notify listener that manager is busy
@@ -999,9 +999,9 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
         private void CheckAnimationState()
         {
-            foreach (Window _window in m_windowsInAnimation)
+            foreach (Window window in m_windowsInAnimation)
             {
-                if (_window.CurrentAnimation != GUIAnimationContext.Loop)
+                if (window.CurrentAnimation != GUIAnimationContext.Loop)
                 {
                     IsAnimating = true;  //set local field and call declared property so all listener can receive the updated value
                     return;
@@ -1142,8 +1142,8 @@ namespace GameLibrary.Core.UI.Windows.Controller
                 yield break;
             }
 
-            var effecAddonInstance = UnityEngine.Object.Instantiate(Resources.Load(_popup.EffectPath)) as GameObject;
-            var cameraEffect = effecAddonInstance.GetComponent<Camera>();
+            var effectInstance = UnityEngine.Object.Instantiate(Resources.Load(_popup.EffectPath)) as GameObject;
+            var cameraEffect = effectInstance.GetComponent<Camera>();
 
             //canvas configuration
             cameraEffect.orthographic = true;
@@ -1158,7 +1158,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
             //canvas configuration return
             ConfigureCanvasDefault();
 
-            UnityEngine.Object.Destroy(effecAddonInstance);  //removing effect object
+            UnityEngine.Object.Destroy(effectInstance);  //removing effect object
         }
 
         private void ConfigureCanvasScreenShoot(Camera _effectCamera)
@@ -1243,18 +1243,18 @@ namespace GameLibrary.Core.UI.Windows.Controller
 
         private GameObject CreateUIParent(string _name)
         {
-            GameObject el = new GameObject(_name, typeof(RectTransform));
-            el.transform.SetParent(m_canvasGameObject.transform);
+            GameObject uiParent = new GameObject(_name, typeof(RectTransform));
+            uiParent.transform.SetParent(m_canvasGameObject.transform);
 
-            RectTransform element = el.transform as RectTransform;
-            element.anchorMin = Vector2.zero;
-            element.anchorMax = Vector2.one;
-            element.localScale = Vector3.one;
-            element.localRotation = Quaternion.identity;
-            element.anchoredPosition = Vector2.zero;
-            element.sizeDelta = Vector2.zero;
+            RectTransform rectTransform = uiParent.transform as RectTransform;
+            rectTransform.anchorMin = Vector2.zero;
+            rectTransform.anchorMax = Vector2.one;
+            rectTransform.localScale = Vector3.one;
+            rectTransform.localRotation = Quaternion.identity;
+            rectTransform.anchoredPosition = Vector2.zero;
+            rectTransform.sizeDelta = Vector2.zero;
 
-            return el;
+            return uiParent;
         }
 
         private void GenerateWindowsFromCFG()
