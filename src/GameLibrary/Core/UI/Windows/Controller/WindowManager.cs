@@ -819,8 +819,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
         {
            return WindowHistory.Select(_windowId =>
             {
-                Window test = GetWindow(_windowId);
-                return test as NavigationWindow;
+                return GetWindow(_windowId) as NavigationWindow;
             }).ToList();
         }
         #endregion
@@ -1307,8 +1306,7 @@ namespace GameLibrary.Core.UI.Windows.Controller
        
         private Window GetWindow(WindowId _windowToFind)
         {
-            var window = m_windows.Find(_x => _x.WindowId == _windowToFind);
-            return window;
+            return m_windows.Find(_x => _x.WindowId == _windowToFind);
         }
         
         #endregion

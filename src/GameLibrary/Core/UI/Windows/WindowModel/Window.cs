@@ -263,8 +263,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
         /// </summary>
         internal void PostReload()
         {
-            var viewInstance = this.ViewController.gameObject;
-            viewInstance.SetActive(false);
+            this.ViewController.gameObject.SetActive(false);
             SetBackground();
             ResetPosition();
         }

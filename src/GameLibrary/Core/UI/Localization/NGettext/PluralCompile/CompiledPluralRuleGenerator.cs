@@ -51,8 +51,7 @@ namespace GameLibrary.Core.UI.Localization.NGettext.PluralCompile
 					(PluralRuleEvaluatorDelegate) Compiler.CompileToDynamicMethod(ast,
 						typeof (PluralRuleEvaluatorDelegate));
 
-				var rule = new CompiledPluralRule(numPlurals, evaluatorDelegate);
-				return rule;
+				return new CompiledPluralRule(numPlurals, evaluatorDelegate);
 			}
 
 			return base.CreateRule(cultureInfo);

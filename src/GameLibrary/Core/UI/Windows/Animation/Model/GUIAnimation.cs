@@ -41,9 +41,7 @@ namespace GameLibrary.Core.UI.Windows.Animation.Model
         {
             // Enum values format as their member names, so context Loop with a window id X gives
             // "Loop_X".
-            string name = string.Format("{0}_{1}", AnimationContext, WindowId);
-
-            return name;
+            return string.Format("{0}_{1}", AnimationContext, WindowId);
         }
     }
 }
