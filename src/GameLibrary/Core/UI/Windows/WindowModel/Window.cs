@@ -437,7 +437,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                             referenceAnimation = animation;
                         }
 
-                        if (animation.AnimationContext == _context && animation.WindowId == 0)
+                        if (animation.AnimationContext == _context && animation.WindowId == WindowId.None)
                         {
                             defaultAnimation = animation;
                         }
