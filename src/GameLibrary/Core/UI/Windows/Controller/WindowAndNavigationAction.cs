@@ -27,16 +27,16 @@ namespace GameLibrary.Core.UI.Windows.Controller
                 return false;
             }
             
-            WindowAndNavigationAction wc = _obj as WindowAndNavigationAction;
+            WindowAndNavigationAction other = _obj as WindowAndNavigationAction;
 
-            if ((object)wc == null)
+            if ((object)other == null)
             {
                 return false;
             }
             
             // WindowAndConfiguration's == compares values, so two requests built from separate but
             // equal pairs match.
-            return wc.NavigationAction == NavigationAction && wc.WindowAndConfiguration == WindowAndConfiguration;
+            return other.NavigationAction == NavigationAction && other.WindowAndConfiguration == WindowAndConfiguration;
         }
 
         public override string ToString()
