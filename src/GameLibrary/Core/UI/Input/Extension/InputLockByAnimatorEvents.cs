@@ -15,19 +15,19 @@ namespace GameLibrary.Core.UI.Input.Extension
 
         public void LockInputManager()
         {
-            var app = GetUIAddon();
-            if (app != null)
+            var uiAddon = GetUIAddon();
+            if (uiAddon != null)
             {
-                app.InputManager.AddLockContext(LockContext);
+                uiAddon.InputManager.AddLockContext(LockContext);
             }
         }
 
         public void UnlockInputManager()
         {
-            var app = GetUIAddon();
-            if (app != null)
+            var uiAddon = GetUIAddon();
+            if (uiAddon != null)
             {
-                app.InputManager.RemoveLockContext(LockContext);
+                uiAddon.InputManager.RemoveLockContext(LockContext);
             }
         }
 
