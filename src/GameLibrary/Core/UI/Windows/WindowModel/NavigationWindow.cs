@@ -71,9 +71,9 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
             ConnectedWindows = ConnectedWindows.OrderByDescending(w => w.Level).ToList();
         }
 
-        internal bool IsConnectedTo(NavigationWindow _getWindow)
+        internal bool IsConnectedTo(NavigationWindow _window)
         {
-            return ConnectedWindows.Contains(_getWindow);
+            return ConnectedWindows.Contains(_window);
         }
 
         internal bool BranchesFlow()
