@@ -20,8 +20,8 @@ namespace GameLibrary.Core.UI.Windows.Utils
         private string GetAppVersion()
         {
             var startTimestamp = new DateTime(2000, 1, 1, 0, 0, 0);
-            var buildNumber = Assembly.GetExecutingAssembly().GetName().Version;
-            var buildTimestamp = new TimeSpan(buildNumber.Build, 0, 0, buildNumber.Revision * 2);
+            var version = Assembly.GetExecutingAssembly().GetName().Version;
+            var buildTimestamp = new TimeSpan(version.Build, 0, 0, version.Revision * 2);
 
             return startTimestamp.Add(buildTimestamp).ToString(DisplayFormat);
         }
