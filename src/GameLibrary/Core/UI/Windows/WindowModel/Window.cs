@@ -263,8 +263,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
         /// </summary>
         internal void PostReload()
         {
-            var viewInstance = this.ViewController.gameObject;
-            viewInstance.SetActive(false);
+            this.ViewController.gameObject.SetActive(false);
             SetBackground();
             ResetPosition();
         }
@@ -438,7 +437,7 @@ namespace GameLibrary.Core.UI.Windows.WindowModel
                             referenceAnimation = animation;
                         }
 
-                        if (animation.AnimationContext == _context && animation.WindowId == 0)
+                        if (animation.AnimationContext == _context && animation.WindowId == WindowId.None)
                         {
                             defaultAnimation = animation;
                         }
