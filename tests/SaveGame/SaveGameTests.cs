@@ -57,7 +57,7 @@ namespace Tests.SaveGame
             Assert.Equal(0.6f, config.MusicVolume);
             config.MusicVolume = 0.25f;
             var json = (GameLibrary.Core.Addons.SerializerBackendAddon)app.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>("JsonStream");
-            json.SerializerAddonConfig.InstallId = "install-1";
+            json.SerializerAddonData.InstallId = "install-1";
             app.RequestSaveAppData();
 
             Restart();
@@ -65,7 +65,7 @@ namespace Tests.SaveGame
 
             Assert.Equal(0.25f, ((DRATAVIO.ECDS2017.Config.ECDS2017AppConfig)app.AppData).MusicVolume);
             json = (GameLibrary.Core.Addons.SerializerBackendAddon)app.GetAddon<GameLibrary.Core.Addons.Interfaces.IBackendAddon>("JsonStream");
-            Assert.Equal("install-1", json.SerializerAddonConfig.InstallId);
+            Assert.Equal("install-1", json.SerializerAddonData.InstallId);
         }
 
         [Fact]

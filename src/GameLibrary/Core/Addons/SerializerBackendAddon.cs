@@ -23,7 +23,7 @@ namespace GameLibrary.Core.Addons
 
         public DataSerializerCapa OverrideCAPA { get; private set; }
 
-        public SerializerAddonData SerializerAddonConfig
+        public SerializerAddonData SerializerAddonData
         {
             get { return this.AddonData as SerializerAddonData; }
         }
