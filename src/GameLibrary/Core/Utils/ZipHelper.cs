@@ -48,7 +48,7 @@ namespace GameLibrary.Core.Utils
 
         public static IEnumerator Decompress(string inPath, string outPath, string password, IZipNotify notify)
         {
-            bool ret = false;
+            bool completed = false;
             WaitForEndOfFrame auxWait = new WaitForEndOfFrame();
             byte[] buffer = new byte[BuffSize];
 
@@ -125,12 +125,12 @@ namespace GameLibrary.Core.Utils
 
                 // Reached only after every entry has been visited; UnZipReady then receives the
                 // outPath as passed in, not the resolved base path.
-                ret = true;
+                completed = true;
             }
 
             if (notify != null)
             {
-                notify.UnZipReady(ret, outPath);
+                notify.UnZipReady(completed, outPath);
             }
         }
 
