@@ -86,9 +86,9 @@ namespace DRATAVIO.ECDS2017.Gameplay.Tweaks
 
 		public int GetTimerForBoxAndCycle(BoxFreeRoamType _boxId, int _cycleIndex)
 		{
-			var seconds = BoxOpeningTimes.FirstOrDefault(_item => _item.Id == _boxId);
+			var openingTime = BoxOpeningTimes.FirstOrDefault(_item => _item.Id == _boxId);
 			// A box with no opening-time entry falls back to 86400 seconds, which is 24 hours.
-			return (seconds == null) ? 86400 : seconds.GetTimerForCycle(_cycleIndex);
+			return (openingTime == null) ? 86400 : openingTime.GetTimerForCycle(_cycleIndex);
 		}
 
 		public CarType GetCarIdFromBlueprint(ItemType _blueprintId)
@@ -225,8 +225,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.Tweaks
 			// UpgradeLevels is indexed by the integer value of the upgrade type. A level at or
 			// past that list's count returns null, which marks the stat as fully upgraded or
 			// undefined at that level.
-			UpgradeLevelList level = upgrade.UpgradeLevels[(int)_type];
-			return _upgradeLevel < level.Count ? level[_upgradeLevel] : null;
+			UpgradeLevelList levels = upgrade.UpgradeLevels[(int)_type];
+			return _upgradeLevel < levels.Count ? levels[_upgradeLevel] : null;
 		}
 
 		/// <summary>
