@@ -48,7 +48,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.CarUpgrade
         private float GetStatFactor(UpgradeType _type, int _upgradeLevel)
         {
             UpgradeLevelList _levels = this.UpgradeLevels[(int)_type];
-            return (float)(_levels[Math.Min(_upgradeLevel, _levels.Count - 1)].Performance / 100f);
+            return _levels[Math.Min(_upgradeLevel, _levels.Count - 1)].Performance / 100f;
         }
 
         public static string GetStatName(UpgradeType _type)
