@@ -52,9 +52,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.Common
                 return null;
             }
 
-            GameObject car = InstanciateCar(ActionPrefab, _parent, _carData, _carColors);
-
-            return car;
+            return InstanciateCar(ActionPrefab, _parent, _carData, _carColors);
         }
 
         public GameObject InstanciateGarageCar(Transform _parent, CarData _carData, AvailableCarColors _carColors)

@@ -99,9 +99,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.HitableElements
                 ChangeColor();
             }
 
-            float currentImpactSpeed = speedImpact;
-
-            float speedLerp = Mathf.InverseLerp(0, maxCollisionSpeed, currentImpactSpeed);
+            float speedLerp = Mathf.InverseLerp(0, maxCollisionSpeed, speedImpact);
 
             float selectedMaxParticleVelocity = Mathf.Lerp(minimunMaxParticleVelocity, maximumMaxParticleVelocity, speedLerp);
 
