@@ -345,9 +345,9 @@ namespace DRATAVIO.ECDS2017.Gameplay.Rewards
                 return -1;
             }
 
-            var presumedItem = UnityEngine.Random.Range(0, freeItems.Length);
+            var pickedIndex = UnityEngine.Random.Range(0, freeItems.Length);
 
-            return freeItems[presumedItem];
+            return freeItems[pickedIndex];
         }
 
         private RewardItem DecideRewardItem(ECDS2017TweaksData _data, FreeRoamBox _box)
