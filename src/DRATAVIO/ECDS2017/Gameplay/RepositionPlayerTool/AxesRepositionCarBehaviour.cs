@@ -13,8 +13,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		public ReSpawnPoint[] respawnPoints = new ReSpawnPoint[2];
 
 		// PRIVATE ================
-		private float auxTime;
-		private float auxCoolDownTime;
+		private float checkTimeLeft;
+		private float coolDownTimeLeft;
 		private bool reSpawnEnabled = false;
 		private bool coolDownComplete = true;
 		private int indiceWheels;
@@ -25,27 +25,27 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		// PRIVATE ================
 		private void Start()
 		{
-			auxTime = checkTime;
-			auxCoolDownTime = coolDownTime;
+			checkTimeLeft = checkTime;
+			coolDownTimeLeft = coolDownTime;
 		}
 
 
 		void Update()
 		{
-			auxTime -= Time.deltaTime;
+			checkTimeLeft -= Time.deltaTime;
 
 			if (!coolDownComplete)
 			{
-				auxCoolDownTime -= Time.deltaTime;
+				coolDownTimeLeft -= Time.deltaTime;
 
-				if (auxCoolDownTime <= 0)
+				if (coolDownTimeLeft <= 0)
 				{
 					coolDownComplete = true;
-					auxCoolDownTime = coolDownTime;
+					coolDownTimeLeft = coolDownTime;
 				}
 			}
 
-			if (auxTime <= 0)
+			if (checkTimeLeft <= 0)
 			{
 				if (carController.speed > minVelocityToRecordPoints)
 				{
@@ -89,7 +89,7 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 						OnResSpawnEnabled(reSpawnEnabled);
 					}
 				}
-				auxTime = checkTime;
+				checkTimeLeft = checkTime;
 			}
 
 		}
@@ -142,8 +142,8 @@ namespace DRATAVIO.ECDS2017.Gameplay.RepositionPlayerTool
 		{
 			reSpawnEnabled = false;
 			coolDownComplete = true;
-			auxTime = checkTime;
-			auxCoolDownTime = coolDownTime;
+			checkTimeLeft = checkTime;
+			coolDownTimeLeft = coolDownTime;
 
 			for (int i = 0; i < respawnPoints.Length; i++)
 			{
