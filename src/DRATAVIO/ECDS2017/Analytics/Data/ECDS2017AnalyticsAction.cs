@@ -34,7 +34,7 @@ namespace DRATAVIO.ECDS2017.Analytics.Data
       }
       else
       {
-        _ret["vehicle_id"] = ((int)0).ToString();
+        _ret["vehicle_id"] = ((int)CarType.INVALID).ToString();
         _ret["upgrade_power"] = "-1";
         _ret["upgrade_control"] = "-1";
         _ret["upgrade_brakes"] = "-1";
