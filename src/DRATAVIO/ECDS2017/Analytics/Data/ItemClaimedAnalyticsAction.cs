@@ -98,14 +98,14 @@ namespace DRATAVIO.ECDS2017.Analytics.Data
       _ret[string.Format("reward_quantity_{0}", _index)] = _Quantity;
     }
 
-    private static string ComputeCurrencyType(string _aux)
+    private static string ComputeCurrencyType(string _currencyName)
     {
-      return _aux == "Hard" ? "hc" : _aux == "Soft" ? "sc" : _aux;
+      return _currencyName == "Hard" ? "hc" : _currencyName == "Soft" ? "sc" : _currencyName;
     }
 
-    private static string ComputeCurrencyId(string _aux)
+    private static string ComputeCurrencyId(string _currencyName)
     {
-      return (_aux == "Hard" ? 1 : _aux == "Soft" ? 0 : -1).ToString();
+      return (_currencyName == "Hard" ? 1 : _currencyName == "Soft" ? 0 : -1).ToString();
     }
   }
 }
