@@ -139,8 +139,7 @@ namespace DRATAVIO.ECDS2017.SaveGame.Data
             get
             {
                 return m_availableCars.Values.Where((CarData _car) => {
-                    bool valueToCompare = true;
-                    return _car.Owned.StoredValue == valueToCompare;
+                    return _car.Owned.StoredValue;
                 }).Count();
             }
         }
