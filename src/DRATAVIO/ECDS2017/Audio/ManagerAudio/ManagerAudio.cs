@@ -103,7 +103,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 		/// </summary>
 		public void UnMuteFx()
 		{
-			SetFxVolume(((GameApp.Instance.AppData as ECDS2017AppConfig)).FxVolume);
+			SetFxVolume((GameApp.Instance.AppData as ECDS2017AppConfig).FxVolume);
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 		/// </summary>
 		public void UnMuteMusic()
 		{
-			SetMusicVolume(((GameApp.Instance.AppData as ECDS2017AppConfig)).MusicVolume);
+			SetMusicVolume((GameApp.Instance.AppData as ECDS2017AppConfig).MusicVolume);
 		}
 
 		/// <summary>
@@ -119,7 +119,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 		/// </summary>
 		public void UnMuteCarFx()
 		{
-			SetCarFxVolume(((GameApp.Instance.AppData as ECDS2017AppConfig)).CarFxVolume);
+			SetCarFxVolume((GameApp.Instance.AppData as ECDS2017AppConfig).CarFxVolume);
 		}
 		#endregion
 
@@ -181,7 +181,7 @@ namespace DRATAVIO.ECDS2017.Audio.ManagerAudio
 		/// </summary>
 		public void RefreshMusicVolume()
 		{
-			SetMusicVolume(((GameApp.Instance.AppData as ECDS2017AppConfig)).MusicVolume);
+			SetMusicVolume((GameApp.Instance.AppData as ECDS2017AppConfig).MusicVolume);
 		}
 		#endregion
 	}
