@@ -15,11 +15,11 @@ public class AdaptCamerasToPerformance : MonoBehaviour
             //Low
             for (int i = 0; i < closeCamerasReference.Length; i++)
             {
-                closeCamerasReference[i].farClipPlane = (float)recomendedSpecs.lowCloseCameraFarClip;
+                closeCamerasReference[i].farClipPlane = recomendedSpecs.lowCloseCameraFarClip;
             }
             for (int i = 0; i < farCamerasReference.Length; i++)
             {
-                farCamerasReference[i].nearClipPlane = (float)recomendedSpecs.lowFarCameraNearClip;
+                farCamerasReference[i].nearClipPlane = recomendedSpecs.lowFarCameraNearClip;
             }
 
             if (fogSettginsReference)
@@ -32,11 +32,11 @@ public class AdaptCamerasToPerformance : MonoBehaviour
             //High
             for (int i = 0; i < closeCamerasReference.Length; i++)
             {
-                closeCamerasReference[i].farClipPlane = (float)recomendedSpecs.highCloseCameraFarClip;
+                closeCamerasReference[i].farClipPlane = recomendedSpecs.highCloseCameraFarClip;
             }
             for (int i = 0; i < farCamerasReference.Length; i++)
             {
-                farCamerasReference[i].nearClipPlane = (float)recomendedSpecs.highFarCameraNearClip;
+                farCamerasReference[i].nearClipPlane = recomendedSpecs.highFarCameraNearClip;
             }
 
             if (fogSettginsReference)
