@@ -64,9 +64,8 @@ public class TrafficCarAudioManager : MonoBehaviour {
             return;
 
         motorAudioSource.loop = true;
-        var t = engineOutput;
-        var motorRevingPitch = Mathf.Lerp(MinMotorPitch, MaxMotorPitch, t);
-        var motorRevingVolume = Mathf.Lerp(MinMotorVolume, MaxMotorVolume, t);
+        var motorRevingPitch = Mathf.Lerp(MinMotorPitch, MaxMotorPitch, engineOutput);
+        var motorRevingVolume = Mathf.Lerp(MinMotorVolume, MaxMotorVolume, engineOutput);
         motorAudioSource.pitch = motorRevingPitch;
         motorAudioSource.volume = motorRevingVolume;
 
