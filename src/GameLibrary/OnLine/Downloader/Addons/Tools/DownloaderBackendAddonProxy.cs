@@ -12,7 +12,7 @@ namespace GameLibrary.OnLine.Downloader.Addons.Tools
 {
 	using IGameState = Core.App.IState.IGameState;
 
-	public sealed class WorldStreamerBackendAddonProxy : BackendAddonProxy<DownloaderBackendAddon>
+	public sealed class DownloaderBackendAddonProxy : BackendAddonProxy<DownloaderBackendAddon>
 	{
 		protected override string AddonName { get { return DownloaderBackendAddon.ADDON_TOKEN; } }
 		
