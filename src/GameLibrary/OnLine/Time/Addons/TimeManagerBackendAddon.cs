@@ -281,8 +281,7 @@ namespace GameLibrary.OnLine.Time.Addons
 		{
 			bool lastRequestWasSuccess = false;
 
-			var servers = m_timeServerList;
-			foreach (var ts in servers)
+			foreach (var ts in m_timeServerList)
 			{
 				yield return m_theApp.StartCoroutine(ts.QueryServerTimeCoroutine((DateTime _newTime) =>
 				{
