@@ -265,14 +265,14 @@ namespace GameLibrary.Revenue.Ads.Addons
             // the handle is dropped.
             if ( !GameApp.IsInstanceValid ) { m_wakeupCoroutine = null; return; }
 
-            var or = GameApp.Instance;
+            var app = GameApp.Instance;
             {
-                or.OnGameLoadedEvent . RemoveListener ( OnGameLoadedEventHandler );
-                or.OnGameNewEvent    . RemoveListener ( OnGameNewEventHandler );
+                app.OnGameLoadedEvent . RemoveListener ( OnGameLoadedEventHandler );
+                app.OnGameNewEvent    . RemoveListener ( OnGameNewEventHandler );
 
                 // The coroutine runs on GameApp, so it has to be stopped there, using the same
                 // IEnumerator instance.
-                if ( m_wakeupCoroutine != null ) { or.StopCoroutine ( m_wakeupCoroutine ); }
+                if ( m_wakeupCoroutine != null ) { app.StopCoroutine ( m_wakeupCoroutine ); }
             }
 
             m_requestFetchInterstitialAd = false;
