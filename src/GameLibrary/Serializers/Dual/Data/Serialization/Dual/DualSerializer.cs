@@ -192,7 +192,7 @@ namespace GameLibrary.Serializers.Dual.Data.Serialization.Dual
             }
         }
 
-        protected override void WriteHeaderTokenImpl(string TOKEN)
+        protected override void WriteHeaderTokenImpl(string token)
         {
         }
 

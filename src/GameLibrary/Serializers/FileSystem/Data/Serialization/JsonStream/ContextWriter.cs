@@ -23,9 +23,9 @@ namespace GameLibrary.Serializers.FileSystem.Data.Serialization.JsonStream
 
         #region WRITE_HEADER
 
-        protected override void WriteHeaderTokenImpl(string TOKEN)
+        protected override void WriteHeaderTokenImpl(string token)
         {
-            WriteStringImp("ContextHeader", TOKEN);
+            WriteStringImp("ContextHeader", token);
         }
 
         protected override void WriteHeaderVersionImpl(uint version)
@@ -56,10 +56,10 @@ namespace GameLibrary.Serializers.FileSystem.Data.Serialization.JsonStream
 
         protected override void CloseImp()
         {
-            var T = new JsonWriter(m_buffer);
-            T.Settings.PrettyPrint = m_prettyPrint;
-            T.Write(m_writerHelper);
-            T.TextWriter.Flush();
+            var writer = new JsonWriter(m_buffer);
+            writer.Settings.PrettyPrint = m_prettyPrint;
+            writer.Write(m_writerHelper);
+            writer.TextWriter.Flush();
             m_buffer.Flush();
             if (m_closeStream)
             {
