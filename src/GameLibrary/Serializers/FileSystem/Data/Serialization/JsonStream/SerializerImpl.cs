@@ -70,9 +70,10 @@ namespace GameLibrary.Serializers.FileSystem.Data.Serialization.JsonStream
 
 
             bool prettyPrint = true;
-            if (parameters.TryGetValue(PRETTYPRINT_TOKEN, out streamParam))
+            object prettyPrintParam;
+            if (parameters.TryGetValue(PRETTYPRINT_TOKEN, out prettyPrintParam))
             {
-                prettyPrint = (bool)streamParam;
+                prettyPrint = (bool)prettyPrintParam;
             }
             return CreateInstanceImpl(stream, (string)parameters[CONTEXT_TOKEN], nestedChilds, closeStream, prettyPrint);
         }
