@@ -649,9 +649,7 @@ namespace GameLibrary.Serializers.Dual.Data.Serialization.Dual
             {
                 try
                 {
-                    Core.Data.Serialization.DataSerializerWriter serializer =
-                        Core.Data.Serialization.DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
-                    return serializer;
+                    return Core.Data.Serialization.DataSerializerFactory.CreateWriter(serializerName, m_parameters, capa);
                 }
                 catch (System.Exception e)
                 {
