@@ -94,10 +94,10 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
                 this.userLoader.OnUserDataReadyEvent.AddListener(this.OnUserLoaderReadyEventHandler);
 
-                var lvlWaiter = app.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
-				if (lvlWaiter != null)
+                var uiAddon = app.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
+				if (uiAddon != null)
 				{
-					m_windowMgr = lvlWaiter.WindowManager;
+					m_windowMgr = uiAddon.WindowManager;
 					// The overlay is shown without a configuration; LoadGarageConfiguration is
 					// only passed once user data is ready.
 					m_windowMgr.ShowLoading(null);
@@ -144,16 +144,16 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			{
 				var app = Singleton<GameApp>.Instance;
 
-				var lvlWaiter = app.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
+				var uiAddon = app.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as UIBackendAddon;
                 // The configuration is a shared asset; setting NextLevelLoader before ShowLoading
                 // lets the loading screen's substance preload call LoadNextLevel on
                 // GarageLevelLoader.
                 this.LoadGarageConfiguration.NextLevelLoader = this.GarageLevelLoader;
 
-                lvlWaiter.WindowManager.ShowLoading(this.LoadGarageConfiguration);
+                uiAddon.WindowManager.ShowLoading(this.LoadGarageConfiguration);
 				// Navigation is requested only after the loading window has been shown with the
 				// garage configuration.
-				lvlWaiter.WindowManager.NavigateTo(this.NextWindow, null, false, NavigationActionPriority.ExecuteIfReady);
+				uiAddon.WindowManager.NavigateTo(this.NextWindow, null, false, NavigationActionPriority.ExecuteIfReady);
 			}
 		}
 
