@@ -114,8 +114,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows
             var uiAddon = (GameLibrary.Core.UI.Addons.UIBackendAddon)Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(GameLibrary.Core.UI.Addons.UIBackendAddon.ADDON_TOKEN);
             this.m_windowMgr = uiAddon.WindowManager;
 
-            var ecdsAddon = (GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon)gameApp.GetAddon<IBackendAddon>(GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon.ADDON_TOKEN);
-            this.m_tweakData = (ECDS2017TweaksData)ecdsAddon.Data;
+            var tweaksAddon = (GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon)gameApp.GetAddon<IBackendAddon>(GameLibrary.Gameplay.Tweaks.Addons.TweaksBackendAddon.ADDON_TOKEN);
+            this.m_tweakData = (ECDS2017TweaksData)tweaksAddon.Data;
 
             this.m_theSlot = gameApp.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
 
