@@ -186,19 +186,19 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
             if (this.m_theSlot != null)
             {
-                bool temp = false;
+                bool ftueFlagCleared = false;
                 if (this.m_theSlot.FTUE_Box_Counter >= 1 && this.m_theSlot.FTUE_B01_Rewards)
                 {
                     this.m_theSlot.FTUE_B01_Rewards = false;
-                    temp = true;
+                    ftueFlagCleared = true;
                 }
                 if (this.m_theSlot.FTUE_Box_Counter >= 1 && this.m_theSlot.FTUE_C03_Upgrade)
                 {
                     this.m_theSlot.FTUE_C03_Upgrade = false;
-                    temp = true;
+                    ftueFlagCleared = true;
                 }
 
-                if (temp)
+                if (ftueFlagCleared)
                 {
                     GameApp.Instance.RequestSaveGame();
                 }
