@@ -154,15 +154,15 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 		{
 			if (m_theSlot != null) {
 				if (_count == 1) {
-					CarInfoProxy d = CarList.GetSelectedProxy;
-					if (d != null) {
-						CarType carType = d.Item.CarType;
-						m_theSlot.SelectCarByType(d.Item.CarType);
+					CarInfoProxy selectedProxy = CarList.GetSelectedProxy;
+					if (selectedProxy != null) {
+						CarType carType = selectedProxy.Item.CarType;
+						m_theSlot.SelectCarByType(selectedProxy.Item.CarType);
 			            LoadCarData();
 						var theData = (ECDS2017TweaksData)m_theTweaksAddon.Data;
 						PurchaseWithBlueprintButtonClassLabel.text = CarClass.GetDisplayName (TranslationMgr, theData.GetCarClassFromCarId (carType));
 			            PurchaseWithBlueprintButtonCarNameLabel.text = CarInfo.GetDisplayName (carType);
-			            PurchaseWithBlueprintButtonIcon.sprite = d.Item.CarSprite;
+			            PurchaseWithBlueprintButtonIcon.sprite = selectedProxy.Item.CarSprite;
 			            var owned = m_theSlot.CurrentCarData.Owned.StoredValue;
 			            NextButton.interactable = owned;
 						carLockedObject.SetActive (!owned);
@@ -174,7 +174,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 			                    foreach (var btn in PurchaseButtons)
 			                    {
 			                        btn.SetRequisite(carType, carReq);
-			                        btn.Discount = d.DiscountLabel.text;
+			                        btn.Discount = selectedProxy.DiscountLabel.text;
 			                    }
 			                    return;
 			                }
