@@ -35,12 +35,12 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
 			var config = (B16_PurchaseSuccessWindowConfiguration)Configuration;
 
-			var ac = Catalog.Products.FirstOrDefault (_p => _p.ProductName == config.Item.ProductName);
-			if (ac == null) {
+			var product = Catalog.Products.FirstOrDefault (_p => _p.ProductName == config.Item.ProductName);
+			if (product == null) {
 				return;
 			}
 
-			m_toBeDeleted = Instantiate (ac.PrefabUI, ParentGO);
+			m_toBeDeleted = Instantiate (product.PrefabUI, ParentGO);
 			var item = m_toBeDeleted.GetComponent<PurchasePackItem> ();
 			item.HidePurchaseButton ();
 		}
