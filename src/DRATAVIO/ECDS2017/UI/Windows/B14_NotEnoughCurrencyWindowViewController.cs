@@ -81,23 +81,23 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
             B14_NotEnoughCurrencyWindowConfiguration _cfg = (B14_NotEnoughCurrencyWindowConfiguration)Configuration;
 
-            CurrencyPopupWindowConfiguration _config = ScriptableObject.CreateInstance<CurrencyPopupWindowConfiguration>();
-            _config.ShowHard = _cfg.CurrencyType == PriceType.HARD_CURRENCY;
-            GoStoreButton.WindowConfiguration = _config;
+            CurrencyPopupWindowConfiguration _storeCfg = ScriptableObject.CreateInstance<CurrencyPopupWindowConfiguration>();
+            _storeCfg.ShowHard = _cfg.CurrencyType == PriceType.HARD_CURRENCY;
+            GoStoreButton.WindowConfiguration = _storeCfg;
 
             switch (_cfg.CurrencyType)
             {
                 case PriceType.SOFT_CURRENCY:
-                    RecommendedSoftCurrencyPack _pack = m_tweaksData.GetRecommendedSoftCurrencyPack(_cfg.RequiredAmount);
+                    RecommendedSoftCurrencyPack _softPack = m_tweaksData.GetRecommendedSoftCurrencyPack(_cfg.RequiredAmount);
 
-                    CreateSoftItem(_pack.Pack1);
-                    CreateSoftItem(_pack.Pack2);
+                    CreateSoftItem(_softPack.Pack1);
+                    CreateSoftItem(_softPack.Pack2);
                     break;
                 case PriceType.HARD_CURRENCY:
-                    RecommendedHardCurrencyPack _pack2 = m_tweaksData.GetRecommendedHardCurrencyPack(_cfg.RequiredAmount);
+                    RecommendedHardCurrencyPack _hardPack = m_tweaksData.GetRecommendedHardCurrencyPack(_cfg.RequiredAmount);
 
-                    CreateHardItem(_pack2.Pack1);
-                    CreateHardItem(_pack2.Pack2);
+                    CreateHardItem(_hardPack.Pack1);
+                    CreateHardItem(_hardPack.Pack2);
                     break;
             }
         }
