@@ -56,9 +56,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows
 
             if (Configuration != null)
             {
-                var casted = (B04_ActionPhasePauseWindowViewConfiguration) Configuration;
+                var pauseCfg = (B04_ActionPhasePauseWindowViewConfiguration) Configuration;
 
-                if (casted.AutoOpenRewards)
+                if (pauseCfg.AutoOpenRewards)
                 {
                     UIBackendAddon ui = GameApp.Instance.GetAddon<IBackendAddon>(UIBackendAddon.ADDON_TOKEN) as
                                         UIBackendAddon;
