@@ -165,9 +165,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 
             // Needs a valid GameApp and a current slot; the owned flag is read from the slot's
             // zone data for this item's ZoneId.
-            ECDS2017Slot userData = Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
+            ECDS2017Slot slot = Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
 
-            this.m_isOwned = userData.GetZoneData(this.Item.ZoneId).Owned.StoredValue;
+            this.m_isOwned = slot.GetZoneData(this.Item.ZoneId).Owned.StoredValue;
             this.spTopBarBackgroundLocked.gameObject.SetActive(!this.m_isOwned);
             this.spTopBarBackgroundUnlocked.gameObject.SetActive(this.m_isOwned);
             
