@@ -113,7 +113,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 				if(amount > 0)
 				{
 					DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.ZoneUnlock.Requirement req = m_requirement.Requirements[0];
-					lbrequeriment1Header.text = this.GetTitleFormRequirement(req);
+					lbrequeriment1Header.text = this.GetTitleFromRequirement(req);
 					// The icon is chosen by CarClass2Text from the same AvailableCars and
 					// AvailableCarClasses assets assigned to this card.
 					spRequeriment1Icon.sprite = CarClass2Text.GetIconFromRequirement(this.AvailableCars, this.AvailableCarClasses, req);
@@ -123,7 +123,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 					if(amount > 1)
 					{
 						req = m_requirement.Requirements[1];
-						lbrequeriment2Header.text = this.GetTitleFormRequirement(req);
+						lbrequeriment2Header.text = this.GetTitleFromRequirement(req);
 						spRequeriment2Icon.sprite = CarClass2Text.GetIconFromRequirement(this.AvailableCars, this.AvailableCarClasses, req);
 						lbrequeriment2RequerimentValue.text = req.GetDisplayString();
 					}
@@ -229,7 +229,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
         /// TotalOwnedCarCountRequirement is only reached after the class-specific kinds. An unknown
         /// type or a missing TranslationMgr gives an empty title.
         /// </summary>
-        private string GetTitleFormRequirement(Requirement _req)
+        private string GetTitleFromRequirement(Requirement _req)
         {
 			if(TranslationMgr != null)
 			{

@@ -31,7 +31,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B38_InGameZoneLocked
 		protected override void DoTranslateImpl ()
 		{
 			if (m_req != null) {
-				lbrequeriment1Header.text = GetTitleFormRequirement (m_req);
+				lbrequeriment1Header.text = GetTitleFromRequirement (m_req);
 				lbrequeriment1RequerimentValue.text = m_req.GetDisplayString ();
 			}
 		}
@@ -50,7 +50,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B38_InGameZoneLocked
 			}
 		}
 
-		private string GetTitleFormRequirement (Requirement _req)
+		private string GetTitleFromRequirement (Requirement _req)
 		{
 			if (_req is TotalOwnedClassicCarCountRequirement) {
 				return TranslationMgr.GetString ("STR_CLASS_CLASSIC");
