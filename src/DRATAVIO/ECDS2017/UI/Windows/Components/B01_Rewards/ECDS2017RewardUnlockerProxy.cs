@@ -73,13 +73,13 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards
                 m_spawnMgr = ((RewardBackendAddonConfig) backend.AddonConfig).SpawnManager as ECDS2017RewardSpawner;
             }
 
-            TweaksBackendAddon ts = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN) as TweaksBackendAddon;
-            if (ts == null)
+            TweaksBackendAddon tweaksAddon = Singleton<GameApp>.Instance.GetAddon<IBackendAddon>(TweaksBackendAddon.ADDON_TOKEN) as TweaksBackendAddon;
+            if (tweaksAddon == null)
             {
                 return;
             }
 
-            m_tweaksData = ts.Data as ECDS2017TweaksData;
+            m_tweaksData = tweaksAddon.Data as ECDS2017TweaksData;
 
             UpdateUIState();
         }
