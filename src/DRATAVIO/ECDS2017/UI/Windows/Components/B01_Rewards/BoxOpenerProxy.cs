@@ -87,10 +87,10 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards
             }
 
             // Mistery Box
-            var addonObj    = GameApp.Instance.GetAddon<IBackendAddon>(RewardBackendAddon.ADDON_TOKEN) as RewardBackendAddon;
-            if (addonObj != null)
+            var rewardAddon = GameApp.Instance.GetAddon<IBackendAddon>(RewardBackendAddon.ADDON_TOKEN) as RewardBackendAddon;
+            if (rewardAddon != null)
             {
-                var theConfig   = (RewardBackendAddonConfig)addonObj.AddonConfig;
+                var theConfig   = (RewardBackendAddonConfig)rewardAddon.AddonConfig;
                 var theManager  = (ECDS2017RewardSpawner)theConfig.SpawnManager;
 
                 MisteryBox.SetSprites(theManager.SelectSprite(_unlocker.Reward));
@@ -162,8 +162,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards
             }
             else
             {
-                var aData           = new ItemClaimedAnalyticsAction((RewardItemMisteryBox)m_unlocker.Reward, m_unlocker.ShouldGiveDoubleQuantity);
-                aData.Send();
+                var analyticsAction = new ItemClaimedAnalyticsAction((RewardItemMisteryBox)m_unlocker.Reward, m_unlocker.ShouldGiveDoubleQuantity);
+                analyticsAction.Send();
 
                 if (!rewardData.ClaimRewardFromUnlocker(m_unlocker))
                     return;

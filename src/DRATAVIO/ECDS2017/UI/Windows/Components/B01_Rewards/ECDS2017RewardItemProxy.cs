@@ -36,10 +36,10 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards
             if (GameApp.IsInstanceValid)
             {
                 var theApp      = GameApp.Instance;
-                var addonObj    = theApp.GetAddon<IBackendAddon>(RewardBackendAddon.ADDON_TOKEN) as RewardBackendAddon;
-                if (addonObj != null)
+                var rewardAddon = theApp.GetAddon<IBackendAddon>(RewardBackendAddon.ADDON_TOKEN) as RewardBackendAddon;
+                if (rewardAddon != null)
                 {
-                    var theConfig   = (RewardBackendAddonConfig)addonObj.AddonConfig;
+                    var theConfig   = (RewardBackendAddonConfig)rewardAddon.AddonConfig;
 
                     m_spawnMgr      = (ECDS2017RewardSpawner)theConfig.SpawnManager;
                 }
