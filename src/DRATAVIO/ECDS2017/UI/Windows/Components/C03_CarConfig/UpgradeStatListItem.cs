@@ -293,8 +293,8 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
 
                         if (_go != null)
                         {
-                            LockByStatListItem _com = _go.GetComponent<LockByStatListItem>();
-                            _com.SetRequirement(requirement, m_theWallet, m_currentCarData);
+                            LockByStatListItem _lockItem = _go.GetComponent<LockByStatListItem>();
+                            _lockItem.SetRequirement(requirement, m_theWallet, m_currentCarData);
                             _go.SetActive(true);
                         }
 
@@ -327,21 +327,21 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
                             _go = Instantiate(RequisitePrefab, RequisitesPlaceHolder.transform);
                             m_runtimeObjs.Add(_go);
                         }
-                        UpgradeRequirementStatListItem _urslitem = _go.GetComponent<UpgradeRequirementStatListItem>();
-                        _urslitem.SetRequirement(requirement, m_theWallet, m_currentCarData.CarType);
+                        UpgradeRequirementStatListItem _requirementItem = _go.GetComponent<UpgradeRequirementStatListItem>();
+                        _requirementItem.SetRequirement(requirement, m_theWallet, m_currentCarData.CarType);
                         _go.SetActive(true);
                     }
                 }
 
                 GameObject _rewardLevelGO = Instantiate(RewardPrefab, LevelPlaceHolder.transform);
                 m_runtimeObjs.Add(_rewardLevelGO);
-                RewardStatListItem _lsitem = _rewardLevelGO.GetComponent<RewardStatListItem>();
-                _lsitem.SetStat(UpgradeType);
+                RewardStatListItem _rewardItem = _rewardLevelGO.GetComponent<RewardStatListItem>();
+                _rewardItem.SetStat(UpgradeType);
 
                 _rewardLevelGO = Instantiate(RewardPrefab, RankPlaceHolder.transform);
                 m_runtimeObjs.Add(_rewardLevelGO);
-                _lsitem = _rewardLevelGO.GetComponent<RewardStatListItem>();
-                _lsitem.SetRank(m_upgradeData.RankIncrement);
+                _rewardItem = _rewardLevelGO.GetComponent<RewardStatListItem>();
+                _rewardItem.SetRank(m_upgradeData.RankIncrement);
 
                 ParentUnlock.SetActive(_is_upgradeable);
 
