@@ -62,8 +62,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.C03_CarConfig
             if (m_requirement != null)
             {
                 // display car blue print
-                CarUpgradeParameterType _t = m_requirement.RequirementType;
-                if (_t == CarUpgradeParameterType.BLUEPRINT)
+                if (m_requirement.RequirementType == CarUpgradeParameterType.BLUEPRINT)
                 {
                     BlueprintCarNameLabel.text = CarInfo.GetDisplayName(m_carId);
                 }
