@@ -184,9 +184,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.B01_Rewards
             }
             else
             {
-                RewardItemCurrency _ri = m_rewardItem as RewardItemCurrency;
-                ShowCurrencySneakPeek(_ri.CurrencyName == "Hard",
-                                      _ri.Quantity.ToString());
+                RewardItemCurrency _currencyReward = m_rewardItem as RewardItemCurrency;
+                ShowCurrencySneakPeek(_currencyReward.CurrencyName == "Hard",
+                                      _currencyReward.Quantity.ToString());
             }
 
             if (TranslationMgr != null)
