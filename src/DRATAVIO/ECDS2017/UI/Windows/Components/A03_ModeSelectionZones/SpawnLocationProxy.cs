@@ -113,7 +113,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 				if(amount > 0)
 				{
 					DRATAVIO.ECDS2017.Gameplay.Tweaks.Data.ZoneUnlock.Requirement req = m_requirement.Requirements[0];
-					lbrequeriment1Header.text = this.GetTitleFormRequirement(req);
+					lbrequeriment1Header.text = this.GetTitleFromRequirement(req);
 					// The icon is chosen by CarClass2Text from the same AvailableCars and
 					// AvailableCarClasses assets assigned to this card.
 					spRequeriment1Icon.sprite = CarClass2Text.GetIconFromRequirement(this.AvailableCars, this.AvailableCarClasses, req);
@@ -123,7 +123,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 					if(amount > 1)
 					{
 						req = m_requirement.Requirements[1];
-						lbrequeriment2Header.text = this.GetTitleFormRequirement(req);
+						lbrequeriment2Header.text = this.GetTitleFromRequirement(req);
 						spRequeriment2Icon.sprite = CarClass2Text.GetIconFromRequirement(this.AvailableCars, this.AvailableCarClasses, req);
 						lbrequeriment2RequerimentValue.text = req.GetDisplayString();
 					}
@@ -165,9 +165,9 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
 
             // Needs a valid GameApp and a current slot; the owned flag is read from the slot's
             // zone data for this item's ZoneId.
-            ECDS2017Slot userData = Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
+            ECDS2017Slot slot = Singleton<GameApp>.Instance.UserMgr.GetCurrentUser.GetCurrentSlot<ECDS2017Slot>();
 
-            this.m_isOwned = userData.GetZoneData(this.Item.ZoneId).Owned.StoredValue;
+            this.m_isOwned = slot.GetZoneData(this.Item.ZoneId).Owned.StoredValue;
             this.spTopBarBackgroundLocked.gameObject.SetActive(!this.m_isOwned);
             this.spTopBarBackgroundUnlocked.gameObject.SetActive(this.m_isOwned);
             
@@ -229,7 +229,7 @@ namespace DRATAVIO.ECDS2017.UI.Windows.Components.A03_ModeSelectionZones
         /// TotalOwnedCarCountRequirement is only reached after the class-specific kinds. An unknown
         /// type or a missing TranslationMgr gives an empty title.
         /// </summary>
-        private string GetTitleFormRequirement(Requirement _req)
+        private string GetTitleFromRequirement(Requirement _req)
         {
 			if(TranslationMgr != null)
 			{
